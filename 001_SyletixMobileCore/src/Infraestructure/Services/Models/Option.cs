@@ -1,0 +1,148 @@
+namespace Syletix.Mobile.Core.Infraestructure.Services.Models
+{
+    /// <summary>
+    /// Field identifiers configured by the server. The numeric values are what the server sends, so
+    /// existing numbers must never change.
+    /// </summary>
+    public enum Option
+    {
+        /// <summary>
+        /// None is -1, outside the server's range, and means no field.
+        /// </summary>
+        None = -1,
+        #region Work order option
+        /// <summary>
+        /// Work order task fields start at 1.
+        /// </summary>
+        TOTNumeroEmision = 1,
+        TOTEquipo = 2,
+        TOTParte = 3,
+        TOTTarea = 4,
+        TOTTipoTarea = 5,
+        WOTState = 6,
+        WOTExpectedDate = 7,
+        WOTPlannedDate = 8,
+        TOTEstandar = 9,
+        TOTInsumido = 10,
+        WOTMeasurementValue = 11,
+        WOTDetails = 12,
+        WOTFailure = 13,
+        WOTAnswers = 14,
+        WOTProject = 15,
+        WOTArea = 16,
+        WOTShift = 17,
+        WOTLaborCost = 18,
+        WOTSupplyCost = 19,
+        #endregion
+        /// <summary>
+        /// Values after the region continue the same number space with gaps, for example 21 and 24,
+        /// so new members must not reuse those numbers without the server.
+        /// </summary>
+        TOTTotal = 20,
+        TOTMaterialesPanel = 22,
+        TOTHerramientasPanel = 23,
+        TOTPersonalPanel = 25,
+        TOTEspecialidadPanel = 26,
+        TOTArchivoAdjuntoPanel = 27,
+        EQClave = 28,
+        EQTipoClave = 29,
+        EQTag = 30,
+        EQFechaAlta = 31,
+        EQFechaBaja = 32,
+        EQExpiracion = 33,
+        EQNaturaleza = 34,
+        EQEstado = 35,
+        EQAdministrativo = 36,
+        EQDatosProveedor = 37,
+        EQDetalles = 38,
+        EQCliente = 39,
+        EQResponsable = 40,
+        EQArchivoAdjuntos = 41,
+        EQDatosTecnicos = 42,
+        EQMapa = 43,
+        FiltroCostos = 44,
+        FiltroListar = 45,
+        FiltroAgrupar = 46,
+        FiltroTransferencia = 47,
+        FiltroMateriales = 49,
+        FiltroHerramientas = 50,
+        FiltroAutorizacion = 51,
+        FiltroSaldoStock = 52,
+        OTValorOdometroPanel = 53,
+        TOTTrazable = 54,
+        WOTPreviousDetails = 55,
+        PERSClave = 56,
+        PERSDireccion = 57,
+        PERSTelefax = 58,
+        PERSMovimail = 59,
+        PERSPlanta = 60,
+        PERSCuentasContables = 61,
+        PERSTipo = 62,
+        PERSMontoAutorizacion = 63,
+        PERSFechaAlta = 64,
+        PERSFechaBaja = 65,
+        OTNumero = 66,
+        OTFecha = 67,
+        OTGenerado = 68,
+        OTFechaInicio = 69,
+        OTFechaInicioTrabajo = 70,
+        OTFechaFin = 71,
+        OT1 = 72,
+        OT2 = 73,
+        OTGrupo = 74,
+        OTEstadio = 75,
+        OTProveedor = 76,
+        OTObservaciones = 77,
+        OTEstadoEquipos = 78,
+        OTAdjuntos = 79,
+        OTAsociadas = 80,
+        OTManoObra = 81,
+        OTMateriales = 82,
+        OTTotal = 83,
+        PERSEncargado = 84,
+        WRNumber = 85,
+        WRPetitioner = 86,
+        WRUrgencyLevel = 87,
+        WRGenerationDate = 88,
+        WRRequiredDate = 89,
+        WRDetails = 90,
+        WRAttachments = 91,
+        SREstimado = 92,
+        SRReal = 93,
+        WRCommentsSolution = 94,
+        WRAttendant = 95,
+        SREstado = 96,
+        WRProject = 97,
+        SRMapa = 98,
+        OTHistorialEstadio = 99,
+        TOTPeriodoPresupuesto = 100,
+        PERSSector = 101,
+        PERSUbicacion = 102,
+        PERSGrupoFuncional = 103,
+        OTMovimientos = 104,
+        SRSolicitudCotizacion = 105,
+        /// <summary>
+        /// Numbers here must match the server's exactly, even where two names carry the same value.
+        /// </summary>
+        EQCampoActivo1 = 105,
+        EQCampoActivo2 = 106,
+        EQCampoActivo3 = 107,
+        EQCampoActivo4 = 108,
+        PERSDeposito = 109,
+        CampoOT3 = 110,
+        CampoOT4 = 111,
+        CampoOT5 = 112,
+        OTSignatures = 113,
+        CampoOT6 = 114,
+        OTNivelUrgencia = 115,
+        SRCotizacion = 116,
+        WROdometerValue = 117,
+        WRAsset = 118,
+        WOTAssetStop = 119,
+        /// <summary>
+        /// The next member skips 121 and continues at 122.
+        /// </summary>
+        WOLocalization = 120,
+        WRAssetStop = 122
+    }
+}

@@ -1,0 +1,125 @@
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Core.Graphics.Drawable;
+using Syletix.Mobile.Core.Localization;
+using Syletix.Mobile.Core.ViewModels;
+using Google.Android.Material.FloatingActionButton;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.DroidX;
+using MvvmCross.DroidX.RecyclerView;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using MvvmCross.Platforms.Android.Views.Fragments;
+using Syletix.Mobile.Droid.Support.SwipeTouch;
+using AndroidX.RecyclerView.Widget;
+using Syletix.Mobile.Core.Infraestructure.Services.Models;
+using AndroidX.AppCompat.Widget;
+using static AndroidX.AppCompat.Widget.SearchView;
+using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkRequest;
+using Google.Android.Material.TextField;
+using SearchView = AndroidX.AppCompat.Widget.SearchView;
+
+namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
+{
+    /// <summary>
+    /// Placed in the main activity's content frame. This is the full work request list with create
+    /// actions and multi-select.
+    /// </summary>
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true)]
+    public class WorkRequestListView : MvxFragment<WorkRequestListViewModel>
+    {
+        SearchView _searchView;
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            base.OnCreateView(inflater, container, savedInstanceState);
+            HasOptionsMenu = true;
+
+            Activity.Title = AppResources.WorkRequests;
+
+            var view = this.BindingInflate(Resource.Layout.view_work_request_list, null);
+
+            var bindingSet = this.CreateBindingSet<WorkRequestListView, WorkRequestListViewModel>();
+
+            bindingSet.Bind(view.FindViewById<MvxRecyclerView>(Resource.Id.matter_list)).For(x => x.ItemClick).To(vm => vm.ItemSelectedCommand);
+            // A long press enters multi-select mode, while a normal tap opens the item.
+            bindingSet.Bind(view.FindViewById<MvxRecyclerView>(Resource.Id.matter_list)).For(x => x.ItemLongClick).To(vm => vm.EnterSelectMultipleCommand);
+
+            bindingSet.Bind(view.FindViewById<FloatingActionButton>(Resource.Id.fab)).For("Click").To(vm => vm.NewWorkRequestCommand);
+            // Each floating button is shown only when its permission flag is true. The work-order
+            // button reads the user's CanCreateWorkOrder flag directly.
+            bindingSet.Bind(view.FindViewById<FloatingActionButton>(Resource.Id.fab)).For("Visibility").To(vm => vm.CanCreate).WithConversion("Visibility");
+
+            bindingSet.Bind(view.FindViewById<FloatingActionButton>(Resource.Id.fabWorkOrder)).For("Click").To(vm => vm.CreateWorkOrderCommand);
+            bindingSet.Bind(view.FindViewById<FloatingActionButton>(Resource.Id.fabWorkOrder)).For("Visibility").To(vm => vm.User.CanCreateWorkOrder).WithConversion("Visibility");
+
+            // Refreshing follows IsBusy both ways: a pull gesture runs
+            // ForceSynchronizationCommand, and the spinner stops once IsBusy turns false.
+            bindingSet.Bind(view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swipe_refresh)).For(v => v.Refreshing).To(vm => vm.IsBusy);
+            bindingSet.Bind(view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swipe_refresh)).For(v => v.RefreshCommand).To(vm => vm.ForceSynchronizationCommand);
+
+            bindingSet.Apply();
+
+            // Swiping left deletes in stages. RemoveItemCommand hides the item first, undo
+            // restores it by Id, and the snackbar's dismiss callback performs the actual delete
+            // through DeleteSwipedItemCommand.
+            var listSwipeOptions = new SwipeOptions<WorkRequestListItem>
+            {
+                OnSwipeLeftBackgroundResourceId = Resource.Color.delete_background_color,
+                OnSwipeLeftDrawableIconId = Resource.Drawable.vector_delete,
+                OnSwipeLeft = (item) =>
+                {
+                    return ViewModel.RemoveItemCommand(item as WorkRequestListItem);
+                },
+                OnSwipeLeftSnackbarAction = (item) =>
+                {
+                    ViewModel.UndoCommand.Execute(item.Id);
+                },
+                OnSwipeLeftSnackbarDismissCallback = (item) =>
+                {
+                    ViewModel.DeleteSwipedItemCommand.Execute(item as WorkRequestListItem);
+                },
+            };
+
+            var swipeToRefreshLayout = view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swipe_refresh);
+            var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.matter_list);
+
+
+            // The helper receives both the recycler view and the refresh layout so that swipe
+            // handling can cooperate with pull-to-refresh.
+            var itemTouchHelper = new ItemTouchHelper(new SwipeHelperCallback<WorkRequestListItem>(listSwipeOptions, recyclerView, swipeToRefreshLayout));
+            itemTouchHelper.AttachToRecyclerView(recyclerView);
+
+            ((global::AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetHomeButtonEnabled(true);
+            ((global::AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            ((global::AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.Show();
+
+            return view;
+        }
+
+        public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+            inflater.Inflate(Resource.Menu.list, menu);
+
+            var item = menu.FindItem(Resource.Id.mi_search);
+
+            var view = item.ActionView;
+
+            // ActionView is a Java object. JavaCast is used to get the managed SearchView wrapper,
+            // because a plain C# cast can fail here.
+            _searchView = view.JavaCast<SearchView>();
+
+            // Every keystroke sends the full query text to SearchTerm. An empty string is passed
+            // through when the user clears the field.
+            _searchView.QueryTextChange += (sender, e) =>
+            {
+                ViewModel.SearchTerm = e.NewText;
+            };
+        }
+
+    }
+}
