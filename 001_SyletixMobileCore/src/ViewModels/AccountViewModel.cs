@@ -150,7 +150,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 }
                 // The flag is cleared only once permission is granted, so a refusal leaves it
                 // unchanged.
-                Preferences.Set("shouldAskForLocation", false);
+                Preferences.Set("showLocationAlert", false);
 
                 // The map opens on the location this call returns, so the map waits for the send
                 // to finish.

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using ZXing.Mobile;
 using Acr.UserDialogs;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
+using User = Syletix.Mobile.Core.Infraestructure.Services.Models.User;
 
 namespace Syletix.Mobile.Core.ViewModels
 {
@@ -133,7 +134,7 @@ namespace Syletix.Mobile.Core.ViewModels
             this.IsBusy = true;
             var response = await ResponseBuilder.ExecuteAsync(() =>
             {
-                return _checklistService.Synchronize();
+                return _checklistService.Synchronize(true);
             });
             // The list is reloaded after the sync, whatever its outcome, so it matches local data.
             await LoadChecklists.ExecuteAsync();

@@ -15,7 +15,7 @@ namespace Syletix.Mobile.Core.ViewModels
 			_navigationService = navigationService;
 		}
 
-		public override void Prepare(object parameter)
+		public override void Prepare()
 		{
 			// Cleared as soon as the screen is prepared, so the prompt is shown only once even if
 			// the user never closes it.

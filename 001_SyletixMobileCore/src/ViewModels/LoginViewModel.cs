@@ -171,7 +171,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 var locationConfig = user.GetMobileOption(OptionMobile.LocationUpdateTime);
                 // bool.Parse throws on any value other than "true" or "false"; the general catch
                 // below then shows it as an unexpected error.
-                if (Preferences.Get("showLocationAlert", false) && locationConfig != null && 
+                if (Preferences.Get("showLocationAlert", true) && locationConfig != null && 
                     !string.IsNullOrEmpty(locationConfig.Value) && bool.Parse(locationConfig.Value) && DeviceInfo.Platform != DevicePlatform.iOS)
                     await _navigationService.Navigate<LocationAlertViewModel>();
                 else

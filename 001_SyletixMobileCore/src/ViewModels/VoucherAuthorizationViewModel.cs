@@ -57,7 +57,7 @@ namespace Syletix.Mobile.Core.ViewModels
             States.Add(new RadioButtonItem {Caption = AppResources.Authorize, Value = "AUTHORIZE"});
             States.Add(new RadioButtonItem { Caption = AppResources.NotAuthorize, Value = "NOT_AUTHORIZE"});
 
-            // Defaults to the first option, "AUTHORIZE", so the save never sees a null State.
+            // Defaults to the first option, "AUTHORIZE"; the save reads Authorize, set through AuthorizeValue.
             State = States[0];
             
             this.RaiseAllPropertiesChanged();
@@ -65,7 +65,7 @@ namespace Syletix.Mobile.Core.ViewModels
         public IMvxAsyncCommand SaveCommand => new MvxAsyncCommand(async () =>
         {
             _voucher.AuthorizeObservations = Details;
-            _voucher.Authorization = State.Value == "AUTHORIZE";
+            _voucher.Authorization = Authorize;
             // A rejection needs notes; null or empty Details blocks the save. An approval may have
             // empty notes.
             if (!_voucher.Authorization.Value && string.IsNullOrEmpty(Details))

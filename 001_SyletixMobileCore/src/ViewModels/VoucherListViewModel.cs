@@ -7,6 +7,7 @@ using Acr.UserDialogs;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
+using Syletix.Mobile.Core.Infraestructure.Services.Models.Voucher;
 using Syletix.Mobile.Core.Infraestructure.Support;
 using Syletix.Mobile.Core.Localization;
 using SyleBex.ViewModel;
@@ -98,7 +99,7 @@ namespace Syletix.Mobile.Core.ViewModels
             // IsBusy raises no change notification when it is set to true; it only blocks item
             // selection while the sync runs.
             IsBusy = true;
-            await ResponseBuilder.ExecuteAsync(() => this._voucherService.Synchronize(forceSynchronization: true));
+            await ResponseBuilder.ExecuteAsync(() => this._voucherService.Synchronize(forceSync: true));
             await LoadVouchers.ExecuteAsync(null);
             IsBusy = false;
             await RaisePropertyChanged(() => IsBusy);

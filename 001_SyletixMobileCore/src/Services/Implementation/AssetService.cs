@@ -64,7 +64,7 @@ namespace Syletix.Mobile.Core.Services.Implementation
             // the layout service.
             if (user.Layout != null && filterLayout == null)
             {
-                var layouts = await _layoutService.GetAllAsPlain();
+                var layouts = await _layoutService.GetAllAsPlain(null);
                 layout = layouts;
             }
             else if (filterLayout != null)

@@ -93,7 +93,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
             {
                 return new MvxAsyncCommand(async () =>
                 {
-                    var assets = await ResponseBuilder.ExecuteAsync(() => _assetService.GetAll());
+                    var assets = await ResponseBuilder.ExecuteAsync(() => _assetService.GetAll(false));
 
                     var result = await _navigationService.Navigate<EntityFinderViewModel, EntityFinderOptions, IList<EntityDto>>(
                         new EntityFinderOptions(assets.Select(x => (EntityDto)x).ToList()));

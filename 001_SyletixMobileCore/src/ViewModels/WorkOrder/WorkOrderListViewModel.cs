@@ -160,7 +160,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                 IsBusy = true;
                 var result = await ResponseBuilder.ExecuteAsync(async () =>
                 {
-                    return await _workOrderService.Synchronize(forceSynchronization: true);
+                    return await _workOrderService.Synchronize(forceSync: true);
                 });
                 // The list is reloaded after the sync whatever its result.
                 await LoadWorkOrders.ExecuteAsync();

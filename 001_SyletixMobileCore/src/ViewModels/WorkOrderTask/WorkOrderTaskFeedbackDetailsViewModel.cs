@@ -55,7 +55,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
             {
                 _taskState = value;
                 ShowHideItems(true);
-                _messenger.Publish(new RootTabMessage(this, value.Value == "CANCELED" ? MessageType.Close : MessageType.Open));
+                _messenger.Publish(new RootTabMessage(this, value.Value == "CANCELED" ? MessageType.Close : MessageType.ShowItems));
             }
         }
         public RadioButtonItem AssetStop

@@ -18,7 +18,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
             _notificationManager = notificationManager;
         }
 
-        public async Task Send(Notification notification)
+        public async Task Send(Shiny.Notifications.Notification notification)
         {
             // Notifications are only sent on iOS and on Android versions above 7; on other
             // platforms the call does nothing.
@@ -58,6 +58,6 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
             await _notificationManager.Cancel(CancelScope.All);
         }
 
-        protected abstract Task BuildForSpecificPlatform(Notification notification);
+        protected abstract Task BuildForSpecificPlatform(Shiny.Notifications.Notification notification);
     }
 }

@@ -256,7 +256,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 {
                     foreach(var wo in workOrdersToNotify)
                     {
-                        await _notificationService.Send(new Notification()
+                        await _notificationService.Send(new Shiny.Notifications.Notification()
                         {
                             Title = AppResources.NewWorkOrder,
                             Message = $"#{wo.Number} - {(wo.Internal ? AppResources.Internal : AppResources.External)}",
@@ -546,7 +546,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
         /// </summary>
         private async Task NotifyRunningTask(Domain.WorkOrder workOrder, WorkOrderTaskDto workOrderTask)
         {
-            await _notificationService.Send(new Notification()
+            await _notificationService.Send(new Shiny.Notifications.Notification()
             {
                 Id = -300000000 - workOrderTask.Id,
                 Android = new AndroidOptions()

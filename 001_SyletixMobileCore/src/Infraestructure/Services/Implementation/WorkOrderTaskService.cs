@@ -18,6 +18,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
+using User = Syletix.Mobile.Core.Infraestructure.Services.Models.User;
 
 namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
 {

@@ -8,7 +8,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Interfaces
     /// </summary>
     public interface INotificationService
     {
-        Task Send(Notification notification);
+        Task Send(Shiny.Notifications.Notification notification);
 
         /// <summary>
         /// id is the id of the notification to cancel.

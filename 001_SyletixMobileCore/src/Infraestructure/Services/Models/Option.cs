@@ -143,6 +143,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models
         /// The next member skips 121 and continues at 122.
         /// </summary>
         WOLocalization = 120,
-        WRAssetStop = 122
+        WRAssetStop = 122,
+        WRShift = 123,
+        WRArea = 124
     }
 }

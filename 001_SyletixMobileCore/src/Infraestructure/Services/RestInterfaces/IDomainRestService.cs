@@ -1,7 +1,7 @@
 namespace Syletix.Mobile.Core.Infraestructure.Services.RestInterfaces
 {
     using System.Threading.Tasks;
-    using SyleBex.Services;
+    using global::SyleBex.Services;
     using Syletix.Mobile.Core.Infraestructure.Services.Models.User;
     using Refit;
 

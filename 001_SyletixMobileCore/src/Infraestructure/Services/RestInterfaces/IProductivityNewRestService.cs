@@ -2,7 +2,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.RestInterfaces
 {
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using SyleBex.Services;
+    using global::SyleBex.Services;
     using Syletix.Mobile.Core.Infraestructure.Services.Models;
     using Syletix.Mobile.Core.Infraestructure.Services.Models.ProductivityNew;
     using Syletix.Mobile.Core.Infraestructure.Services.Models.User;
