@@ -16,7 +16,6 @@ using Syletix.Mobile.Core.Messaging;
 using Syletix.Mobile.Core.ViewModels.WorkRequest;
 using SyleBex.ViewModel;
 using MvvmCross.Commands;
-using MvvmCross.Localization;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Xamarin.Essentials;

@@ -10,8 +10,6 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
     /// </summary>
     public interface IWorkOrderRepository : IBaseRepository<WorkOrder>
     {
-        Task<IList<WorkOrder>> GetList();
-
         /// <summary>
         /// Removes work orders already synchronized so the next download does not duplicate them.
         /// </summary>
