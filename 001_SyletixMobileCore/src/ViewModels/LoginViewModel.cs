@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Syletix.Mobile.Core.SyleBex.Exceptions;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Exceptions;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;

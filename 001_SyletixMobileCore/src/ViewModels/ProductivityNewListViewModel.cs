@@ -1,10 +1,7 @@
 using Acr.UserDialogs;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
-using Syletix.Mobile.Core.Infraestructure.Identity.Interfaces;
-using Syletix.Mobile.Core.Infraestructure.Infrastructure;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.ProductivityNew;
-using Syletix.Mobile.Core.Infraestructure.Services.Requests;
 using Syletix.Mobile.Core.Localization;
 using SyleBex.ViewModel;
 using Microsoft.Extensions.Logging;

@@ -62,7 +62,7 @@ namespace Syletix.Mobile.Core.Services.Implementation
                 // repeat syncs raise the same reminders again.
                 foreach (var reminder in reminders)
                 {
-                    await _notificationService.Send(new Notification
+                    await _notificationService.Send(new Shiny.Notifications.Notification
                     {
                         Title = String.Format(AppResources.TaskReminders, labels.Tasks),
                         Message = String.Format(AppResources.TaskReminderFor, reminder.Task, reminder.Asset),

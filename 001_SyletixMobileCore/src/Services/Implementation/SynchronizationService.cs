@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AdditionalMobile.Core.Repository;
-using Syletix.Mobile.Core.Extensions;
 using Syletix.Mobile.Core.Infraestructure.Domain;
 using Syletix.Mobile.Core.Infraestructure.Services;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;

@@ -4,7 +4,6 @@ using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.AssetsLifeSheet;
 using Syletix.Mobile.Core.Localization;
-using SyleBex.Interfaces.Stores;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using System;

@@ -3,7 +3,6 @@ using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Mappings;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Asset;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.AssetsLifeSheet;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.Attachment;
 using SyleBex.ViewModel;
@@ -103,7 +102,7 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                         {
                             // Tasks are mapped to list rows; if there are no tasks the list is
                             // empty. If the whole result is null, the previous items are kept.
-                            _allItems = result.Tasks != null ? result.Tasks.Select(t => AssetLifeSheetMapping.MapToList(t)).ToList() : new List<object>();
+                            _allItems = result.Tasks != null ? result.Tasks.Select(t => AssetLifeSheetMapping.MapToList(t)).ToList<object>() : new List<object>();
                             this.Items = new ObservableCollection<object>(_allItems);
                         }
                     }

@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
 using Syletix.Mobile.Core.SyleBex.Constants;
-using Syletix.Mobile.Core.SyleBex.Helpers;
-using Syletix.Mobile.Core.SyleBex.Ioc;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Syletix.Mobile.Core.SyleBex.Service.Extensions;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;

@@ -1,4 +1,3 @@
-using Syletix.Mobile.Core.SyleBex.Service.Extensions;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Localization;

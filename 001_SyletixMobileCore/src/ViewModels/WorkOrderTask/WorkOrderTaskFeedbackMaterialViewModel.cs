@@ -8,16 +8,10 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using System;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Supply;
 using Syletix.Mobile.Core.Localization;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Asset;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask;
 using Acr.UserDialogs;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Egress;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrder;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Warehouse;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.InternalOrder;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Contract;
 using Xamarin.Essentials;
 
 namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask

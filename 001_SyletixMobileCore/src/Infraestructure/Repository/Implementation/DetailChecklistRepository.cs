@@ -1,7 +1,5 @@
 using Syletix.Mobile.Core.Infraestructure.Domain;
 using Syletix.Mobile.Core.Infraestructure.Repository.Interfaces;
-using Syletix.Mobile.Core.Resources;
-using Syletix.Mobile.Core.Utils;
 using SyleBex.Repository;
 using System;
 using System.Collections.Generic;

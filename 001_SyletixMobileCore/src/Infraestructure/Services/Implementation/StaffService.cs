@@ -7,7 +7,6 @@ using Refit;
 using Xamarin.Essentials;
 
 using SyleBex.Services;
-using SyleBex.Utilities;
 using Syletix.Mobile.Core.Infraestructure.Support;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Infraestructure.RestServices;

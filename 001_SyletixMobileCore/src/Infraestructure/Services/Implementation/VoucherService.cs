@@ -88,7 +88,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
 
                 foreach (var voucher in vouchersToNotify)
                 {
-                    await _notificationService.Send(new Notification
+                    await _notificationService.Send(new Shiny.Notifications.Notification
                     {
                         Title = AppResources.AuthorizeVoucher,
                         Message = $"{voucher.VoucherType} #{voucher.Number}",

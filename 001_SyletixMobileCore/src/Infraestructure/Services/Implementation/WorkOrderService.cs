@@ -205,9 +205,9 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 IEnumerable<WorkOrderTaskResourceGetDto> resources = workOrders.SelectMany(w => w.Tasks).Where(t => !doNotRemoveWorkOrderTaskId.Any(d => d == t.Id)).SelectMany(x => x.Resources);
                 // Resource codes split one server list into tables: 1 goes to specialties, 2 to
                 // staff, and 3 or 4 to supplies.
-                await _workOrderTaskSpecialtyRepository.InsertList(resources.Where(r => r.Resource == 1).Select(r => r.MapToDomain()));
-                await _workOrderTaskStaffRepository.InsertList(resources.Where(r => r.Resource == 2).Select(r => r.MapToDomain()));
-                await _workOrderTaskSupplyRepository.InsertList(resources.Where(r => r.Resource == 3 || r.Resource == 4).Select(x => x.MapToDomain()));
+                await _workOrderTaskSpecialtyRepository.InsertList(resources.Where(r => r.Resource == 1).Select(WorkOrderTaskSpecialtyMapping.MapToDomain));
+                await _workOrderTaskStaffRepository.InsertList(resources.Where(r => r.Resource == 2).Select(WorkOrderTaskStaffMapping.MapToDomain));
+                await _workOrderTaskSupplyRepository.InsertList(resources.Where(r => r.Resource == 3 || r.Resource == 4).Select(WorkOrderTaskSupplyMapping.MapToDomain));
                 // Tasks with a null Attachments list are skipped so that SelectMany does not
                 // throw.
                 IEnumerable<Domain.Attachment> SelectManyInsertList = workOrders.SelectMany(w => w.Tasks).Where(t => t.Attachments != null).SelectMany(x => x.Attachments).Select(a => a.MapToDomain());

@@ -1,4 +1,3 @@
-using Syletix.Mobile.Core.Infraestructure.Attributes;
 using Syletix.Mobile.Core.Infraestructure.Domain;
 using Syletix.Mobile.Core.Infraestructure.Domain.Entities;
 using Syletix.Mobile.Core.Infraestructure.Enums;
@@ -7,9 +6,7 @@ using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Mappings;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask;
-using Syletix.Mobile.Core.Infraestructure.Util.NetworkUtils;
-using Syletix.Mobile.Core.Resources;
-using SyleBex.Extensions;
+using Syletix.Mobile.Core.Infraestructure.Services.Models.Attachment;
 using SyleBex.Services;
 using MvvmCross;
 using System;

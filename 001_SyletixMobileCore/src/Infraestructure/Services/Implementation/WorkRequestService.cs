@@ -202,7 +202,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
 
                         if (notify)
                         {
-                            await _notificationService.Send(new Notification
+                            await _notificationService.Send(new Shiny.Notifications.Notification
                             {
                                 Title = title,
                                 Message = message,
@@ -221,7 +221,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                     // has been made yet.
                     foreach (var wr in workRequestsToNotify.Where(w => (w.Parameter1Urgency == "S" || w.Parameter1Urgency == "D") && !w.Authorize.HasValue))
                     {
-                        await _notificationService.Send(new Notification
+                        await _notificationService.Send(new Shiny.Notifications.Notification
                         {
                             Title = wr.UrgencyLevelId != null ?
                                     (wr.Parameter3Urgency == "0" ? "⚠ " : "") + wr.UrgencyLevel :
@@ -277,7 +277,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 // staff member are listed; requests with no attendant are hidden.
                 if (user.SystemOptions.FirstOrDefault(s => s.Id == SystemParameter.WorkRequestOnlyAttendantCanAuthorizeEdit && s.Enabled) != null)
                 {
-                    list = list.Where(w => w.AttendantId.HasValue && w.AttendantId.Value == user.Staff.Id);
+                    list = list.Where(w => w.AttendantId.HasValue && w.AttendantId.Value == user.Staff.Id).ToList();
                 }
 
                 return list.OrderByDescending(o => o.CreatedDate).Select(s => WorkRequestMapping.MapToListItem(s)).ToList();

@@ -248,7 +248,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
         /// A null answers or supplies gives a null collection, not an empty one. Nested DTOs are
         /// rebuilt from the flat columns stored on the row.
         /// </summary>
-        public static ChecklistDetailDto MapToDetailDto(this ChecklistDetail detail, IEnumerable<ChecklistDetailAnswer> answers, IEnumerable<ChecklistSupply> supplies)
+        public static ChecklistDetailDto MapToDetailDto(this ChecklistDetail detail, IEnumerable<ChecklistDetailAnswer> answers = null, IEnumerable<ChecklistSupply> supplies = null)
         {
             return new ChecklistDetailDto
             {

@@ -1,5 +1,4 @@
 using Syletix.Mobile.Core.Infraestructure.Services.Models.Entity;
-using Syletix.Mobile.Core.Infraestructure.Services.Models.Security;
 using System.Text.Json.Serialization;
 
 namespace Syletix.Mobile.Core.Infraestructure.Services.Models.User

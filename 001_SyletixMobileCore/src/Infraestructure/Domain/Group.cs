@@ -1,0 +1,15 @@
+using SQLite;
+using SyleBex.Model;
+
+namespace Syletix.Mobile.Core.Infraestructure.Domain
+{
+    public class Group : IEntity
+    {
+        [PrimaryKey]
+        public int Id { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsAdmin { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using Syletix.Mobile.Core.Infraestructure.Domain;
+using System;
+using SyleBex.Repository;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
+{
+    /// <summary>
+    /// Work orders to be generated from work requests, linked to them by Guid.
+    /// </summary>
+    public interface IGenerateWorkOrderRepository : IBaseRepository<GenerateWorkOrder>
+    {
+        Task<List<GenerateWorkOrder>> GetAllUnsynchronized();
+
+        Task<GenerateWorkOrder> GetByGuid(Guid guid);
+
+        Task RemoveAllSynchronized();
+
+        /// <summary>
+        /// Deletes every record except the Guids in doNotRemove.
+        /// </summary>
+        Task RemoveAll(IEnumerable<Guid> doNotRemove);
+    }
+}

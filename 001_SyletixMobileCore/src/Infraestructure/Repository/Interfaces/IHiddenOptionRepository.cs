@@ -1,0 +1,15 @@
+using Syletix.Mobile.Core.Infraestructure.Domain;
+using SyleBex.Repository;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
+{
+    /// <summary>
+    /// Options hidden for the signed-in user.
+    /// </summary>
+    public interface IHiddenOptionRepository : IBaseRepository<HiddenOption>
+    {
+        Task<List<HiddenOption>> GetWorkOrderTaskFields();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Syletix.Mobile.Core.Infraestructure.Services.Models
+{
+    public class SupplierDto : EntityDto
+    {
+    }
+}
