@@ -76,7 +76,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                     throw new BusinessException(errors.First().Message, null);
 
                 return true;
-            }, forceSync: forceSync);
+            }, ServiceExecutionMode.Synchronization, forceSync);
         }
 
         public async Task<List<ProductivityNewListItem>> GetList()

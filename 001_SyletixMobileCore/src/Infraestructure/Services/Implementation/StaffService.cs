@@ -51,7 +51,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 await _staffRepository.InsertList(staffs.Select(s => s.MapToDomain()));
 
                 return true;
-            }, forceSync: forceSync);
+            }, ServiceExecutionMode.Synchronization, forceSync);
         }
 
         public async Task<IList<StaffDto>> GetAll()
