@@ -74,9 +74,8 @@ namespace Syletix.Mobile.Core.Services.Implementation
 
             return await ExecuteService(async () =>
             {
-                // Each layout id is wrapped in single quotes, so id 7 becomes '7', to suit a text
-                // IN list built by the repository.
-                return (await _assetRepository.GetAll(onlyShowInWorkRequest, layout?.Select(l => $"'{l.Id}'"))).Select(s => AssetMapping.MapToDto(s)).ToList();
+                // Each layout id goes as text, one parameter of the repository's IN list.
+                return (await _assetRepository.GetAll(onlyShowInWorkRequest, layout?.Select(l => l.Id.ToString()))).Select(s => AssetMapping.MapToDto(s)).ToList();
             }, ServiceExecutionMode.Query);
         }
 
