@@ -55,6 +55,7 @@ namespace Acr.UserDialogs
         public string Message { get; set; }
         public string OkText { get; set; }
         public string CancelText { get; set; }
+        public Action<bool> OnAction { get; set; }
     }
 
     public class ActionSheetOption

@@ -17,6 +17,7 @@ namespace Acr.UserDialogs
         IDisposable Toast(ToastConfig config);
         Task AlertAsync(string message, string title = null, string okText = null);
         Task AlertAsync(AlertConfig config);
+        IDisposable Confirm(ConfirmConfig config);
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null);
         IDisposable ActionSheet(ActionSheetConfig config);
         IDisposable DatePrompt(DatePromptConfig config);

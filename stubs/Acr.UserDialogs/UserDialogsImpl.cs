@@ -61,6 +61,12 @@ namespace Acr.UserDialogs
             return Task.FromResult(OnConfirm?.Invoke(config) ?? false);
         }
 
+        public virtual IDisposable Confirm(ConfirmConfig config)
+        {
+            config.OnAction?.Invoke(OnConfirm?.Invoke(config) ?? false);
+            return new Disposable(null);
+        }
+
         public virtual IDisposable ActionSheet(ActionSheetConfig config)
         {
             var option = OnActionSheet?.Invoke(config) ?? config.Cancel;

@@ -57,7 +57,7 @@ namespace Syletix.Mobile.Droid.Services.Receiver
                         // and the alarm cancelled.
                         var mobileOption = user?
                             .MobileOptions
-                            .FirstOrDefault(o => o.OptionId == (OptionMobile)MobileConfigurationDto.OptionMobile.MostVisitado);
+                            .FirstOrDefault(o => o.OptionId == OptionMobile.LocationUpdateTime);
 
                         // bool.Parse throws on any value other than "True" or "False" in any
                         // casing.

@@ -28,9 +28,9 @@ namespace Syletix.Mobile.Droid.Services.Worker
                 if (PermissionChecker.CheckSelfPermission(ApplicationContext, global::Android.Manifest.Permission.AccessFineLocation) == (int)global::Android.Content.PM.Permission.Granted)
                 {
                     var user = await Mvx.IoCProvider.Resolve<IUserService>().Get().ConfigureAwait(false);
-                    // A missing AlwaysShareMyLocation option counts as "False". Once sharing is
+                    // A missing LocationUpdateTime option counts as "False". Once sharing is
                     // off or permission is gone, the periodic job cancels itself.
-                    if (user is not null && bool.Parse(user.MobileOptions.FirstOrDefault(o => o.OptionId == Core.Infraestructure.Services.Models.User.OptionMobile.AlwaysShareMyLocation)?.Value ?? "False"))
+                    if (user is not null && bool.Parse(user.MobileOptions.FirstOrDefault(o => o.OptionId == Core.Infraestructure.Services.Models.User.OptionMobile.LocationUpdateTime)?.Value ?? "False"))
                         await Mvx.IoCProvider.Resolve<IStaffService>().SendLocation(true);
                     else
                         WorkManager.GetInstance(Platform.AppContext).CancelUniqueWork(UniqueId);

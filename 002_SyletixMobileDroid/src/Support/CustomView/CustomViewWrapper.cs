@@ -60,8 +60,8 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                 _customView.Type = type;
                 // Yes/no and label fields handle input in their own widgets, so their row
                 // container is neither clickable nor focusable.
-                _customView.Clickable = type != FieldType.YesOrNo && type != FieldType.Label;
-                _customView.Focusable = type != FieldType.YesOrNo && type != FieldType.Label;
+                _customView.Clickable = type != FieldType.Boolean && type != FieldType.Label;
+                _customView.Focusable = type != FieldType.Boolean && type != FieldType.Label;
                 return this;
             }
 
@@ -120,7 +120,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                 };
                 // Yes/no and Label fields get a title with a radio group or a text box below it;
                 // every other type gets an icon row with a label and a value.
-                if (_customView.Type != FieldType.YesOrNo && _customView.Type != FieldType.Label)
+                if (_customView.Type != FieldType.Boolean && _customView.Type != FieldType.Label)
                 {
                     // Types not matched below, such as Text or Time, keep the info icon; imageSrc2
                     // is read only for DateTime.
@@ -129,7 +129,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                     switch (_customView.Type)
                     {
                         case FieldType.Integer:
-                        case FieldType.Decimal:
+                        case FieldType.Double:
                             imageSrc = "ico_hashtag";
                             break;
                         case FieldType.Date:
@@ -139,8 +139,8 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                             imageSrc = "ico_calendar";
                             imageSrc2 = "ico_clock";
                             break;
-                        case FieldType.Combo:
-                        case FieldType.MultiCombo:
+                        case FieldType.Select:
+                        case FieldType.SelectMultiple:
                             imageSrc = "ico_bulleted_options";
                             break;
                     }
@@ -190,7 +190,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                     TextView valueTextView;
                     // Numbers are typed straight into an EditText; every other type shows
                     // read-only text and opens a picker through MainAction.
-                    if (_customView.Type == FieldType.Integer || _customView.Type == FieldType.Decimal)
+                    if (_customView.Type == FieldType.Integer || _customView.Type == FieldType.Double)
                     {
                         valueTextView = new EditText(_context)
                         {
@@ -220,7 +220,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                     container.SetBackgroundResource(_context.Resources.GetIdentifier("ripple", "drawable", _context.PackageName));
                     // Number rows get no click listener, so that taps reach the EditText instead
                     // of MainAction.
-                    if (_customView.Type != FieldType.Integer && _customView.Type != FieldType.Decimal)
+                    if (_customView.Type != FieldType.Integer && _customView.Type != FieldType.Double)
                     {
                         // MainAction must be set when Editable is true, or a tap will throw a
                         // NullReferenceException.
@@ -433,7 +433,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                 }
                 // Yes/no, Label and last fields end with a 1dp bottom border; other rows already
                 // draw their own separator.
-                if (_customView.LastView || _customView.Type == FieldType.Label || _customView.Type == FieldType.YesOrNo)
+                if (_customView.LastView || _customView.Type == FieldType.Label || _customView.Type == FieldType.Boolean)
                 {
                     View bottomSeparator = new View(_context)
                     {

@@ -1,8 +1,5 @@
-using Android.Animation;
 using Android.Views;
 using System;
-using static Android.Animation.ValueAnimator;
-using static Android.Animation.ValueAnimator.IAnimatorUpdateListener;
 
 namespace Syletix.Mobile.Droid.Support.Listener
 {

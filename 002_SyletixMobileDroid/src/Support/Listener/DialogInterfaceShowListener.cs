@@ -1,20 +1,22 @@
-using Android.Animation;
+using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Net;
 using Android.Widget;
+using Google.Android.Material.BottomSheet;
 using System;
-using static Android.Animation.ValueAnimator;
-using static Android.Animation.ValueAnimator.IAnimatorUpdateListener;
-using static Android.Provider.CalendarContract;
 
 namespace Syletix.Mobile.Droid.Support.Listener
 {
     /// <summary>
-    /// It implements IDialogInterfaceOnShowListener but declares no members of its own.
+    /// Opens a bottom sheet dialog fully expanded instead of at its peek height.
     /// </summary>
     public class DialogInterfaceShowListener : Java.Lang.Object, IDialogInterfaceOnShowListener
     {
+        public void OnShow(IDialogInterface dialog)
+        {
+            var bottomSheet = ((Dialog)dialog).FindViewById<FrameLayout>(Resource.Id.design_bottom_sheet);
+            BottomSheetBehavior.From(bottomSheet).State = BottomSheetBehavior.StateExpanded;
+        }
     }
 }

@@ -7,16 +7,13 @@ using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
-using Syletix.Mobile.Droid.ItemTemplateSelectors;
 using Google.Android.Material.FloatingActionButton;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.DroidX.RecyclerView;
-using MvvmCross.Platforms.Android.Binding.Binders;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
-using Syletix.Mobile.Droid.Support.Animations;
 
 
 namespace Syletix.Mobile.Droid.Views.Common

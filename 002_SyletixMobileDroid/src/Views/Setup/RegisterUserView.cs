@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Views;
 using Syletix.Mobile.Core.ViewModels;
-using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views;
 

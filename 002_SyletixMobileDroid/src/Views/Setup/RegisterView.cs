@@ -10,7 +10,6 @@ using Acr.UserDialogs;
 using MvvmCross.Platforms.Android.Views;
 using Android.Graphics.Drawables;
 using Syletix.Mobile.Core.Localization;
-using Syletix.Mobile.Core.ViewModels.Menu;
 
 namespace Syletix.Mobile.Droid.Views.Setup
 {

@@ -5,7 +5,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Syletix.Mobile.Core.ViewModels;
-using Syletix.Mobile.Core.ViewModels.Episode;
 using MvvmCross.DroidX.RecyclerView;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.AppCompat.Widget;

@@ -2,11 +2,7 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Syletix.Mobile.Core.Infraestructure.Services.Languages;
 using Syletix.Mobile.Core.ViewModels.WorkOrder;
-using Syletix.Mobile.Droid.Infraestructure.Converters.Array;
-using Syletix.Mobile.Droid.Infraestructure.Converters.ImageButton;
-using Syletix.Mobile.Droid.Infraestructure.Converters.Language;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
 

@@ -2,13 +2,7 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Syletix.Mobile.Core.Infraestructure.Services.Languages;
 using Syletix.Mobile.Core.ViewModels.WorkOrder;
-using Syletix.Mobile.Droid.Infraestructure.Converters.Array;
-using Syletix.Mobile.Droid.Infraestructure.Converters.EditTextView;
-using Syletix.Mobile.Droid.Infraestructure.Converters.ImageView;
-using Syletix.Mobile.Droid.Infraestructure.Converters.Language;
-using Syletix.Mobile.Droid.Infraestructure.Converters.TextView;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
 

@@ -7,7 +7,6 @@ using Android.Views;
 using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
-using Syletix.Mobile.Core.Support;
 using Syletix.Mobile.Core.ViewModels.WorkOrderTask;
 using Syletix.Mobile.Droid.Support.SwipeTouch;
 using Google.Android.Material.FloatingActionButton;

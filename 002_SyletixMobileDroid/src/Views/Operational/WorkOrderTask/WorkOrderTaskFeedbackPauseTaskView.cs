@@ -8,19 +8,15 @@ using MvvmCross.Presenters.Attributes;
 using MvvmCross.ViewModels;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.DroidX.RecyclerView;
-using Syletix.Mobile.Core.ViewModels.WorkOrderTask.Controller;
 using Acr.UserDialogs;
 using Android.Widget;
-using AndroidX.CardView.Widget;
 using AndroidX.RecyclerView.Widget;
 using Syletix.Mobile.Core.ViewModels.WorkOrder;
 using Syletix.Mobile.Droid.Support.SwipeTouch;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
-using Syletix.Mobile.Core.Infraestructure.Control.Helper;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using MvvmCross.Binding.BindingContext;
-using Syletix.Mobile.Core.Infraestructure.Helpers;
 
 namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
 {

@@ -46,19 +46,19 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
             set
             {
                 _messageType = value;
-                // Only Create and Approve change tab visibility. Other message types leave the
+                // Only ShowItems and HideItems change tab visibility. Other message types leave the
                 // tabs as they are. The staff tab is never hidden here.
-                if (_messageType == MessageType.Create || _messageType == MessageType.Approve)
+                if (_messageType == MessageType.ShowItems || _messageType == MessageType.HideItems)
                 {
                     // This needs the layout to be inflated already. The binding is applied only
                     // after SetContentView for that reason.
                     var tabLayout = FindViewById<TabLayout>(Resource.Id.tab_layout);
-                    tabLayout.GetTabAt(TabInstructiveIndex).View.Visibility = _messageType == MessageType.Create && ShowInstructive ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabSupplyIndex).View.Visibility = _messageType == MessageType.Create ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabToolIndex).View.Visibility = _messageType == MessageType.Create ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabSpecialtyIndex).View.Visibility = _messageType == MessageType.Create ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.Create && ShowAttachments ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.Create && ShowLocation ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabInstructiveIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowInstructive ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabSupplyIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabToolIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabSpecialtyIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowAttachments ? ViewStates.Visible : ViewStates.Gone;
+                    tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowLocation ? ViewStates.Visible : ViewStates.Gone;
                 }
             }
         }

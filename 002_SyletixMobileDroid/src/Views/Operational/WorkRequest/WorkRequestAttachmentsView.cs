@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using AndroidX.Core.Graphics.Drawable;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Droid.Views.Common;

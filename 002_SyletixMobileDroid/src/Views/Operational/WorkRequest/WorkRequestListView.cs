@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using AndroidX.Core.Graphics.Drawable;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Google.Android.Material.FloatingActionButton;

@@ -15,7 +15,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.CustomField;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.FieldConfiguration;
-using Syletix.Mobile.Core.Infraestructure.Support.Convertes;
+using Syletix.Mobile.Droid.Support.Converter;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Droid.Support.CustomView;
@@ -160,7 +160,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest{
 						.SetMainAction(index => ViewModel.CustomFieldDatePicker(index))
 						.SetSecondaryAction(index => ViewModel.CustomFieldTimePicker(index));
 				}
-				else if (fieldConfiguration.Type == FieldType.List || fieldConfiguration.Type == FieldType.ListMulti) {
+				else if (fieldConfiguration.Type == FieldType.Select || fieldConfiguration.Type == FieldType.SelectMultiple) {
 					customViewBuilder.SetMainAction(async index => await ViewModel.CustomFieldFindItem(index));
 				}
 				else if (fieldConfiguration.Type == FieldType.Boolean) {
@@ -176,7 +176,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest{
 
 				// Multi-select lists bind the Values collection and show it as one string through
 				// the converter.
-				if (fieldConfiguration.Type == FieldType.ListMulti) {
+				if (fieldConfiguration.Type == FieldType.SelectMultiple) {
 					customView.View.FindViewById<TextView>(customView.TextViewValueId1)
 						.Bind(targetBuilder, "Text", $"{nameof(ViewModel.CustomFields)}[{fieldIndex}].Values", new SplitListToStringValueConverter());
 				}

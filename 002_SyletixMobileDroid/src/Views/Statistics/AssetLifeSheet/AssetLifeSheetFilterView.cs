@@ -2,7 +2,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using Syletix.Mobile.Core.ViewModels.AssetLifeSheet;
 using MvvmCross.Binding.BindingContext;

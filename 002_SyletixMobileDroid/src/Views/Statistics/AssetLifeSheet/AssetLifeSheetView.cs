@@ -3,13 +3,11 @@ using Android.Views;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels.AssetLifeSheet;
 using Syletix.Mobile.Core.ViewModels;
-using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
-using MvvmCross.Plugin.Color.Platforms.Android;
 
 namespace Syletix.Mobile.Droid.Views.Statistics.AssetLifeSheet
 {

@@ -12,10 +12,11 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.FieldConfiguration
         DateTime = 7,
         Date = 8,
         /// <summary>
-        /// DatePart and TimePart are negative so they never collide with the positive values that
+        /// DatePart, TimePart and Label are negative so they never collide with the positive values that
         /// can be sent to or received from the server.
         /// </summary>
         DatePart = -7,
         TimePart = -8,
+        Label = -9,
     }
 }
