@@ -71,7 +71,24 @@ namespace Android.App
 
     public class Application : ContextWrapper
     {
+        public Application()
+        {
+        }
+
+        protected Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
+        {
+        }
+
         public static Context Context { get; }
+
+        public virtual void OnCreate()
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute
+    {
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -152,6 +169,7 @@ namespace Android.Content
     {
         public const string AlarmService = "alarm";
 
+        public virtual Java.IO.File CacheDir { get; }
         public virtual string PackageName { get; }
         public virtual Resources Resources { get; }
 
@@ -289,6 +307,17 @@ namespace Android.OS
     public static class Environment
     {
         public static string DirectoryDcim { get; } = "DCIM";
+    }
+
+    public class ParcelFileDescriptor : Java.Lang.Object
+    {
+        public static ParcelFileDescriptor Open(Java.IO.File file, ParcelFileMode mode) => new ParcelFileDescriptor();
+    }
+
+    [Flags]
+    public enum ParcelFileMode
+    {
+        ReadOnly = 268435456,
     }
 
     public static class SystemClock

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Mono.Android: Android.Graphics(.Drawables), Android.Text(.Method), Android.Util.
+// Stand-in for Xamarin.Android's Mono.Android: Android.Graphics(.Drawables, .Pdf), Android.Text(.Method), Android.Util.
 using System;
 using Android.Content.Res;
 
@@ -29,6 +29,17 @@ namespace Android.Graphics
     {
         public int Height { get; }
         public int Width { get; }
+
+        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap();
+
+        public void EraseColor(int c)
+        {
+        }
+
+        public sealed class Config : Java.Lang.Object
+        {
+            public static Config Argb8888 { get; } = new Config();
+        }
     }
 
     public class BitmapFactory : Java.Lang.Object
@@ -96,6 +107,14 @@ namespace Android.Graphics
         AntiAlias = 1,
     }
 
+    public class Matrix : Java.Lang.Object
+    {
+    }
+
+    public sealed class Rect : Java.Lang.Object
+    {
+    }
+
     public class RectF : Java.Lang.Object
     {
         public float CenterX() => 0;
@@ -119,6 +138,35 @@ namespace Android.Graphics
     public enum TypefaceStyle
     {
         Normal = 0,
+    }
+}
+
+namespace Android.Graphics.Pdf
+{
+    public enum PdfRenderMode
+    {
+        ForDisplay = 1,
+    }
+
+    public sealed class PdfRenderer : Java.Lang.Object
+    {
+        public PdfRenderer(Android.OS.ParcelFileDescriptor input)
+        {
+        }
+
+        public int PageCount { get; }
+
+        public Page OpenPage(int index) => new Page();
+
+        public sealed class Page : Java.Lang.Object
+        {
+            public int Height { get; }
+            public int Width { get; }
+
+            public void Render(Bitmap destination, Rect destClip, Matrix transform, PdfRenderMode renderMode)
+            {
+            }
+        }
     }
 }
 

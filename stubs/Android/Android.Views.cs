@@ -29,6 +29,8 @@ namespace Android.Views
         {
         }
 
+        public event EventHandler Click;
+        public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
 
         public Context Context { get; }
@@ -120,6 +122,11 @@ namespace Android.Views
             bool OnTouch(View v, MotionEvent e);
         }
 
+        public class LongClickEventArgs : EventArgs
+        {
+            public bool Handled { get; set; }
+        }
+
         public class TouchEventArgs : EventArgs
         {
             public MotionEvent Event { get; }
@@ -142,6 +149,10 @@ namespace Android.Views
         }
 
         public virtual View GetChildAt(int index) => null;
+
+        public virtual void RemoveAllViews()
+        {
+        }
 
         public class LayoutParams : Java.Lang.Object
         {
@@ -319,6 +330,10 @@ namespace Android.Widget
         }
 
         public ImageView(Context context) : base(context)
+        {
+        }
+
+        public void SetAdjustViewBounds(bool adjustViewBounds)
         {
         }
 

@@ -17,6 +17,11 @@ namespace Android.Runtime
     public sealed class GeneratedEnumAttribute : Attribute
     {
     }
+
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+    }
 }
 
 namespace Java.Lang

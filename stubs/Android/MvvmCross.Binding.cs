@@ -84,7 +84,11 @@ namespace MvvmCross.Binding.Bindings
 
 namespace MvvmCross.Binding.Bindings.Target
 {
-    public abstract class MvxTargetBinding : MvvmCross.Binding.Bindings.MvxBinding
+    public interface IMvxTargetBinding : IDisposable
+    {
+    }
+
+    public abstract class MvxTargetBinding : MvvmCross.Binding.Bindings.MvxBinding, IMvxTargetBinding
     {
         protected MvxTargetBinding(object target)
         {

@@ -545,6 +545,10 @@ void GenerateWorkOrder(Call c, JsonNode g, IEnumerable<JsonObject> requests)
     foreach (var request in requests)
     {
         var task = NewTask(nextTask++, order);
+        var layout = Rows("layouts").FirstOrDefault(l => S(l["id"]) == S(request["layoutId"]));
+        order["layoutId"] ??= S(layout?["id"]);
+        order["layout"] ??= S(layout?["path"]);
+        task["task"] = S(request["observations"]);
         SetAsset(task, Find("assets", "id", I(request["assetId"])));
         task["plannedDate"] = S(request["requiredDate"]) ?? Iso(DateTime.Today);
         task["workRequestId"] = I(request["id"]);

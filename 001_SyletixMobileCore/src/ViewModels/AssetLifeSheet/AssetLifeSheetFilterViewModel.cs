@@ -32,7 +32,7 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
         public LabelConfigurationDto Labels { get; set; }
         public bool ShowDateRange { get; set; }
 
-        public List<RadioButtonItem> InformationTypes { get; set; }
+        public List<RadioButtonItem> InformationTypes { get; set; } = new List<RadioButtonItem>();
 
         /// <summary>
         /// Only the life-sheet type uses the date range, so the setter toggles its visibility; the

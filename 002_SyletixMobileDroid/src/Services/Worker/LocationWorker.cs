@@ -3,6 +3,7 @@ using AndroidX.Core.Content;
 using AndroidX.Work;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using MvvmCross;
+using MvvmCross.Platforms.Android.Core;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -24,6 +25,9 @@ namespace Syletix.Mobile.Droid.Services.Worker
         /// </summary>
         public override ListenableWorker.Result DoWork()
         {
+            // WorkManager can start the process without any activity, so MvvmCross must be set
+            // up before IoC resolves the services.
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
             Task task = Task.Run(async () => {
                 if (PermissionChecker.CheckSelfPermission(ApplicationContext, global::Android.Manifest.Permission.AccessFineLocation) == (int)global::Android.Content.PM.Permission.Granted)
                 {

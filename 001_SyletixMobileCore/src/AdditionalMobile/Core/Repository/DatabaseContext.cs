@@ -27,7 +27,8 @@ namespace AdditionalMobile.Core.Repository
                     if (_connectionPath != path)
                     {
                         Directory.CreateDirectory(Constants.DataPath);
-                        _connection = new SQLiteAsyncConnection(path);
+                        // Without FullMutex, so that sqlite-net serializes the parallel syncs' transactions itself.
+                        _connection = new SQLiteAsyncConnection(path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
                         _connectionPath = path;
                     }
                     return _connection;

@@ -10,7 +10,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
     /// Shown as a tab page inside the activity hosting WorkOrderTaskFeedbackRootViewModel; the
     /// layout must contain the tabs and viewpager ids.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabs, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tab_layout, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
     public class WorkOrderTaskFeedbackAttachmentsView : AttachmentsView<WorkOrderTaskFeedbackAttachmentsViewModel>
     {
         /// <summary>

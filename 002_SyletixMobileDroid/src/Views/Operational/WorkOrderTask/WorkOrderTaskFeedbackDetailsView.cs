@@ -19,7 +19,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
     /// WorkOrderTaskFeedbackRootViewModel, using that activity's tab layout and view pager. The
     /// empty Title means the tab gets no caption from this attribute.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.material_tabs, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tab_layout, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
     public class WorkOrderTaskFeedbackDetailsView : MvxFragment<WorkOrderTaskFeedbackDetailsViewModel>
     {
         IMenuItem _saveButton;

@@ -23,7 +23,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
 
 	[MvxTabLayoutPresentation
 			(
-				TabLayoutResourceId = Resource.Id.tabLayout,
+				TabLayoutResourceId = Resource.Id.tab_layout,
 				ViewPagerResourceId = Resource.Id.viewpager,
 				Title = "",
 				ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel)

@@ -27,7 +27,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
     /// Tab page inside the WorkOrderTaskFeedbackRootViewModel activity that lists specialties, with
     /// an add button and swipe-left removal that can be undone.
     /// </summary>
-    [MvxTabLayoutPresentation(ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel), TabLayoutResourceId = Resource.Id.material_tabs, ViewPagerResourceId = Resource.Id.material_viewpager, Title = "")]
+    [MvxTabLayoutPresentation(ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel), TabLayoutResourceId = Resource.Id.tab_layout, ViewPagerResourceId = Resource.Id.viewpager, Title = "")]
     public class WorkOrderTaskFeedbackSpecialtyView : MvxFragment<WorkOrderTaskFeedbackSpecialtyViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -27,7 +27,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
 	/// </summary>
 	[MvxTabLayoutPresentation
 			(
-				TabLayoutResourceId = Resource.Id.tabLayout,
+				TabLayoutResourceId = Resource.Id.tab_layout,
 				ViewPagerResourceId = Resource.Id.viewpager,
 				Title = "",
 				ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel)

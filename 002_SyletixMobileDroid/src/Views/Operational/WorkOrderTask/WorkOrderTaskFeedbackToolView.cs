@@ -28,7 +28,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
     /// WorkOrderTaskSupplyDto items; adding runs NewMaterialCommand, and swipe-left removal can be
     /// undone.
     /// </summary>
-    [MvxTabLayoutPresentation(ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel), TabLayoutResourceId = Resource.Id.material_tabs, ViewPagerResourceId = Resource.Id.material_viewpager, Title = "")]
+    [MvxTabLayoutPresentation(ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel), TabLayoutResourceId = Resource.Id.tab_layout, ViewPagerResourceId = Resource.Id.viewpager, Title = "")]
     public class WorkOrderTaskFeedbackToolView : MvxFragment<WorkOrderTaskFeedbackToolViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -18,7 +18,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
     /// Shown as a tab in the feedback root activity's tab layout and view pager, and it only works
     /// inside that host.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.workordertaskfeedback_tablayout, ViewPagerResourceId = Resource.Id.workordertaskfeedback_viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tab_layout, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkOrderTaskFeedbackRootViewModel))]
     public class WorkOrderTaskInstructiveView : MvxFragment<WorkOrderTaskInstructiveViewModel>
     {
         

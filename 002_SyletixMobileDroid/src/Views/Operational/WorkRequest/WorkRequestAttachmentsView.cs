@@ -29,7 +29,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
     /// Shown as a tab inside the tab layout hosted by WorkRequestRootViewModel's activity. The tab
     /// title is empty.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabs, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkRequestRootViewModel))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.navigation, ViewPagerResourceId = Resource.Id.viewpager, Title = "", ActivityHostViewModelType = typeof(WorkRequestRootViewModel))]
     public class WorkRequestAttachmentsView : AttachmentsView<WorkRequestAttachmentsViewModel>
     {
         /// <summary>

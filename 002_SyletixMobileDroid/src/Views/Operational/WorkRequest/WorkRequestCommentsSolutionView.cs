@@ -13,7 +13,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
     /// Shown as a tab in the activity that hosts WorkRequestRootViewModel; the empty Title leaves
     /// the tab label to be set elsewhere.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tab_layout, 
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.navigation, 
         ViewPagerResourceId = Resource.Id.viewpager,
         Title = "", ActivityHostViewModelType = typeof(WorkRequestRootViewModel))]
     public class WorkRequestCommentsSolutionView : MvxFragment<WorkRequestCommentsSolutionViewModel>

@@ -14,7 +14,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
     /// Shown as a tab in the activity that hosts WorkRequestRootViewModel, next to the solution
     /// comments tab.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tab_layout,
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.navigation,
         ViewPagerResourceId = Resource.Id.viewpager,
         Title = "", ActivityHostViewModelType = typeof(WorkRequestRootViewModel))]
     public class WorkRequestDetailsView : MvxFragment<WorkRequestDetailsViewModel>

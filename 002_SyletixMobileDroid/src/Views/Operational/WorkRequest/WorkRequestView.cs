@@ -22,7 +22,7 @@ using Syletix.Mobile.Droid.Support.CustomView;
 
 namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest{
 	[MvxTabLayoutPresentation(
-		TabLayoutResourceId = Resource.Id.tabs,
+		TabLayoutResourceId = Resource.Id.navigation,
 		ViewPagerResourceId = Resource.Id.viewpager,
 		Title = "",
 		ActivityHostViewModelType = typeof(WorkRequestRootViewModel)
