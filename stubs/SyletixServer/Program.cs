@@ -384,7 +384,7 @@ void ApplyTask(JsonObject t, JsonObject p)
     }));
     if (Id(p, "workRequest") is int workRequestId)
         t["workRequestId"] = workRequestId;
-    if (Id(p, "activityToDate") is int activityId)
+    if (Id(p, "activityToDate") is int activityId && activityId > 0)
         t["activityToDateId"] = activityId;
 
     var asset = Find("assets", "id", Id(p, "asset"));

@@ -25,8 +25,8 @@ namespace Syletix.Mobile.Core.Services.Implementation
         }
 
         /// <summary>
-        /// Replaces the local supply catalog and the asset-supply links with the server's lists.
-        /// Both downloads finish before anything is removed, so a failed request keeps the old rows.
+        /// Replaces the local supply catalog (with the supplies bound to a structure) and the
+        /// asset-supply links with the server's lists. The downloads finish before anything is removed, so a failed request keeps the old rows.
         /// </summary>
         public override async Task<bool> Synchronize(bool forceSync = false, CurrentlySyncing currentlySyncing = null)
         {
@@ -39,9 +39,11 @@ namespace Syletix.Mobile.Core.Services.Implementation
 
                     var supplies = await service.GetAllSupplies(token);
                     var assetSupplies = await service.GetAllAssetsSupplies(token);
+                    // The supplies bound to an asset, part and task, which checklist details offer.
+                    var structureSupplies = await BuildRestClientService<IChecklistRestService>().GetSupplies(token);
 
                     await _supplyRepository.RemoveAll();
-                    await _supplyRepository.InsertList(supplies.Select(s => SupplyMapping.MapToDomain(s)));
+                    await _supplyRepository.InsertList(supplies.Concat(structureSupplies).Select(s => SupplyMapping.MapToDomain(s)));
 
                     await _assetSupplyRepository.RemoveAll();
                     await _assetSupplyRepository.InsertList(assetSupplies.Select(s => new AssetSupply

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using AdditionalMobile.Core.Repository;
 using Syletix.Mobile.Core.Infraestructure.Domain;
 using Syletix.Mobile.Core.Infraestructure.Repository.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.RestServices;
@@ -195,23 +196,34 @@ namespace Syletix.Mobile.Core.Services.Implementation
         }
 
         /// <summary>
-        /// Replaces the stored user and everything that comes with it. Group and staff are kept
+        /// Replaces the stored user and everything that comes with it in one transaction, so the
+        /// areas that sync at the same time never read a user half stored. Group and staff are kept
         /// on the user row itself.
         /// </summary>
         private async Task Store(UserGetDto user)
         {
-            await RemoveUser();
-
-            await _userRepository.Insert(user.MapToDomain());
-            await _permissionRepository.InsertList(user.Permissions.Select(p => p.MapToDomain()));
-            await _mobileConfigurationRepository.InsertList(user.MobileConfiguration.Select(m => m.MapToDomain()));
-            await _systemConfigurationRepository.InsertList(user.SystemConfiguration.Select(s => s.MapToDomain()));
-            await _hiddenOptionRepository.InsertList(user.HiddenOptions.Select(h => new HiddenOption { Id = h }));
-            await _userLayoutRepository.InsertList(user.Layout.Select(l => l.MapToUserLayoutDomain()));
-
             var labels = user.LabelConfiguration.MapToDomain();
-            if (labels != null)
-                await _labelRepository.Insert(labels);
+            var database = new DatabaseContext();
+            await database.CreateTables();
+            await DatabaseContext.Connection.RunInTransactionAsync(db =>
+            {
+                db.DeleteAll<User>();
+                db.DeleteAll<Permission>();
+                db.DeleteAll<MobileConfiguration>();
+                db.DeleteAll<SystemConfiguration>();
+                db.DeleteAll<HiddenOption>();
+                db.DeleteAll<UserLayout>();
+                db.DeleteAll<LabelConfiguration>();
+
+                db.Insert(user.MapToDomain());
+                db.InsertAll(user.Permissions.Select(p => p.MapToDomain()));
+                db.InsertAll(user.MobileConfiguration.Select(m => m.MapToDomain()));
+                db.InsertAll(user.SystemConfiguration.Select(s => s.MapToDomain()));
+                db.InsertAll(user.HiddenOptions.Select(h => new HiddenOption { Id = h }));
+                db.InsertAll(user.Layout.Select(l => l.MapToUserLayoutDomain()));
+                if (labels != null)
+                    db.Insert(labels);
+            });
         }
 
         private async Task RemoveUser()

@@ -25,6 +25,13 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
 
         private RadioButtonItem _informationType;
 
+        public AssetLifeSheetFilterViewModel(IMvxNavigationService navigationService, IAssetService assetService, ILabelService labelService)
+        {
+            _navigationService = navigationService;
+            _assetService = assetService;
+            _labelService = labelService;
+        }
+
         public UserDto CurrentUser { get; set; }
         public string DateFrom { get; set; }
         public string DateTo { get; set; }
@@ -149,13 +156,12 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
         {
             get
             {
-                // Same as the start-date picker: DateTo must already be a valid dd/MM/yyyy string
-                // before the prompt opens.
+                // Same as the start-date picker; with no DateTo yet the prompt opens on no date.
                 return new MvxCommand(() =>
                 {
                     UserDialogs.Instance.DatePrompt(new DatePromptConfig
                     {
-                        SelectedDate = DateTime.ParseExact(DateTo, "dd/MM/yyyy", CultureInfo.InvariantCulture),
+                        SelectedDate = string.IsNullOrEmpty(DateTo) ? (DateTime?)null : DateTime.ParseExact(DateTo, "dd/MM/yyyy", CultureInfo.InvariantCulture),
                         CancelText = AppResources.Cancel,
                         OnAction = (result) =>
                         {

@@ -364,7 +364,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
             _workOrderTask.PlannedDate = DateTime.ParseExact(PlannedDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             _workOrderTask.ExpectedDate = DateTime.ParseExact(PlannedDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
 
-            await ResponseBuilder.ExecuteAsync(async () =>
+            var saved = await ResponseBuilder.ExecuteAsync(async () =>
             {
                 // A task counts as a duplicate when asset, part and task ids all match an existing
                 // work order task. A traceable narrows the match only when one is selected, so
@@ -383,9 +383,9 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                 return true;
             }, true);
 
-            // Closing runs even when the duplicate check returned false, so the screen still
-            // closes and returns _workOrderTask although it was not saved.
-            await _navigationService.Close(this, _workOrderTask);
+            // The screen closes with the task only once it was saved, so a duplicate stays on the form.
+            if (saved)
+                await _navigationService.Close(this, _workOrderTask);
         });
 
         #endregion

@@ -42,11 +42,11 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Implementation
 
             // Delete and insert run in one transaction so a failure leaves the previous rows in
             // place.
-            await _db.RunInTransactionAsync(async _db =>
+            await _db.RunInTransactionAsync(_db =>
             {
-                await DbSet()
+                _db.Table<Notified>()
                     .Where(w => w.Entity == typeString)
-                    .DeleteAsync();
+                    .Delete();
 
                 _db.Insert(notified);
             });

@@ -30,7 +30,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
         }
 
         /// <summary>
-        /// The type is rebuilt as a nested DTO. IsDefault is not carried over to the DTO.
+        /// The type is rebuilt as a nested DTO.
         /// </summary>
         public static ParameterDto MapToDto (this Parameter param)
         {
@@ -46,7 +46,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
                 Parameter2 = param.Parameter2,
                 Parameter3 = param.Parameter3,
                 Parameter4 = param.Parameter4,
-                Parameter5=param.Parameter5
+                Parameter5=param.Parameter5,
+                IsDefault=param.IsDefault
             };
         }
     }

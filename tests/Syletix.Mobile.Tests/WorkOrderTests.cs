@@ -1,0 +1,294 @@
+using System.Text.Json.Nodes;
+using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
+using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrder;
+using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask;
+using Syletix.Mobile.Core.Localization;
+using Syletix.Mobile.Core.ViewModels.WorkOrder;
+using Syletix.Mobile.Core.ViewModels.WorkOrderTask;
+using Syletix.Mobile.Tests.Harness;
+using Xamarin.Essentials;
+using Xunit;
+using ZXing.Mobile;
+
+namespace Syletix.Mobile.Tests;
+
+/// <summary>Work orders, their tasks and the task feedback.</summary>
+public class WorkOrderTests
+{
+    // The sample's second work order (of another user) given to the technician too.
+    private static void TwoWorkOrders(JsonObject data) =>
+        data["workOrders"]["1"].AsArray().Add(data["workOrders"]["2"][0].DeepClone());
+
+    private static async Task<WorkOrderViewModel> OpenWorkOrder(AppHost host, int number)
+    {
+        var list = await host.Open<WorkOrderListViewModel>();
+        await Steps.Until(() => list.Items.Any(i => i.Number == number), "the work order list");
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(i => i.Number == number));
+        var workOrder = await host.Views.Get<WorkOrderViewModel>();
+        await Steps.Until(() => workOrder.Items?.Count > 0, "the task list");
+        return workOrder;
+    }
+
+    private static async Task<WorkOrderTaskFeedbackDetailsViewModel> OpenTask(AppHost host, WorkOrderViewModel workOrder, string task)
+    {
+        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
+        await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == task));
+        var root = await host.Views.Get<WorkOrderTaskFeedbackRootViewModel>();
+        await root.ShowInitialViewModelsCommand.ExecuteAsync(null);
+        await Steps.Until(() => host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().Except(shown).Any(), "the task's tabs");
+        var details = await host.Views.Get<WorkOrderTaskFeedbackDetailsViewModel>();
+        await Steps.Until(() => details.Initialized, "the task details");
+        return details;
+    }
+
+    private static async Task<JsonNode> ServerWorkOrder(AppHost host, int id) =>
+        (await host.Server.Get("/api/mobile/v2/workorders")).AsArray().Single(w => (int)w["id"] == id);
+
+    [Fact]
+    public async Task WorkOrderListSearchesFiltersAndFiltersByScannedAsset()
+    {
+        await using var host = await AppHost.SignedIn(editData: TwoWorkOrders);
+        var list = await host.Open<WorkOrderListViewModel>();
+        await Steps.Until(() => list.Items?.Count == 2, "the work order list");
+
+        list.SearchTerm = "boiler";
+        Assert.Equal(1002, Assert.Single(list.Items).Number);
+        list.SearchTerm = "";
+
+        var filtering = list.FilterWorkOrderCommand.ExecuteAsync();
+        var filter = await host.Views.Get<WorkOrderFilterViewModel>();
+        filter.Filter = filter.FilterOptions.Single(o => o.Value == "TODAY");
+        await filter.SaveCommand.ExecuteAsync();
+        await filtering;
+        await Steps.Until(() => list.Items.Count == 0, "today's work orders");
+        filtering = list.FilterWorkOrderCommand.ExecuteAsync();
+        filter = await host.Views.Get<WorkOrderFilterViewModel>();
+        Assert.Equal("TODAY", filter.Filter.Value);
+        filter.Filter = filter.FilterOptions.Single(o => o.Value == "ALL");
+        await filter.SaveCommand.ExecuteAsync();
+        await filtering;
+        await Steps.Until(() => list.Items.Count == 2, "all work orders");
+
+        MobileBarcodeScanner.OnScan = o => "https://plant.example/asset?key=B-1";
+        await list.ScanQRCommand.ExecuteAsync();
+        Assert.Equal(1002, Assert.Single(list.Items).Number);
+        MobileBarcodeScanner.OnScan = o => "X-404";
+        await list.ScanQRCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldNotFound, "Asset"), host.Toasts.Last());
+    }
+
+    [Fact]
+    public async Task WorkOrderIsEditedAndGetsANewTaskOnTheServer()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await OpenWorkOrder(host, 1001);
+        Assert.Equal(3, workOrder.Items.Count);
+
+        var editing = workOrder.EditWorkOrderCommand.ExecuteAsync();
+        var edit = await host.Views.Get<WorkOrderEditViewModel>();
+        await Steps.Until(() => edit.StartDate == "01/06/2025", "the work order's dates");
+        edit.EndDate = "01/06/2025";
+        await edit.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldEmptyError, "End"), host.Alerts.Last());
+        edit.EndTime = "07:00";
+        await edit.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.StartDateGreaterThanEndDateError, "Start", "End"), host.Alerts.Last());
+        edit.EndTime = "17:00";
+        edit.Details = "Monthly preventive, pump seal replaced";
+        await edit.SaveCommand.ExecuteAsync();
+        await editing;
+        var stored = await ServerWorkOrder(host, 1);
+        Assert.Equal("Monthly preventive, pump seal replaced", (string)stored["details"]);
+        Assert.Equal("2025-06-01T17:00:00", (string)stored["endDate"]);
+
+        var adding = workOrder.AddTaskCommand.ExecuteAsync();
+        var add = await host.Views.Get<WorkOrderAddTaskViewModel>();
+        await add.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldEmptyError, "Asset"), host.Alerts.Last());
+        await host.Pick(add.FindAssetCommand, "Pump P-101");
+        await host.Pick(add.FindPartCommand, "Motor");
+        await host.Pick(add.FindTaskCommand, "Inspect");
+        await host.Pick(add.FindUrgencyCommand, "Urgent");
+        await add.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.DuplicatedTask, "Task"), host.Alerts.Last());
+        Assert.True(host.Views.IsShown(add), "a refused task keeps its form open");
+        await host.Pick(add.FindTaskCommand, "Lubricate");
+        await add.SaveCommand.ExecuteAsync();
+        await adding;
+        var tasks = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
+        Assert.Contains(tasks, t => (string)t["task"] == "Lubricate" && (string)t["part"] == "Motor");
+        await Steps.Until(() => workOrder.Items.Count == 4, "the new task in the list");
+    }
+
+    [Fact]
+    public async Task ComplementaryTaskIsSignedByTheChosenStaff()
+    {
+        await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
+        Permissions.OnRequest = p => PermissionStatus.Granted;
+        var workOrder = await OpenWorkOrder(host, 1001);
+        var signOff = workOrder.Items.OfType<WorkOrderComplementaryTaskDto>().Single();
+
+        host.Dialogs.OnActionSheet = c => c.Options.Single(o => o.Text == AppResources.Done);
+        await workOrder.ItemSelectedCommand.ExecuteAsync(signOff);
+        var signature = await host.Views.Get<WorkOrderComplementaryTaskSignatureViewModel>();
+        await signature.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldEmptyError, AppResources.Staff), host.Toasts.Last());
+        await host.Pick(signature.FindStaffCommand, e => e.Id == 1);
+        signature.GetData = () => Task.FromResult<byte[]>(null);
+        await signature.SaveCommand.ExecuteAsync();
+        Assert.Equal(AppResources.EmptySignature, host.Toasts.Last());
+        signature.GetData = () => Task.FromResult(new byte[] { 137, 80, 78, 71 });
+        await signature.SaveCommand.ExecuteAsync();
+
+        await Steps.Until(() => host.Toasts.Contains(AppResources.Done), "the feedback");
+        var stored = (await ServerWorkOrder(host, 1))["complementaryTasks"][0];
+        Assert.True((bool)stored["realized"]);
+        Assert.Equal(1, (int)stored["staffId"]);
+    }
+
+    [Fact]
+    public async Task TaskFeedbackSendsResultsStaffSpecialtiesMaterialsAndTools()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await OpenWorkOrder(host, 1001);
+        var details = await OpenTask(host, workOrder, "Inspect");
+
+        var staff = await host.Views.Get<WorkOrderTaskFeedbackStaffViewModel>();
+        var adding = staff.NewStaffCommand.ExecuteAsync();
+        var addStaff = await host.Views.Get<WorkOrderTaskFeedbackAddStaffViewModel>();
+        await host.Pick(addStaff.FindStaffCommand, e => e.Id == 2);
+        addStaff.InsumedTimeHour = "1";
+        await addStaff.SaveCommand.ExecuteAsync();
+        await adding;
+
+        var specialties = await host.Views.Get<WorkOrderTaskFeedbackSpecialtyViewModel>();
+        adding = specialties.NewSpecialtyCommand.ExecuteAsync();
+        var addSpecialty = await host.Views.Get<WorkOrderTaskFeedbackAddSpecialtyViewModel>();
+        await host.Pick(addSpecialty.FindSpecialtyCommand, "Electrician");
+        addSpecialty.Amount = "1";
+        addSpecialty.ExpectedTimeHour = "2";
+        await addSpecialty.SaveCommand.ExecuteAsync();
+        await adding;
+
+        var tools = await host.Views.Get<WorkOrderTaskFeedbackToolViewModel>();
+        adding = tools.NewMaterialCommand.ExecuteAsync();
+        var addTool = await host.Views.Get<WorkOrderTaskFeedbackAddToolViewModel>();
+        await host.Pick(addTool.FindSupplyCommand, "Wrench set");
+        addTool.Necessary = "1";
+        await addTool.SaveCommand.ExecuteAsync();
+        await adding;
+
+        await host.Pick(details.FindFailureCommand, "Leak");
+        details.RealizationDateDate = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy");
+        details.RealizationDateTime = "10:00";
+        await details.SaveCommand.ExecuteAsync();
+        // The task's grease has no consumed quantity yet.
+        Assert.Contains(string.Format(AppResources.ConsumedEmptyError, "Grease"), host.Toasts);
+
+        var materials = await host.Views.Get<WorkOrderTaskFeedbackMaterialViewModel>();
+        var editing = materials.ItemSelectedCommand.ExecuteAsync(materials.Items.Single(m => m.Supply.Description == "Grease"));
+        var grease = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
+        grease.Consumed = "2";
+        await grease.SaveCommand.ExecuteAsync();
+        await editing;
+        adding = materials.NewMaterialCommand.ExecuteAsync();
+        var addMaterial = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
+        await host.Pick(addMaterial.FindSupplyCommand, "Seal kit");
+        addMaterial.Necessary = "1";
+        addMaterial.Consumed = "1";
+        await addMaterial.SaveCommand.ExecuteAsync();
+        await adding;
+
+        await details.SaveCommand.ExecuteAsync();
+        var task = (await ServerWorkOrder(host, 1))["tasks"].AsArray().Single(t => (int)t["id"] == 1);
+        Assert.StartsWith(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "T10:00", (string)task["realizationDate"]);
+        Assert.Equal("Leak", (string)task["failure"]);
+        var resources = task["resources"].AsArray();
+        Assert.Contains(resources, r => (int)r["resource"] == 2 && (int)r["entityId"] == 2);
+        Assert.Contains(resources, r => (int)r["resource"] == 1 && (int)r["entityId"] == 22);
+        Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 3 && (double)r["consumed"] == 1);
+        Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 1 && (double)r["consumed"] == 2);
+        Assert.Contains(resources, r => (int)r["resource"] == 4 && (int)r["entityId"] == 2);
+    }
+
+    [Fact]
+    public async Task TaskFeedbackMovesTheAssetToWhereItIsAndShowsTheInstructive()
+    {
+        await using var host = await AppHost.SignedIn(editData: d => d["tasks"][0]["details"] = "Check the seal first");
+        Permissions.OnRequest = p => PermissionStatus.Granted;
+        Geolocation.OnGetLocation = r => new Location(-34.5, -58.5);
+        var workOrder = await OpenWorkOrder(host, 1001);
+        var details = await OpenTask(host, workOrder, "Inspect");
+
+        var map = await host.Views.Get<WorkOrderTaskFeedbackMapViewModel>();
+        await map.UpdateLocation.ExecuteAsync();
+        var location = await host.Views.Get<Syletix.Mobile.Core.ViewModels.WorkOrderTaskFeedbackUpdateLocationViewModel>();
+        location.AssetLayoutState = location.AssetLayoutStates.Single(s => s.Value == "NO");
+        await location.SaveCommand.ExecuteAsync();
+        await details.SaveCommand.ExecuteAsync();
+        var pump = (await host.Server.Get("/api/mobile/v2/entities/assets")).AsArray().Single(a => (int)a["id"] == 1);
+        Assert.Equal((-34.5, -58.5), ((double)pump["latitude"], (double)pump["longitude"]));
+
+        var instructive = Assert.Single(host.Views.Shown.OfType<WorkOrderTaskInstructiveViewModel>());
+        Assert.Equal("Check the seal first", instructive.Instructive);
+    }
+
+    [Fact]
+    public async Task TaskTimeHistoryRecordsStartPauseAndFinish()
+    {
+        // The task's grease is already counted, so the task can be finished.
+        await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["tasks"][0]["resources"][2]["consumed"] = 2);
+        var workOrder = await OpenWorkOrder(host, 1001);
+        var details = await OpenTask(host, workOrder, "Inspect");
+        Assert.True(details.ShowPlay);
+
+        await details.PlayStopCommand.ExecuteAsync(true);
+        Assert.True(details.ShowStop);
+        await details.SaveCommand.ExecuteAsync();
+        Assert.Contains(host.Notifications.Notifications, n => n.Id == -300000001 && n.Payload["category"] == "RUNNING_TASK");
+        Assert.True(await host.Resolve<IWorkOrderService>().HasRunningTasks());
+
+        details = await OpenTask(host, workOrder, "Inspect");
+        Assert.True(details.ShowStop);
+        var stopping = details.PlayStopCommand.ExecuteAsync(false);
+        var pause = await host.Views.Get<WorkOrderTaskFeedbackPauseTaskViewModel>();
+        pause.Reason = "Waiting for parts";
+        await pause.SaveCommand.ExecuteAsync();
+        await stopping;
+        Assert.True(details.ShowPlay);
+        Assert.True(string.IsNullOrEmpty(details.RealizationDateDate));
+
+        await details.PlayStopCommand.ExecuteAsync(true);
+        stopping = details.PlayStopCommand.ExecuteAsync(false);
+        var stop = await host.Views.Get<WorkOrderTaskFeedbackPauseTaskViewModel>();
+        Assert.NotSame(pause, stop);
+        await stop.StopItemClickCommand.ExecuteAsync();
+        await stop.SaveCommand.ExecuteAsync();
+        await stopping;
+        Assert.Equal(DateTime.Today.ToString("dd/MM/yyyy"), details.RealizationDateDate);
+        Assert.False(details.ShowPlay || details.ShowStop);
+
+        await details.SaveCommand.ExecuteAsync();
+        Assert.DoesNotContain(host.Notifications.Notifications, n => n.Id == -300000001);
+        Assert.False(await host.Resolve<IWorkOrderService>().HasRunningTasks());
+        var task = (await ServerWorkOrder(host, 1))["tasks"].AsArray().Single(t => (int)t["id"] == 1);
+        Assert.NotNull((string)task["realizationDate"]);
+        var history = task["timeHistory"].AsArray();
+        Assert.Equal(2, history.Count);
+        Assert.Contains(history, h => (string)h["reason"] == "Waiting for parts" && (int)h["staffId"] == 1);
+    }
+
+    [Fact]
+    public async Task TasksAreOfferedInOrderAndMultipleFeedbackNeedsASelection()
+    {
+        await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
+        var workOrder = await OpenWorkOrder(host, 1001);
+
+        // An initial complementary task comes before the work.
+        await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().First());
+        Assert.DoesNotContain(host.Views.Shown, v => v is WorkOrderTaskFeedbackRootViewModel);
+
+        await workOrder.MultipleFeedback.ExecuteAsync();
+        Assert.Equal(AppResources.NoTasksSelectedForFeedback, host.Toasts.Last());
+    }
+}
