@@ -232,7 +232,7 @@ namespace Syletix.Mobile.Core.ViewModels
                             UserDialogs.Instance.Toast(new ToastConfig(AppResources.ServerTimedOut).SetDuration(3000).SetBackgroundColor(Color.Black));
                             break;
                         default:
-                            UserDialogs.Instance.Toast(new ToastConfig(AppResources.UnexpectedError).SetDuration(3000).SetBackgroundColor(Color.Black));
+                            UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.UnexpectedError, exception.InnerException.Message)).SetDuration(3000).SetBackgroundColor(Color.Black));
                             break;
                     }
                 }

@@ -686,7 +686,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         // device's local clock.
                         if (realizationDate > DateTime.Now)
                         {
-                            UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.FieldEmptyError, AppResources.RealizationDateGreaterThanTodayError)).SetDuration(3000).SetBackgroundColor(Color.Orange));
+                            UserDialogs.Instance.Toast(new ToastConfig(AppResources.RealizationDateGreaterThanTodayError).SetDuration(3000).SetBackgroundColor(Color.Orange));
                             return true;
                         }
 
