@@ -240,7 +240,7 @@ namespace Syletix.Mobile.Example
             return Task.Run(() => property.SetValue(target, value));
         }
 
-        internal static Task ExecuteCommand(ICommand command, object parameter)
+        public static Task ExecuteCommand(ICommand command, object parameter)
         {
             if (command is IMvxAsyncCommand asyncCommand)
                 return asyncCommand.ExecuteAsync(parameter);
@@ -271,7 +271,6 @@ namespace Syletix.Mobile.Example
             if (int.TryParse(text, out var number) && number >= 1)
             {
                 var item = ConsolePresenter.Lists(target)
-                    .Select(list => (list.Name, Items: list.Items))
                     .Where(list => list.Items.Count >= number && type.IsInstanceOfType(list.Items[number - 1]))
                     .OrderByDescending(list => propertyName != null && list.Name.StartsWith(propertyName, StringComparison.OrdinalIgnoreCase))
                     .Select(list => list.Items[number - 1])
@@ -712,15 +711,7 @@ namespace Syletix.Mobile.Example
         {
             foreach (var property in Properties(viewModel))
             {
-                object value;
-                try
-                {
-                    value = property.GetValue(viewModel);
-                }
-                catch (Exception)
-                {
-                    continue;
-                }
+                var value = Read(property, viewModel);
                 if (value is IEnumerable list && !(value is string) && !(value is byte[]))
                     yield return (property.Name, list.Cast<object>().ToList());
             }

@@ -110,8 +110,6 @@ namespace MvvmCross.Binding.Bindings.Target
         {
         }
 
-        public override MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
-
         public override void SetValue(object value)
         {
             SetValueImpl(Target, value);

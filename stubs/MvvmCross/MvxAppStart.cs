@@ -13,26 +13,13 @@ namespace MvvmCross.ViewModels
     {
         protected MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
         {
-            Application = application;
             NavigationService = navigationService;
         }
-
-        protected IMvxApplication Application { get; }
 
         protected IMvxNavigationService NavigationService { get; }
 
         public virtual Task StartAsync(object hint = null) => NavigateToFirstViewModel(hint);
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);
-    }
-
-    public class MvxAppStart<TViewModel> : MvxAppStart where TViewModel : IMvxViewModel
-    {
-        public MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
-            : base(application, navigationService)
-        {
-        }
-
-        protected override Task NavigateToFirstViewModel(object hint = null) => NavigationService.Navigate<TViewModel>();
     }
 }

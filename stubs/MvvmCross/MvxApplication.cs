@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace MvvmCross.ViewModels
 {
@@ -24,16 +23,8 @@ namespace MvvmCross.ViewModels
         /// The concrete classes of the app's assembly (the assembly of the derived class) that have a
         /// public constructor.
         /// </summary>
-        protected virtual IEnumerable<Type> CreatableTypes() => CreatableTypes(GetType().Assembly);
-
-        protected virtual IEnumerable<Type> CreatableTypes(Assembly assembly)
-            => assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t.GetConstructors().Length > 0);
-
-        protected void RegisterAppStart<TViewModel>() where TViewModel : IMvxViewModel
-        {
-            Mvx.IoCProvider.RegisterSingleton<IMvxApplication>(this);
-            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMvxAppStart, MvxAppStart<TViewModel>>();
-        }
+        protected virtual IEnumerable<Type> CreatableTypes()
+            => GetType().Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t.GetConstructors().Length > 0);
 
         protected void RegisterCustomAppStart<TMvxAppStart>() where TMvxAppStart : class, IMvxAppStart
         {

@@ -17,22 +17,14 @@ namespace MvvmCross.Commands
     }
 
     /// <summary>
-    /// Unless concurrent executions are allowed, the command cannot execute while it is running.
+    /// The command cannot execute while it is running.
     /// Execute starts the work without waiting for it; ExecuteAsync returns it.
     /// </summary>
     public abstract class MvxAsyncCommandBase : MvxCommandBase
     {
-        private readonly bool _allowConcurrentExecutions;
         private int _running;
 
-        protected MvxAsyncCommandBase(bool allowConcurrentExecutions)
-        {
-            _allowConcurrentExecutions = allowConcurrentExecutions;
-        }
-
-        public bool IsRunning => Volatile.Read(ref _running) > 0;
-
-        protected bool CanStart => _allowConcurrentExecutions || !IsRunning;
+        protected bool CanStart => Volatile.Read(ref _running) == 0;
 
         protected async Task Run(Func<Task> execute)
         {
@@ -55,8 +47,7 @@ namespace MvvmCross.Commands
         private readonly Func<Task> _execute;
         private readonly Func<bool> _canExecute;
 
-        public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null, bool allowConcurrentExecutions = false)
-            : base(allowConcurrentExecutions)
+        public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
         {
             _execute = execute;
             _canExecute = canExecute;
@@ -78,8 +69,7 @@ namespace MvvmCross.Commands
         private readonly Func<T, Task> _execute;
         private readonly Func<T, bool> _canExecute;
 
-        public MvxAsyncCommand(Func<T, Task> execute, Func<T, bool> canExecute = null, bool allowConcurrentExecutions = false)
-            : base(allowConcurrentExecutions)
+        public MvxAsyncCommand(Func<T, Task> execute, Func<T, bool> canExecute = null)
         {
             _execute = execute;
             _canExecute = canExecute;

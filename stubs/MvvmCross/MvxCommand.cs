@@ -6,14 +6,12 @@ namespace MvvmCross.Commands
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
         void Execute();
         bool CanExecute();
     }
 
     public interface IMvxCommand<T> : ICommand
     {
-        void RaiseCanExecuteChanged();
         void Execute(T parameter);
         bool CanExecute(T parameter);
     }
@@ -22,7 +20,7 @@ namespace MvvmCross.Commands
     {
         public event EventHandler CanExecuteChanged;
 
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        protected void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 
         /// <summary>
         /// A null parameter stands for the type's default value.

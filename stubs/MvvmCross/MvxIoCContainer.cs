@@ -15,38 +15,10 @@ namespace MvvmCross.IoC
             RegisterSingleton<IMvxIoCProvider>(this);
         }
 
-        public bool CanResolve<T>() where T : class => CanResolve(typeof(T));
-
-        public virtual bool CanResolve(Type type)
-        {
-            lock (_resolvers)
-                return _resolvers.ContainsKey(type);
-        }
-
         public T Resolve<T>() where T : class => (T)Resolve(typeof(T));
-
-        public virtual object Resolve(Type type)
-        {
-            Func<object> resolver;
-            lock (_resolvers)
-            {
-                if (!_resolvers.TryGetValue(type, out resolver))
-                    throw new InvalidOperationException($"No registration for {type.FullName}");
-            }
-            return resolver();
-        }
-
-        public void RegisterType<TInterface, TToConstruct>() where TInterface : class where TToConstruct : class, TInterface
-            => RegisterType(typeof(TInterface), typeof(TToConstruct));
-
-        public virtual void RegisterType(Type tInterface, Type tToConstruct)
-            => Register(tInterface, () => IoCConstruct(tToConstruct));
 
         public void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class
             => Register(typeof(TInterface), () => theObject);
-
-        public void RegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class
-            => RegisterSingleton(typeof(TInterface), theConstructor);
 
         /// <summary>
         /// Built on first resolve; a constructor that throws is tried again on the next resolve.
@@ -64,8 +36,6 @@ namespace MvvmCross.IoC
 
         public void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
             => RegisterSingleton(typeof(TInterface), () => IoCConstruct(typeof(TType)));
-
-        public T IoCConstruct<T>() where T : class => (T)IoCConstruct(typeof(T));
 
         /// <summary>
         /// Uses the public constructor with the most parameters that can all be resolved (or have
@@ -88,6 +58,23 @@ namespace MvvmCross.IoC
                 ? "no public constructor"
                 : "missing " + string.Join(", ", constructors[0].GetParameters().Where(p => !CanResolve(p.ParameterType)).Select(p => p.ParameterType.FullName));
             throw new InvalidOperationException($"Cannot construct {type.FullName}: {missing}");
+        }
+
+        private bool CanResolve(Type type)
+        {
+            lock (_resolvers)
+                return _resolvers.ContainsKey(type);
+        }
+
+        private object Resolve(Type type)
+        {
+            Func<object> resolver;
+            lock (_resolvers)
+            {
+                if (!_resolvers.TryGetValue(type, out resolver))
+                    throw new InvalidOperationException($"No registration for {type.FullName}");
+            }
+            return resolver();
         }
 
         private void Register(Type type, Func<object> resolver)

@@ -17,7 +17,6 @@ namespace MvvmCross.Plugin.Messenger
 
     public class MvxSubscriptionToken
     {
-        public Guid Id { get; } = Guid.NewGuid();
     }
 
     public interface IMvxMessenger

@@ -1,6 +1,5 @@
 // Stand-in for MvvmCross (MvvmCross.ViewModels.MvxNotifyPropertyChanged): raises PropertyChanged on the calling thread.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
@@ -28,15 +27,5 @@ namespace MvvmCross.ViewModels
         /// An empty property name tells listeners that every property changed.
         /// </summary>
         public virtual Task RaiseAllPropertiesChanged() => RaisePropertyChanged(string.Empty);
-
-        protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(storage, value))
-                return false;
-
-            storage = value;
-            RaisePropertyChanged(propertyName);
-            return true;
-        }
     }
 }

@@ -6,25 +6,22 @@ namespace MvvmCross.ViewModels
 {
     public class MvxNotifyTask
     {
-        private MvxNotifyTask(Task task, Action<Exception> onException)
-        {
-            Task = task;
-            TaskCompleted = MonitorTaskAsync(task, onException);
-        }
+        private readonly Task _task;
 
-        /// <summary>
-        /// The task itself (faults when it throws).
-        /// </summary>
-        public Task Task { get; }
+        private MvxNotifyTask(Task task)
+        {
+            _task = task;
+            TaskCompleted = MonitorTaskAsync(task);
+        }
 
         /// <summary>
         /// Completes when the task ends, whether it succeeded or threw; never faults.
         /// </summary>
         public Task TaskCompleted { get; }
 
-        public Exception Exception => Task.Exception?.InnerException;
+        public Exception Exception => _task.Exception?.InnerException;
 
-        public static MvxNotifyTask Create(Func<Task> asyncAction, Action<Exception> onException = null)
+        public static MvxNotifyTask Create(Func<Task> asyncAction)
         {
             Task task;
             try
@@ -35,18 +32,18 @@ namespace MvvmCross.ViewModels
             {
                 task = Task.FromException(ex);
             }
-            return new MvxNotifyTask(task, onException);
+            return new MvxNotifyTask(task);
         }
 
-        private static async Task MonitorTaskAsync(Task task, Action<Exception> onException)
+        // The exception stays readable through Exception.
+        private static async Task MonitorTaskAsync(Task task)
         {
             try
             {
                 await task;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                onException?.Invoke(ex);
             }
         }
     }

@@ -9,11 +9,10 @@ namespace Plugin.AudioRecorder
     public class AudioRecorderService
     {
         private const int SampleRate = 8000;
+        // Where the recording is written.
+        private static readonly string FilePath = Path.Combine(Path.GetTempPath(), "ARS_recording.wav");
         private TaskCompletionSource<string> _recording;
         private DateTime _started;
-
-        /// <summary>Where the recording is written.</summary>
-        public string FilePath { get; set; } = Path.Combine(Path.GetTempPath(), "ARS_recording.wav");
 
         public bool StopRecordingOnSilence { get; set; } = true;
 

@@ -1,5 +1,4 @@
 // Stand-in for Shiny.Notifications (INotificationManager and the platform's manager): keeps the notifications it shows.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -17,9 +16,7 @@ namespace Shiny.Notifications
 
     public enum CancelScope
     {
-        All,
-        DisplayedOnly,
-        Pending
+        All
     }
 
     /// <summary>
@@ -32,9 +29,6 @@ namespace Shiny.Notifications
         private int _lastId;
 
         public List<Notification> Notifications { get; } = new List<Notification>();
-
-        /// <summary>Called with each notification sent, after it is added to Notifications.</summary>
-        public Action<Notification> OnSend { get; set; }
 
         public Task<Channel> GetChannel(string channelId)
         {
@@ -64,7 +58,6 @@ namespace Shiny.Notifications
                 Notifications.RemoveAll(n => n.Id == notification.Id);
                 Notifications.Add(notification);
             }
-            OnSend?.Invoke(notification);
             return Task.CompletedTask;
         }
 
@@ -76,7 +69,7 @@ namespace Shiny.Notifications
         }
 
         /// <summary>
-        /// Nothing is ever scheduled, so every scope clears the shown notifications.
+        /// Clears the shown notifications (nothing is ever scheduled).
         /// </summary>
         public Task Cancel(CancelScope cancelScope = CancelScope.All)
         {

@@ -374,10 +374,10 @@ void ApplyTask(JsonObject t, JsonObject p)
     t["canceled"] = B(p["canceled"]) ?? false;
     t["assetStop"] = B(p["assetStop"]) ?? false;
     t["details"] = S(p["details"]);
-    Link(t, "failure", Id(p, "failure"), Param(Id(p, "failure")));
-    Link(t, "area", Id(p, "area"), Param(Id(p, "area")));
-    Link(t, "turn", Id(p, "shift"), Param(Id(p, "shift")));
-    Link(t, "project", Id(p, "project"), Param(Id(p, "project")));
+    Link(t, "failure", Id(p, "failure"));
+    Link(t, "area", Id(p, "area"));
+    Link(t, "turn", Id(p, "shift"));
+    Link(t, "project", Id(p, "project"));
     t["answers"] = ToArr(Items(p["answers"]).Select(a => new JsonObject
     {
         ["workOrderTaskId"] = taskId, ["answerId"] = I(a["id"]), ["answer"] = AnswerText(I(a["id"]))
@@ -654,10 +654,10 @@ Api("POST", V2 + "workrequests", c =>
         request["assetRecordReadings"] = B(asset?["recordReadings"]) ?? false;
         request["layoutId"] = GuidOf(p, "layout") ?? S(asset?["layoutId"]);
         var urgency = Param(Id(p, "urgencyLevel"));
-        Link(request, "urgencyLevel", Id(p, "urgencyLevel"), urgency);
+        Link(request, "urgencyLevel", Id(p, "urgencyLevel"));
         request["parameter1Urgency"] = S(urgency?["parameter1"]);
         request["parameter3Urgency"] = S(urgency?["parameter3"]);
-        Link(request, "project", Id(p, "project"), Param(Id(p, "project")));
+        Link(request, "project", Id(p, "project"));
         var petitioner = Find("staff", "id", Id(p, "petitioner") ?? I(c.User["staffId"]));
         request["staffId"] = I(petitioner?["id"]) ?? 0;
         request["staffName"] = S(petitioner?["names"]);
@@ -756,13 +756,13 @@ Api("POST", V2 + "productivity", c => Json(ToArr(Items(c.Body).Select(p =>
     news["informantId"] = Id(p, "petitioner") ?? 0;
     news["informantName"] = S(informant?["names"]);
     news["informantLastName"] = S(informant?["lastName"]);
-    Link(news, "stopReason", Id(p, "stopReason"), Param(Id(p, "stopReason")));
+    Link(news, "stopReason", Id(p, "stopReason"));
     news["inactivityTime"] = D(p["inactivityTime"]) ?? 0;
-    Link(news, "timeCode", Id(p, "timeCode"), Param(Id(p, "timeCode")));
+    Link(news, "timeCode", Id(p, "timeCode"));
     news["conversionHours"] = D(p["conversionHours"]);
     news["createdDate"] = Iso(T(p["createdDate"]) ?? DateTime.Now);
-    Link(news, "failure", Id(p, "failure"), Param(Id(p, "failure")));
-    Link(news, "movement", Id(p, "movement"), Param(Id(p, "movement")));
+    Link(news, "failure", Id(p, "failure"));
+    Link(news, "movement", Id(p, "movement"));
     news["observations"] = S(p["observations"]);
     news["workOrderId"] = I(p["woId"]);
     news["workOrderNumber"] = I(AllPerUser("workOrders").FirstOrDefault(w => I(w["id"]) == I(p["woId"]))?["number"]);

@@ -29,16 +29,15 @@ static class Store
     public static JsonObject Clone(JsonObject o) => o.DeepClone().AsObject();
     public static bool Eq(string? a, string? b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
-    static string? Raw(JsonNode? n) => n?.GetValueKind() switch
+    public static string? S(JsonNode? n) => n?.GetValueKind() switch
     {
         JsonValueKind.String => n.GetValue<string>(),
         JsonValueKind.Number or JsonValueKind.True or JsonValueKind.False => n.ToJsonString(),
         _ => null
     };
-    public static string? S(JsonNode? n) => Raw(n);
-    public static double? D(JsonNode? n) => double.TryParse(Raw(n), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : null;
+    public static double? D(JsonNode? n) => double.TryParse(S(n), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : null;
     public static int? I(JsonNode? n) => D(n) is double d ? (int)d : null;
-    public static bool? B(JsonNode? n) => bool.TryParse(Raw(n), out var b) ? b : null;
+    public static bool? B(JsonNode? n) => bool.TryParse(S(n), out var b) ? b : null;
     // The id of a posted reference such as "failure": {"id": 3}.
     public static int? Id(JsonNode? n, string key) => I((n?[key] as JsonObject)?["id"]);
     public static string? GuidOf(JsonNode? n, string key) => S((n?[key] as JsonObject)?["id"]);
@@ -57,11 +56,11 @@ static class Store
         ["year"] = d.Year, ["month"] = d.Month, ["day"] = d.Day, ["hour"] = d.Hour, ["minute"] = d.Minute, ["second"] = d.Second
     };
 
-    // Sets "<key>Id" and "<key>" (its description) from a catalog row.
-    public static void Link(JsonObject o, string key, int? id, JsonObject? row)
+    // Sets "<key>Id" and "<key>" (the description of that parameter).
+    public static void Link(JsonObject o, string key, int? id)
     {
         o[key + "Id"] = id;
-        o[key] = S(row?["description"]);
+        o[key] = S(Param(id)?["description"]);
     }
 
     public static JsonObject Result(string id, bool success = true, string? message = null) => new()

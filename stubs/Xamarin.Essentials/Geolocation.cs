@@ -17,34 +17,21 @@ namespace Xamarin.Essentials
 
     public enum GeolocationAccuracy
     {
-        Default,
-        Lowest,
-        Low,
-        Medium,
-        High,
-        Best
+        Medium
     }
 
     public class GeolocationRequest
     {
-        public GeolocationRequest()
-        {
-        }
-
         public GeolocationRequest(GeolocationAccuracy accuracy)
         {
             DesiredAccuracy = accuracy;
         }
 
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
+        public GeolocationAccuracy DesiredAccuracy { get; }
     }
 
     public class Location
     {
-        public Location()
-        {
-        }
-
         public Location(double latitude, double longitude)
         {
             Latitude = latitude;

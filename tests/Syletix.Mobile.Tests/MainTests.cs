@@ -115,7 +115,7 @@ public class MainTests
     }
 
     [Fact]
-    public async Task HomeSynchronizesAtOnceAndThenEveryMinute()
+    public async Task HomeSynchronizesAtOnceWhenItOpens()
     {
         await using var host = await AppHost.SignedIn(sync: false);
         Assert.Empty(await host.Resolve<IWorkOrderService>().GetList());

@@ -7,7 +7,6 @@ using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Core.ViewModels.AssetLifeSheet;
 using Syletix.Mobile.Core.ViewModels.Checklist;
-using Syletix.Mobile.Core.ViewModels.WorkOrder;
 using Syletix.Mobile.Core.ViewModels.WorkOrderTask;
 using Syletix.Mobile.Tests.Harness;
 using Xamarin.Essentials;
@@ -254,11 +253,7 @@ public class OtherTests
     {
         await using var host = await AppHost.SignedIn();
         Permissions.OnRequest = p => PermissionStatus.Granted;
-        var list = await host.Open<WorkOrderListViewModel>();
-        await Steps.Until(() => list.Items?.Count == 1, "the work order list");
-        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single());
-        var workOrder = await host.Views.Get<WorkOrderViewModel>();
-        await Steps.Until(() => workOrder.Items?.Count == 3, "the task list");
+        var workOrder = await host.OpenWorkOrder(1001);
         await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == "Lubricate"));
         var root = await host.Views.Get<WorkOrderTaskFeedbackRootViewModel>();
         await root.ShowInitialViewModelsCommand.ExecuteAsync(null);

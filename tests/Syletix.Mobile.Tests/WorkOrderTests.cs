@@ -19,16 +19,6 @@ public class WorkOrderTests
     private static void TwoWorkOrders(JsonObject data) =>
         data["workOrders"]["1"].AsArray().Add(data["workOrders"]["2"][0].DeepClone());
 
-    private static async Task<WorkOrderViewModel> OpenWorkOrder(AppHost host, int number)
-    {
-        var list = await host.Open<WorkOrderListViewModel>();
-        await Steps.Until(() => list.Items.Any(i => i.Number == number), "the work order list");
-        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(i => i.Number == number));
-        var workOrder = await host.Views.Get<WorkOrderViewModel>();
-        await Steps.Until(() => workOrder.Items?.Count > 0, "the task list");
-        return workOrder;
-    }
-
     private static async Task<WorkOrderTaskFeedbackDetailsViewModel> OpenTask(AppHost host, WorkOrderViewModel workOrder, string task)
     {
         var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
@@ -81,7 +71,7 @@ public class WorkOrderTests
     public async Task WorkOrderIsEditedAndGetsANewTaskOnTheServer()
     {
         await using var host = await AppHost.SignedIn();
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
         Assert.Equal(3, workOrder.Items.Count);
 
         var editing = workOrder.EditWorkOrderCommand.ExecuteAsync();
@@ -125,7 +115,7 @@ public class WorkOrderTests
     {
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
         Permissions.OnRequest = p => PermissionStatus.Granted;
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
         var signOff = workOrder.Items.OfType<WorkOrderComplementaryTaskDto>().Single();
 
         host.Dialogs.OnActionSheet = c => c.Options.Single(o => o.Text == AppResources.Done);
@@ -150,7 +140,7 @@ public class WorkOrderTests
     public async Task TaskFeedbackSendsResultsStaffSpecialtiesMaterialsAndTools()
     {
         await using var host = await AppHost.SignedIn();
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
         var details = await OpenTask(host, workOrder, "Inspect");
 
         var staff = await host.Views.Get<WorkOrderTaskFeedbackStaffViewModel>();
@@ -217,7 +207,7 @@ public class WorkOrderTests
         await using var host = await AppHost.SignedIn(editData: d => d["tasks"][0]["details"] = "Check the seal first");
         Permissions.OnRequest = p => PermissionStatus.Granted;
         Geolocation.OnGetLocation = r => new Location(-34.5, -58.5);
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
         var details = await OpenTask(host, workOrder, "Inspect");
 
         var map = await host.Views.Get<WorkOrderTaskFeedbackMapViewModel>();
@@ -238,7 +228,7 @@ public class WorkOrderTests
     {
         // The task's grease is already counted, so the task can be finished.
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["tasks"][0]["resources"][2]["consumed"] = 2);
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
         var details = await OpenTask(host, workOrder, "Inspect");
         Assert.True(details.ShowPlay);
 
@@ -282,7 +272,7 @@ public class WorkOrderTests
     public async Task TasksAreOfferedInOrderAndMultipleFeedbackNeedsASelection()
     {
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
-        var workOrder = await OpenWorkOrder(host, 1001);
+        var workOrder = await host.OpenWorkOrder(1001);
 
         // An initial complementary task comes before the work.
         await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().First());

@@ -4,7 +4,6 @@ using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Core.ViewModels.Common;
-using Syletix.Mobile.Core.ViewModels.WorkOrder;
 using Syletix.Mobile.Core.ViewModels.WorkRequest;
 using Syletix.Mobile.Tests.Harness;
 using Xamarin.Essentials;
@@ -193,11 +192,7 @@ public class WorkRequestTests
         await list.DeleteSwipedItemCommand.ExecuteAsync(request);
         Assert.DoesNotContain(await ServerRequests(host), w => (int)w["id"] == 2);
 
-        var workOrders = await host.Open<WorkOrderListViewModel>();
-        await Steps.Until(() => workOrders.Items?.Count == 1, "the work order list");
-        await workOrders.ItemSelectedCommand.ExecuteAsync(workOrders.Items.Single());
-        var workOrder = await host.Views.Get<WorkOrderViewModel>();
-        await Steps.Until(() => workOrder.Items?.Count == 3, "the task list");
+        var workOrder = await host.OpenWorkOrder(1001);
         var task = workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == "Lubricate");
         Assert.True(workOrder.RemoveItemCommand(task));
         Assert.DoesNotContain(task, workOrder.Items);

@@ -57,7 +57,7 @@ namespace Syletix.Mobile.Core.ViewModels
             States.Add(new RadioButtonItem {Caption = AppResources.Authorize, Value = "AUTHORIZE"});
             States.Add(new RadioButtonItem { Caption = AppResources.NotAuthorize, Value = "NOT_AUTHORIZE"});
 
-            // Defaults to the first option, "AUTHORIZE"; the save reads Authorize, set through AuthorizeValue.
+            // Defaults to the first option, "AUTHORIZE", as Authorize does; the save reads Authorize.
             State = States[0];
             
             this.RaiseAllPropertiesChanged();

@@ -7,8 +7,8 @@ using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 using Shiny.Notifications;
 using Syletix.Mobile.Core;
-using Syletix.Mobile.Core.Infraestructure.Services;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
+using Syletix.Mobile.Core.Services.Implementation;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Example.Services;
 using Xamarin.Essentials;
@@ -47,7 +47,7 @@ public sealed class AppHost : IAsyncDisposable
         var host = new AppHost(folder, await Server.Start(folder, editData));
 
         FileSystem.AppDataDirectory = Path.Combine(folder, "app");
-        Preferences.Set("domainUrl", host.Server.Url);
+        Preferences.Set(UserService.DomainUrlKey, host.Server.Url);
         Preferences.Set("deviceId", "demo-device");
         Preferences.Set("setupFinished", setupDone);
         UserDialogs.Instance = host.Dialogs;
@@ -58,8 +58,6 @@ public sealed class AppHost : IAsyncDisposable
         MediaPicker.OnCapturePhoto = null;
         Browser.LastOpened = null;
         Launcher.LastOpened = null;
-        // The core keeps the token of the last server it signed in to.
-        typeof(BaseService).GetField("_token", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
         var ioc = MvxSetup.InitializeFramework(host.Views);
         ioc.RegisterSingleton<INotificationManager>(host.Notifications);

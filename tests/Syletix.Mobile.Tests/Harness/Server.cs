@@ -32,7 +32,7 @@ public sealed class Server : IDisposable
             return Log.Any(l => l != null && l.Contains(text));
     }
 
-    public static string Setting(string key) =>
+    private static string Setting(string key) =>
         typeof(Server).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == key).Value;
 
     public static async Task<Server> Start(string folder, Action<JsonObject> editData = null)

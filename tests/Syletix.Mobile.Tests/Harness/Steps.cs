@@ -1,25 +1,22 @@
 using System.Windows.Input;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.ViewModels;
+using Syletix.Mobile.Core.ViewModels.WorkOrder;
+using Syletix.Mobile.Example;
 
 namespace Syletix.Mobile.Tests.Harness;
 
 /// <summary>
-/// What a user does on a screen: run a command and wait for it, pick from the entity finder.
+/// What a user does on a screen: run a command and wait for it, pick from the entity finder,
+/// open a work order.
 /// </summary>
 public static class Steps
 {
     /// <summary>
-    /// Runs the command and returns its work (commands exposed as ICommand start it and return).
+    /// Runs the command and returns its work (commands exposed as ICommand start it and return),
+    /// as the example host runs a typed command.
     /// </summary>
-    public static Task Run(this ICommand command, object parameter = null)
-    {
-        var executeAsync = command.GetType().GetMethods().FirstOrDefault(m => m.Name == "ExecuteAsync" && m.GetParameters().Length == 1);
-        if (executeAsync != null)
-            return (Task)executeAsync.Invoke(command, new[] { parameter });
-        command.Execute(parameter);
-        return Task.CompletedTask;
-    }
+    public static Task Run(this ICommand command, object parameter = null) => Program.ExecuteCommand(command, parameter);
 
     /// <summary>
     /// Runs a Find command and picks the first item that matches in the entity finder it opens.
@@ -34,6 +31,19 @@ public static class Steps
 
     public static Task Pick(this AppHost host, ICommand find, string description) =>
         host.Pick(find, e => e.Description == description);
+
+    /// <summary>
+    /// Opens the work order from the work order list, once its tasks are listed.
+    /// </summary>
+    public static async Task<WorkOrderViewModel> OpenWorkOrder(this AppHost host, int number)
+    {
+        var list = await host.Open<WorkOrderListViewModel>();
+        await Until(() => list.Items.Any(i => i.Number == number), "the work order list");
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(i => i.Number == number));
+        var workOrder = await host.Views.Get<WorkOrderViewModel>();
+        await Until(() => workOrder.Items?.Count > 0, "the task list");
+        return workOrder;
+    }
 
     /// <summary>
     /// Waits for what a screen does after a command returns (loads started and not awaited).

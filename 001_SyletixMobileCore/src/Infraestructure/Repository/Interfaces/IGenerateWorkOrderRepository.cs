@@ -13,8 +13,6 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
     {
         Task<List<GenerateWorkOrder>> GetAllUnsynchronized();
 
-        Task<GenerateWorkOrder> GetByGuid(Guid guid);
-
         Task RemoveAllSynchronized();
 
         /// <summary>

@@ -1,7 +1,5 @@
 using Syletix.Mobile.Core.Infraestructure.Domain;
 using SyleBex.Repository;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 
 namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
 {
@@ -10,6 +8,5 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
     /// </summary>
     public interface IHiddenOptionRepository : IBaseRepository<HiddenOption>
     {
-        Task<List<HiddenOption>> GetWorkOrderTaskFields();
     }
 }

@@ -37,10 +37,5 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models
                 Second = date.Second,
             };
         }
-
-        public static DateDto MapToDateDtoWithTime(this DateTime? date)
-        {
-            return date?.MapToDateDtoWithTime();
-        }
     }
 }
