@@ -94,11 +94,17 @@ public class SignInTests
     }
 
     [Fact]
-    public async Task RegisterCreatesAUserWhoCanSignIn()
+    public async Task SignUpInEvaluationModeCreatesAUserWhoSignsIn()
     {
-        await using var host = await AppHost.Start();
-        await host.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<RegisterUserViewModel, Syletix.Mobile.Core.Infraestructure.Services.Models.User.DomainDto>(
-            new Syletix.Mobile.Core.Infraestructure.Services.Models.User.DomainDto { DomainKey = "demo", Url = host.Server.Url });
+        // An evaluation site offers sign-up and takes any device.
+        await using var host = await AppHost.Start(editData: d =>
+        {
+            d["flags"]["valueMobile"] = "1";
+            d["settings"]["requireAuthorizedDevice"] = false;
+        });
+        var login = await host.Views.Get<LoginViewModel>();
+        Assert.True(login.ShowRegisterUser);
+        await login.GoToRegisterCommand.Run();
         var register = await host.Views.Get<RegisterUserViewModel>();
         register.Username = "maria";
         register.Password = "secret1";
@@ -112,15 +118,12 @@ public class SignInTests
         register.Email = "maria@example.org";
         await register.SignupCommand.ExecuteAsync();
 
-        var login = await host.Views.Get<LoginViewModel>();
-        login.Username = "maria@demo";
+        login = await host.Views.Get<LoginViewModel>();
+        login.Username = "maria";
         login.Password = "secret1";
-        string question = null;
-        host.Dialogs.OnConfirm = c => (question = c.Message) == null;
         await login.Login.Run();
-        // The server knows her password; her device still waits for an administrator.
-        Assert.Equal(string.Format(AppResources.InvalidDeviceId, "demo-device"), question);
-        Assert.DoesNotContain(AppResources.InvalidCredentials, host.Toasts);
+        await host.Views.Get<MainViewModel>();
+        Assert.Equal("Maria", (await host.Resolve<IUserService>().Get()).Staff.Names);
     }
 
     [Fact]

@@ -3,6 +3,8 @@ using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrder;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask;
 using Syletix.Mobile.Core.Localization;
+using Syletix.Mobile.Core.Messaging;
+using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Core.ViewModels.WorkOrder;
 using Syletix.Mobile.Core.ViewModels.WorkOrderTask;
 using Syletix.Mobile.Tests.Harness;
@@ -19,10 +21,16 @@ public class WorkOrderTests
     private static void TwoWorkOrders(JsonObject data) =>
         data["workOrders"]["1"].AsArray().Add(data["workOrders"]["2"][0].DeepClone());
 
-    private static async Task<WorkOrderTaskFeedbackDetailsViewModel> OpenTask(AppHost host, WorkOrderViewModel workOrder, string task)
+    private static async Task<WorkOrderTaskFeedbackDetailsViewModel> OpenTask(AppHost host, WorkOrderViewModel workOrder, string task, string part = null)
     {
         var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
-        await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == task));
+        await workOrder.ItemSelectedCommand.ExecuteAsync(workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == task && (part == null || t.Part.Description == part)));
+        return await ShowTabs(host, shown);
+    }
+
+    // The feedback's tabs, as the root view shows them, once the details are loaded.
+    private static async Task<WorkOrderTaskFeedbackDetailsViewModel> ShowTabs(AppHost host, List<WorkOrderTaskFeedbackDetailsViewModel> shown)
+    {
         var root = await host.Views.Get<WorkOrderTaskFeedbackRootViewModel>();
         await root.ShowInitialViewModelsCommand.ExecuteAsync(null);
         await Steps.Until(() => host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().Except(shown).Any(), "the task's tabs");
@@ -108,6 +116,10 @@ public class WorkOrderTests
         var tasks = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
         Assert.Contains(tasks, t => (string)t["task"] == "Lubricate" && (string)t["part"] == "Motor");
         await Steps.Until(() => workOrder.Items.Count == 4, "the new task in the list");
+
+        // A task added in the app has no expected time; its feedback opens all the same.
+        await OpenTask(host, workOrder, "Lubricate", "Motor");
+        await host.Views.Get<WorkOrderTaskFeedbackStaffViewModel>();
     }
 
     [Fact]
@@ -183,7 +195,12 @@ public class WorkOrderTests
         await editing;
         adding = materials.NewMaterialCommand.ExecuteAsync();
         var addMaterial = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
-        await host.Pick(addMaterial.FindSupplyCommand, "Seal kit");
+        // Found by its key, typed as it is printed.
+        var finding = addMaterial.FindSupplyCommand.Run();
+        var finder = await host.Views.Get<EntityFinderViewModel>();
+        finder.SearchTerm = "SK-1";
+        await finder.ItemSelectedCommand.ExecuteAsync(Assert.Single(finder.Items));
+        await finding;
         addMaterial.Necessary = "1";
         addMaterial.Consumed = "1";
         await addMaterial.SaveCommand.ExecuteAsync();
@@ -199,6 +216,26 @@ public class WorkOrderTests
         Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 3 && (double)r["consumed"] == 1);
         Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 1 && (double)r["consumed"] == 2);
         Assert.Contains(resources, r => (int)r["resource"] == 4 && (int)r["entityId"] == 2);
+    }
+
+    [Fact]
+    public async Task CancellingATaskKeepsItsFeedbackOpenUntilSavedWithDetails()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await host.OpenWorkOrder(1001);
+        var details = await OpenTask(host, workOrder, "Inspect");
+        var root = await host.Views.Get<WorkOrderTaskFeedbackRootViewModel>();
+
+        details.TaskState = details.TaskStates.Single(s => s.Value == "CANCELED");
+        Assert.True(host.Views.IsShown(root));
+        Assert.Equal(MessageType.HideItems, root.MessageType);
+        await details.SaveCommand.ExecuteAsync();
+        Assert.Contains(string.Format(AppResources.FieldEmptyError, AppResources.Details), host.Toasts);
+        details.Details = "No access to the pump room";
+        await details.SaveCommand.ExecuteAsync();
+        var task = (await ServerWorkOrder(host, 1))["tasks"].AsArray().Single(t => (int)t["id"] == 1);
+        Assert.True((bool)task["canceled"]);
+        Assert.False(host.Views.IsShown(root));
     }
 
     [Fact]
@@ -280,5 +317,26 @@ public class WorkOrderTests
 
         await workOrder.MultipleFeedback.ExecuteAsync();
         Assert.Equal(AppResources.NoTasksSelectedForFeedback, host.Toasts.Last());
+    }
+
+    [Fact]
+    public async Task MultipleFeedbackOfTwoTasksReachesTheServer()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await host.OpenWorkOrder(1001);
+        var tasks = workOrder.Items.OfType<WorkOrderTaskDto>().ToList();
+        await workOrder.EnterSelectMultipleCommand.ExecuteAsync(tasks[0]);
+        await workOrder.ItemSelectedCommand.ExecuteAsync(tasks[1]);
+        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
+        await workOrder.MultipleFeedback.ExecuteAsync();
+        var details = await ShowTabs(host, shown);
+
+        details.RealizationDateDate = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy");
+        details.RealizationDateTime = "09:00";
+        await details.SaveCommand.ExecuteAsync();
+        var stored = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
+        Assert.All(stored, t => Assert.StartsWith(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "T09:00", (string)t["realizationDate"]));
+        // The signed-in technician is the staff of both.
+        Assert.All(stored, t => Assert.Contains(t["resources"].AsArray(), r => (int)r["resource"] == 2 && (int)r["entityId"] == 1));
     }
 }

@@ -49,9 +49,9 @@ namespace Syletix.Mobile.Core.ViewModels
                     Items =
                         _allItems
                             .Where(g => g.Description.ToLower().Contains(_searchTerm.ToLower()) ||
-                                        (g.Type != null && g.Type.Description.Contains(_searchTerm.ToLower())) ||
+                                        (g.Type != null && g.Type.Description.ToLower().Contains(_searchTerm.ToLower())) ||
                                         (g.GetType().Equals(typeof(Core.Infraestructure.Services.Models.Entity.SupplyDto)) && ((Infraestructure.Services.Models.Entity.SupplyDto)g).PartCode.ToLower().Contains(_searchTerm.ToLower())) ||
-                                        (g.Key != null && g.Key.Contains(_searchTerm.ToLower())))
+                                        (g.Key != null && g.Key.ToLower().Contains(_searchTerm.ToLower())))
                             .OrderBy(x => x.Description)
                             .ToList();
                 }

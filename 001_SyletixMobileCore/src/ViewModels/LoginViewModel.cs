@@ -11,6 +11,7 @@ using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.User;
 using Syletix.Mobile.Core.Localization;
+using Syletix.Mobile.Core.Services.Implementation;
 using Syletix.Mobile.Core.ViewModels.Setup;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -153,7 +154,7 @@ namespace Syletix.Mobile.Core.ViewModels
                     else
                     {
                         Preferences.Set("domainKey", string.Empty);
-                        Preferences.Set("apiUrl", "https://api.example");
+                        Preferences.Set("apiUrl", Preferences.Get(UserService.DomainUrlKey, UserService.DefaultDomainUrl));
                     }
                     // Only the part before "@" is sent as the user name.
                     await _userService.Login(loginData[0], Password);
@@ -260,8 +261,8 @@ namespace Syletix.Mobile.Core.ViewModels
         });
 
         /// <summary>
-        /// Registration always targets the default API with an empty domain key.
+        /// Registration always targets the domain directory's address with an empty domain key.
         /// </summary>
-        public IMvxAsyncCommand GoToRegisterCommand => new MvxAsyncCommand(async () => await _navigationService.Navigate<RegisterUserViewModel, DomainDto>(new DomainDto{DomainKey = string.Empty, Url = "https://api.example"}));
+        public IMvxAsyncCommand GoToRegisterCommand => new MvxAsyncCommand(async () => await _navigationService.Navigate<RegisterUserViewModel, DomainDto>(new DomainDto{DomainKey = string.Empty, Url = Preferences.Get(UserService.DomainUrlKey, UserService.DefaultDomainUrl)}));
     }
 }

@@ -55,7 +55,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
             {
                 _taskState = value;
                 ShowHideItems(true);
-                _messenger.Publish(new RootTabMessage(this, value.Value == "CANCELED" ? MessageType.Close : MessageType.ShowItems));
+                _messenger.Publish(new RootTabMessage(this, value.Value == "CANCELED" ? MessageType.HideItems : MessageType.ShowItems));
             }
         }
         public RadioButtonItem AssetStop

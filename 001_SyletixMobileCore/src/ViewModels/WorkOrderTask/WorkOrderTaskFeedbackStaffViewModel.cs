@@ -85,9 +85,9 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
             }
             Items = new ObservableCollection<WorkOrderTaskStaffDto>(_items.OrderBy(s => s.NumberString));
             // Summed over all tasks and divided by the task count, so each staff row gets the
-            // average per-task expected time, e.g. tasks of 4 and 2 hours give 3. Throws if any
-            // task has no ExpectedTime.
-            var expectedTime = _workOrderTasks.Sum(t => t.ExpectedTime.Value);
+            // average per-task expected time, e.g. tasks of 4 and 2 hours give 3. A task with no
+            // ExpectedTime counts as 0.
+            var expectedTime = _workOrderTasks.Sum(t => t.ExpectedTime ?? 0);
             foreach (var task in _workOrderTasks)
             {
                 if (_deletedItems != null)

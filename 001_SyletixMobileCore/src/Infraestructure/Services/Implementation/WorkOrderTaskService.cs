@@ -253,8 +253,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 {
                     // Splits the reported time across tasks in proportion to expected time. For
                     // example, 4 hours reported on a task expecting 2 of 8 expected hours in total
-                    // gives 1 hour. Every task needs ExpectedTime and the total must be non-zero.
-                    workOrderTask.InsumedTime = workOrderTaskDto.InsumedTime * workOrderTask.ExpectedTime.Value / totalExpectedTime;
+                    // gives 1 hour. A task with no ExpectedTime counts as 0; with a zero total the
+                    // split is even.
+                    var share = totalExpectedTime > 0 ? (workOrderTask.ExpectedTime ?? 0) / totalExpectedTime : 1.0 / workOrderTasks.Count;
+                    workOrderTask.InsumedTime = workOrderTaskDto.InsumedTime * share;
                     if (workOrderTask.LaborCost != null)
                         workOrderTask.LaborCost = Math.Round(workOrderTask.LaborCost.Value / workOrderTasks.Count * 100) / 100;
                     if (workOrderTask.SupplyCost != null)
@@ -268,7 +270,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                         supply.Consumed = supply.Consumed / workOrderTasks.Count;
                     }
 
-                    staffs.ForEach(async staff =>
+                    foreach (var staff in staffs)
                     {
                         if (insumedTimeStaffEqualTask != null)
                         {
@@ -278,7 +280,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                             }
                             else
                             {
-                                staff.InsumedTime = staff.InsumedTime * workOrderTask.ExpectedTime / totalExpectedTime;
+                                staff.InsumedTime = staff.InsumedTime * share;
                             }
                         }
                         else if (automaticInsumedTimeStaff != null)
@@ -287,7 +289,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                             {
                                 // Scales the task time by the sum of all staff time on this task
                                 // before each staff member receives an equal share.
-                                workOrderTask.InsumedTime = totalStaffTime * workOrderTask.InsumedTime / totalExpectedTime;
+                                if (totalExpectedTime > 0)
+                                    workOrderTask.InsumedTime = totalStaffTime * workOrderTask.InsumedTime / totalExpectedTime;
                                 staff.InsumedTime = workOrderTask.InsumedTime / workOrderTasks.Count;
                             }
                             else
@@ -306,7 +309,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                         }
 
                         await _workOrderTaskStaffRepository.RemoveByWorkOrderTaskIdAndStaffId(workOrderTask.Id, staff.StaffId);
-                    });
+                    }
                 }
                 else
                 {
