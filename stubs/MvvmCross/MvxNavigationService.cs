@@ -59,12 +59,15 @@ namespace MvvmCross.Navigation
             return closed;
         }
 
-        public virtual async Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result)
+        /// <summary>
+        /// The result is handed back before the view closes, so the caller takes it before the
+        /// view underneath shows again.
+        /// </summary>
+        public virtual Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result)
         {
-            var closed = await _presenter.Close(viewModel);
             if (_results.TryRemove(viewModel, out var pending))
                 pending.TrySetResult(result);
-            return closed;
+            return _presenter.Close(viewModel);
         }
 
         /// <summary>

@@ -62,6 +62,18 @@ public class OtherTests
         Assert.True((bool)inspected["realized"]);
         Assert.Equal("OK", (string)inspected["answers"][0]["description"]);
         Assert.Equal("Bearing noise", (string)inspected["details"]);
+
+        // A second visit saves the detail's answer once.
+        checklist = await OpenChecklist(host);
+        feeding = checklist.ItemSelectedCommand.ExecuteAsync(checklist.Items.Single(i => i.Task.Description == "Inspect"));
+        feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
+        await Steps.Until(() => feedback.Initialized, "the feedback");
+        await feedback.SaveCommand.ExecuteAsync();
+        await feeding;
+        await checklist.SaveCommand.ExecuteAsync();
+        await Steps.Until(() => host.Views.Shown.OfType<ChecklistListViewModel>().Count() == 4, "the list after saving again");
+        inspected = (await host.Server.Get("/api/mobile/v2/checklists"))[0]["details"].AsArray().Single(d => (int)d["id"] == 1);
+        Assert.Equal("OK", (string)Assert.Single(inspected["answers"].AsArray())["description"]);
     }
 
     [Fact]
@@ -196,6 +208,11 @@ public class OtherTests
         Assert.Empty(reminders.Items);
         reminders.SearchTerm = "motor";
         Assert.Single(reminders.Items);
+
+        // A refresh that can't reach the server keeps them.
+        host.Server.Dispose();
+        await reminders.ForceSynchronizationCommand.ExecuteAsync();
+        Assert.Single(reminders.Items);
     }
 
     [Fact]
@@ -208,21 +225,25 @@ public class OtherTests
         Assert.Equal(string.Format(AppResources.FieldEmptyError, AppResources.DateFrom), host.Alerts.Last());
         await host.Pick(filter.FindAssetCommand, "Pump P-101");
         Assert.Equal("01/01/2024", filter.DateFrom);
-        host.Dialogs.OnDatePrompt = c => DateTime.Today;
-        await filter.OnDateToPickerCommand.Run();
+        // The attachments have no date range to fill in.
+        filter.InformationType = filter.InformationTypes.Single(t => t.Value == "ATTACHMENTS");
         await filter.SaveCommand.ExecuteAsync();
 
         var sheet = await host.Views.Get<AssetLifeSheetViewModel>();
-        Assert.Single(sheet.Items);
-
-        var filtering = sheet.FilterCommand.ExecuteAsync();
-        filter = await host.Views.Get<AssetLifeSheetFilterViewModel>();
-        filter.InformationType = filter.InformationTypes.Single(t => t.Value == "ATTACHMENTS");
-        await filter.SaveCommand.ExecuteAsync();
-        await filtering;
         var manual = Assert.IsType<AttachmentDto>(Assert.Single(sheet.Items));
         await sheet.ItemSelectedCommand.ExecuteAsync(manual);
         Assert.StartsWith("Pump P-101 manual", File.ReadAllText(Launcher.LastOpened));
+
+        var filtering = sheet.FilterCommand.ExecuteAsync();
+        filter = await host.Views.Get<AssetLifeSheetFilterViewModel>();
+        filter.InformationType = filter.InformationTypes.Single(t => t.Value == "LIFE_SHEET");
+        host.Dialogs.OnDatePrompt = c => new DateTime(2025, 1, 1);
+        await filter.OnDateFromPickerCommand.Run();
+        host.Dialogs.OnDatePrompt = c => DateTime.Today;
+        await filter.OnDateToPickerCommand.Run();
+        await filter.SaveCommand.ExecuteAsync();
+        await filtering;
+        Assert.IsNotType<AttachmentDto>(Assert.Single(sheet.Items));
     }
 
     [Fact]

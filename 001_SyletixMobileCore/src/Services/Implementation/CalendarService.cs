@@ -40,8 +40,8 @@ namespace Syletix.Mobile.Core.Services.Implementation
         }
 
         /// <summary>
-        /// Unlike the asset and group syncs, the local reminders are cleared before the token and
-        /// download, so a failed request leaves the table empty.
+        /// As the asset and group syncs, the local reminders are cleared only once the download
+        /// has come back, so a failed request keeps them.
         /// </summary>
         public override async Task<bool> Synchronize(bool forceSync, CurrentlySyncing currentlySyncing = null)
         {
@@ -49,11 +49,10 @@ namespace Syletix.Mobile.Core.Services.Implementation
             {
                 var client = BuildRestClientService<ICalendarRestService>();
 
-                await _calendarRepository.RemoveAll();
-
                 var token = await GetToken();
                 var reminders = await client.GetReminders(token);
 
+                await _calendarRepository.RemoveAll();
                 await _calendarRepository.InsertList(reminders.Select(s => s.MapToDomain()));
 
                 // Local Notification

@@ -130,13 +130,13 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
         {
             get
             {
-                // The picker opens on the current start date, so DateFrom must already hold a
-                // dd/MM/yyyy value or parsing throws.
+                // The picker opens on the current start date; with no DateFrom yet it opens on
+                // no date.
                 return new MvxCommand(() =>
                 {
                     UserDialogs.Instance.DatePrompt(new DatePromptConfig
                     {
-                        SelectedDate = DateTime.ParseExact(DateFrom, "dd/MM/yyyy", CultureInfo.InvariantCulture),
+                        SelectedDate = string.IsNullOrEmpty(DateFrom) ? (DateTime?)null : DateTime.ParseExact(DateFrom, "dd/MM/yyyy", CultureInfo.InvariantCulture),
                         CancelText = AppResources.Cancel,
                         OnAction = (result) =>
                         {
@@ -184,12 +184,12 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                 return new MvxAsyncCommand(async () =>
                 {
                     // Fields are checked in order (start date, end date, asset) and only the first
-                    // missing one is reported.
-                    if (string.IsNullOrEmpty(DateFrom))
+                    // missing one is reported; the dates only while the range is shown.
+                    if (ShowDateRange && string.IsNullOrEmpty(DateFrom))
                     {
                         await UserDialogs.Instance.AlertAsync(string.Format(AppResources.FieldEmptyError, AppResources.DateFrom));
                     }
-                    else if (string.IsNullOrEmpty(DateTo))
+                    else if (ShowDateRange && string.IsNullOrEmpty(DateTo))
                     {
                         await UserDialogs.Instance.AlertAsync(string.Format(AppResources.FieldEmptyError, AppResources.DateTo));
                     }
@@ -199,13 +199,13 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                     }
                     else
                     {
-                        // Both dates were checked as non-empty above, and the end date is not
+                        // A shown range was checked as non-empty above, and the end date is not
                         // compared with the start date here.
                         var result = new AssetLifeSheetFilterDto
                         {
                             InformationType = InformationType.Value,
-                            DateFrom = DateTime.ParseExact((DateFrom ?? ""), "dd/MM/yyyy", CultureInfo.InvariantCulture),
-                            DateTo = DateTime.ParseExact((DateTo ?? ""), "dd/MM/yyyy", CultureInfo.InvariantCulture),
+                            DateFrom = ShowDateRange ? DateTime.ParseExact((DateFrom ?? ""), "dd/MM/yyyy", CultureInfo.InvariantCulture) : (DateTime?)null,
+                            DateTo = ShowDateRange ? DateTime.ParseExact((DateTo ?? ""), "dd/MM/yyyy", CultureInfo.InvariantCulture) : (DateTime?)null,
                             Asset = SelectedAsset
                         };
 

@@ -406,8 +406,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
 
                         await _detailChecklistRepository.Update(detail);
 
-                        // New answer and supply rows are inserted and old rows are not removed
-                        // here. Saving the same detail twice can therefore store duplicates.
+                        // The detail's answer and supply rows are replaced, so saving the same
+                        // detail twice stores them once.
+                        await _answerByDetailChecklistRepository.RemoveList(await _answerByDetailChecklistRepository.GetAllByDetailId(detailDto.Id));
+                        await _checklistSupplyRepository.RemoveList(await _checklistSupplyRepository.GetByChecklistDetailId(detailDto.Id));
                         await _answerByDetailChecklistRepository.InsertList(detailDto.Answers
                             .Select(a => new ChecklistDetailAnswer
                             {
