@@ -551,6 +551,7 @@ void GenerateWorkOrder(Call c, JsonNode g, IEnumerable<JsonObject> requests)
         task["task"] = S(request["observations"]);
         SetAsset(task, Find("assets", "id", I(request["assetId"])));
         task["plannedDate"] = S(request["requiredDate"]) ?? Iso(DateTime.Today);
+        task["taskType"] = 1;
         task["workRequestId"] = I(request["id"]);
         task["workRequestNumber"] = I(request["number"]);
         task["workRequestDetails"] = S(request["observations"]);

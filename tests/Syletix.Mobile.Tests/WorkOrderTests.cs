@@ -111,6 +111,15 @@ public class WorkOrderTests
     }
 
     [Fact]
+    public async Task WorkOrderTasksAreSearchedByTheirType()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await host.OpenWorkOrder(1001);
+        workOrder.SearchTerm = "preventive";
+        Assert.Equal(2, workOrder.Items.Count);
+    }
+
+    [Fact]
     public async Task ComplementaryTaskIsSignedByTheChosenStaff()
     {
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
