@@ -359,6 +359,19 @@ void SetAsset(JsonObject task, JsonObject? asset)
     task["assetLayout"] = S(asset["layout"]);
 }
 
+// A task from a work request carries the request's number, details, generation date and petitioner.
+void SetWorkRequest(JsonObject task, JsonObject? request)
+{
+    if (request == null)
+        return;
+    task["workRequestId"] = I(request["id"]);
+    task["workRequestNumber"] = I(request["number"]);
+    task["workRequestDetails"] = S(request["observations"]);
+    task["workRequestGeneratedDate"] = S(request["generationDate"]);
+    task["petitionerName"] = S(request["staffName"]);
+    task["petitionerLastName"] = S(request["staffLastname"]);
+}
+
 // A posted task replaces the stored one's fields and child lists.
 void ApplyTask(JsonObject t, JsonObject p)
 {
@@ -382,8 +395,7 @@ void ApplyTask(JsonObject t, JsonObject p)
     {
         ["workOrderTaskId"] = taskId, ["answerId"] = I(a["id"]), ["answer"] = AnswerText(I(a["id"]))
     }));
-    if (Id(p, "workRequest") is int workRequestId)
-        t["workRequestId"] = workRequestId;
+    SetWorkRequest(t, Find("workRequests", "id", Id(p, "workRequest")));
     if (Id(p, "activityToDate") is int activityId && activityId > 0)
         t["activityToDateId"] = activityId;
 
@@ -552,12 +564,7 @@ void GenerateWorkOrder(Call c, JsonNode g, IEnumerable<JsonObject> requests)
         SetAsset(task, Find("assets", "id", I(request["assetId"])));
         task["plannedDate"] = S(request["requiredDate"]) ?? Iso(DateTime.Today);
         task["taskType"] = 1;
-        task["workRequestId"] = I(request["id"]);
-        task["workRequestNumber"] = I(request["number"]);
-        task["workRequestDetails"] = S(request["observations"]);
-        task["workRequestGeneratedDate"] = S(request["generationDate"]);
-        task["petitionerName"] = S(request["staffName"]);
-        task["petitionerLastName"] = S(request["staffLastname"]);
+        SetWorkRequest(task, request);
         task["projectId"] = I(request["projectId"]);
         task["project"] = S(request["project"]);
         task["assetStop"] = B(request["assetStop"]) ?? false;

@@ -120,6 +120,30 @@ public class WorkOrderTests
     }
 
     [Fact]
+    public async Task WorkOrderOpensAfterATaskIsAddedFromItsWorkRequest()
+    {
+        await using var host = await AppHost.SignedIn();
+        var requests = await host.Open<Syletix.Mobile.Core.ViewModels.WorkRequestListViewModel>();
+        await Steps.Until(() => requests.Items?.Count == 2, "the work request list");
+        await requests.EnterSelectMultipleCommand.ExecuteAsync(requests.Items.Single(i => i.Number == 1));
+        var generating = requests.CreateWorkOrderCommand.ExecuteAsync();
+        var generate = await host.Views.Get<Syletix.Mobile.Core.ViewModels.WorkRequest.WorkRequestGenerateWorkOrderViewModel>();
+        await Steps.Until(() => generate.Initialized, "the generation form");
+        await generate.SaveCommand.ExecuteAsync();
+        await generating;
+
+        var workOrder = await host.OpenWorkOrder(1003);
+        var adding = workOrder.AddTaskFromWorkRequestCommand.ExecuteAsync(workOrder.Items.Single());
+        var add = await host.Views.Get<WorkOrderAddTaskViewModel>();
+        await host.Pick(add.FindPartCommand, "Burner");
+        await host.Pick(add.FindTaskCommand, "Inspect");
+        await add.SaveCommand.ExecuteAsync();
+        await adding;
+        workOrder = await host.OpenWorkOrder(1003);
+        Assert.Equal(2, workOrder.Items.OfType<WorkOrderTaskDto>().Count(t => t.WorkRequest.Number == 1));
+    }
+
+    [Fact]
     public async Task ComplementaryTaskIsSignedByTheChosenStaff()
     {
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["complementaryTasks"][0]["initial"] = true);
