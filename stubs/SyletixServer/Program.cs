@@ -493,10 +493,8 @@ JsonObject SaveWorkOrder(Call c, JsonObject p)
     var order = Items(PerUser("workOrders", c.UserId)).FirstOrDefault(x => I(x["id"]) == I(p["id"]));
     if (order == null)
         return Fail(result, "Work order not found.");
-    if (T(p["startDate"]) is DateTime start)
-        order["startDate"] = Iso(start);
-    if (T(p["endDate"]) is DateTime end)
-        order["endDate"] = Iso(end);
+    order["startDate"] = Iso(T(p["startDate"]));
+    order["endDate"] = Iso(T(p["endDate"]));
     order["details"] = S(p["details"]);
     order["according"] = B(p["according"]);
     var tasks = (order["tasks"] ??= new JsonArray()).AsArray();
