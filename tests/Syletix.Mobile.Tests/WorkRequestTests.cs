@@ -38,8 +38,6 @@ public class WorkRequestTests
     {
         await using var host = await AppHost.SignedIn(editData: d =>
         {
-            // Its requests are located in the workshop.
-            d["categories"][1]["details"][0]["ids"] = "10000000-0000-0000-0000-000000000002";
             var categories = d["categories"].AsArray();
             var electrical = categories[1].DeepClone().AsObject();
             electrical["id"] = "c0000000-0000-0000-0000-000000000003";
