@@ -359,6 +359,19 @@ void SetAsset(JsonObject task, JsonObject? asset)
     task["assetLayout"] = S(asset["layout"]);
 }
 
+// A task from a work request carries the request's number, details, generation date and petitioner.
+void SetWorkRequest(JsonObject task, JsonObject? request)
+{
+    if (request == null)
+        return;
+    task["workRequestId"] = I(request["id"]);
+    task["workRequestNumber"] = I(request["number"]);
+    task["workRequestDetails"] = S(request["observations"]);
+    task["workRequestGeneratedDate"] = S(request["generationDate"]);
+    task["petitionerName"] = S(request["staffName"]);
+    task["petitionerLastName"] = S(request["staffLastname"]);
+}
+
 // A posted task replaces the stored one's fields and child lists.
 void ApplyTask(JsonObject t, JsonObject p)
 {
@@ -382,8 +395,7 @@ void ApplyTask(JsonObject t, JsonObject p)
     {
         ["workOrderTaskId"] = taskId, ["answerId"] = I(a["id"]), ["answer"] = AnswerText(I(a["id"]))
     }));
-    if (Id(p, "workRequest") is int workRequestId)
-        t["workRequestId"] = workRequestId;
+    SetWorkRequest(t, Find("workRequests", "id", Id(p, "workRequest")));
     if (Id(p, "activityToDate") is int activityId && activityId > 0)
         t["activityToDateId"] = activityId;
 
@@ -481,10 +493,8 @@ JsonObject SaveWorkOrder(Call c, JsonObject p)
     var order = Items(PerUser("workOrders", c.UserId)).FirstOrDefault(x => I(x["id"]) == I(p["id"]));
     if (order == null)
         return Fail(result, "Work order not found.");
-    if (T(p["startDate"]) is DateTime start)
-        order["startDate"] = Iso(start);
-    if (T(p["endDate"]) is DateTime end)
-        order["endDate"] = Iso(end);
+    order["startDate"] = Iso(T(p["startDate"]));
+    order["endDate"] = Iso(T(p["endDate"]));
     order["details"] = S(p["details"]);
     order["according"] = B(p["according"]);
     var tasks = (order["tasks"] ??= new JsonArray()).AsArray();
@@ -551,12 +561,8 @@ void GenerateWorkOrder(Call c, JsonNode g, IEnumerable<JsonObject> requests)
         task["task"] = S(request["observations"]);
         SetAsset(task, Find("assets", "id", I(request["assetId"])));
         task["plannedDate"] = S(request["requiredDate"]) ?? Iso(DateTime.Today);
-        task["workRequestId"] = I(request["id"]);
-        task["workRequestNumber"] = I(request["number"]);
-        task["workRequestDetails"] = S(request["observations"]);
-        task["workRequestGeneratedDate"] = S(request["generationDate"]);
-        task["petitionerName"] = S(request["staffName"]);
-        task["petitionerLastName"] = S(request["staffLastname"]);
+        task["taskType"] = 1;
+        SetWorkRequest(task, request);
         task["projectId"] = I(request["projectId"]);
         task["project"] = S(request["project"]);
         task["assetStop"] = B(request["assetStop"]) ?? false;
