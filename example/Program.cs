@@ -31,7 +31,7 @@ namespace Syletix.Mobile.Example
     /// <summary>
     /// The host on this machine, doing Android's part: it registers the platform services, runs
     /// the core's App and app start, and shows the view model on top as text. Typed lines set its
-    /// properties, run its commands or go back; dialogs, scans, the camera, the signature pad and
+    /// properties, run its commands or methods or go back; dialogs, scans, the camera, the signature pad and
     /// permissions are answered at the prompt. Options: --domain URL (the domain directory),
     /// --data FOLDER (the app's data), --device-id ID (this device's id, taken on the first
     /// start), --location LAT,LON (the device's position).
@@ -40,8 +40,10 @@ namespace Syletix.Mobile.Example
     {
         private const string Help =
             "  set NAME VALUE | NAME=VALUE  set a property (text, number, y/n, yyyy-MM-dd [HH:mm], enum name, or a list item by its\n" +
-            "                               number); NAME may be a path (WorkRequest.Observations)\n" +
-            "  run COMMAND [ARG]            run a command (ARG: a value or the number of a list item)\n" +
+            "                               number); NAME may be a path (WorkRequest.Observations), a number picking a list's\n" +
+            "                               item (CustomFields.1.Value)\n" +
+            "  run COMMAND [ARG]            run a command, or else the view model's method of that name (ARG: a value or the number\n" +
+            "                               of a list item)\n" +
             "  tab N                        show tab N of a tab screen\n" +
             "  back                         close the screen on top\n" +
             "  location LAT,LON | off       the device's position\n" +
@@ -190,8 +192,14 @@ namespace Syletix.Mobile.Example
         private static Task Run(object target, string text)
         {
             var (name, argument) = SplitFirst(text);
-            var property = Commands(target).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase))
-                ?? throw new ArgumentException($"No command {name}.");
+            var property = Commands(target).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            // No command of that name: the view model's method, as a view calls it (WorkOrderViewModel.RemoveItemCommand).
+            if (property == null)
+            {
+                var argumentType = ParameterType(Method(target, name));
+                var value = argument == "" || argumentType == null ? null : ToValue(target, argument, argumentType, null);
+                return Run(() => CallMethod(target, name, value) as Task ?? Task.CompletedTask);
+            }
             var command = (ICommand)property.GetValue(target);
             var type = ParameterType(command);
             var parameter = argument == "" || type == null ? null : ToValue(target, argument, type, null);
@@ -200,12 +208,16 @@ namespace Syletix.Mobile.Example
                 Say($"{property.Name} can't run now.");
                 return Task.CompletedTask;
             }
+            return Run(() => ExecuteCommand(command, parameter));
+        }
 
+        private static Task Run(Func<Task> work)
+        {
             var browser = Browser.LastOpened;
             var launcher = Launcher.LastOpened;
             return Task.Run(async () =>
             {
-                await ExecuteCommand(command, parameter);
+                await work();
                 // What the device would open in another app.
                 if (Browser.LastOpened != browser)
                     Say($"[browser] {Browser.LastOpened}");
@@ -220,14 +232,16 @@ namespace Syletix.Mobile.Example
             });
         }
 
-        private static Task Set(object target, string name, string text)
+        public static Task Set(object target, string name, string text)
         {
-            // A dotted name sets a property of an object the view model holds (WorkRequest.Observations).
+            // A dotted name sets a property of an object the view model holds (WorkRequest.Observations),
+            // a number picking a list's item (CustomFields.1.Value).
             var dot = name.LastIndexOf('.');
             if (dot > 0)
             {
                 foreach (var part in name.Substring(0, dot).Split('.'))
-                    target = target.GetType().GetProperties().FirstOrDefault(p => p.Name.Equals(part, StringComparison.OrdinalIgnoreCase))?.GetValue(target)
+                    target = (int.TryParse(part, out var number) && target is IEnumerable list ? list.Cast<object>().ElementAtOrDefault(number - 1)
+                        : target.GetType().GetProperties().FirstOrDefault(p => p.Name.Equals(part, StringComparison.OrdinalIgnoreCase))?.GetValue(target))
                         ?? throw new ArgumentException($"No object {part}.");
                 name = name.Substring(dot + 1);
             }
@@ -252,6 +266,25 @@ namespace Syletix.Mobile.Example
             command.Execute(parameter);
             return Task.CompletedTask;
         }
+
+        /// <summary>
+        /// Calls the view model's public method of that name with its one argument (a CancellationToken
+        /// gets none) and returns what it returns (its work, for an async one).
+        /// </summary>
+        public static object CallMethod(object viewModel, string name, object argument)
+        {
+            var method = Method(viewModel, name);
+            var arguments = method.GetParameters().Select(p => p.ParameterType == typeof(CancellationToken) ? CancellationToken.None : argument).ToArray();
+            return method.Invoke(viewModel, BindingFlags.DoNotWrapExceptions, null, arguments, null);
+        }
+
+        private static MethodInfo Method(object viewModel, string name)
+            => viewModel.GetType().GetMethods().FirstOrDefault(m => m.Name.Equals(name, StringComparison.OrdinalIgnoreCase) && !m.IsSpecialName
+                && m.GetParameters().Count(p => p.ParameterType != typeof(CancellationToken)) <= 1)
+                ?? throw new ArgumentException($"No command or method {name}.");
+
+        private static Type ParameterType(MethodInfo method)
+            => method.GetParameters().Select(p => p.ParameterType).FirstOrDefault(t => t != typeof(CancellationToken));
 
         internal static IEnumerable<PropertyInfo> Commands(object viewModel)
             => viewModel.GetType().GetProperties().Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0);

@@ -169,7 +169,7 @@ public class WorkRequestTests
         await host.Pick(request.FindProjectCommand, "Maintenance 2025");
         await request.SaveCommand.ExecuteAsync();
         Assert.Equal(string.Format(AppResources.FieldEmptyError, "Contact phone"), host.Toasts.Last());
-        request.CustomFields.Single().Value = "555-0199";
+        await request.Set("CustomFields.1.Value", "555-0199");
         await request.SaveCommand.ExecuteAsync();
 
         await Steps.Until(() => host.Toasts.Contains(AppResources.Done), "the save");
@@ -194,11 +194,11 @@ public class WorkRequestTests
 
         var workOrder = await host.OpenWorkOrder(1001);
         var task = workOrder.Items.OfType<WorkOrderTaskDto>().Single(t => t.Task.Description == "Lubricate");
-        Assert.True(workOrder.RemoveItemCommand(task));
+        Assert.True((bool)workOrder.Call("RemoveItemCommand", task));
         Assert.DoesNotContain(task, workOrder.Items);
         workOrder.UndoCommand.Execute(task.Id);
         Assert.Contains(workOrder.Items, t => t is WorkOrderTaskDto d && d.Id == task.Id);
-        workOrder.RemoveItemCommand(task);
+        workOrder.Call("RemoveItemCommand", task);
         await workOrder.DeleteSwipedItemCommand.ExecuteAsync(task);
         var tasks = (await host.Server.Get("/api/mobile/v2/workorders"))[0]["tasks"].AsArray();
         Assert.DoesNotContain(tasks, t => (string)t["task"] == "Lubricate");

@@ -7,8 +7,8 @@ using Syletix.Mobile.Example;
 namespace Syletix.Mobile.Tests.Harness;
 
 /// <summary>
-/// What a user does on a screen: run a command and wait for it, pick from the entity finder,
-/// open a work order.
+/// What a user does on a screen: run a command and wait for it, call a view's method, type a
+/// value, pick from the entity finder, open a work order.
 /// </summary>
 public static class Steps
 {
@@ -17,6 +17,17 @@ public static class Steps
     /// as the example host runs a typed command.
     /// </summary>
     public static Task Run(this ICommand command, object parameter = null) => Program.ExecuteCommand(command, parameter);
+
+    /// <summary>
+    /// Calls the view model's method as a view does (a swipe, a custom field's picker), as the
+    /// example host runs a typed name that is no command, and returns what it returns.
+    /// </summary>
+    public static object Call(this object viewModel, string method, object argument = null) => Program.CallMethod(viewModel, method, argument);
+
+    /// <summary>
+    /// Sets a property by its path as typed in the example host (CustomFields.1.Value).
+    /// </summary>
+    public static Task Set(this object viewModel, string path, string value) => Program.Set(viewModel, path, value);
 
     /// <summary>
     /// Runs a Find command and picks the first item that matches in the entity finder it opens.
