@@ -31,7 +31,7 @@ namespace Syletix.Mobile.Example
     /// <summary>
     /// The host on this machine, doing Android's part: it registers the platform services, runs
     /// the core's App and app start, and shows the view model on top as text. Typed lines set its
-    /// properties, run its commands or methods or go back; dialogs, scans, the camera, the signature pad and
+    /// properties, run its commands or methods or go back; dialogs, scans, the signature pad and
     /// permissions are answered at the prompt. Options: --domain URL (the domain directory),
     /// --data FOLDER (the app's data), --device-id ID (this device's id, taken on the first
     /// start), --location LAT,LON (the device's position).
@@ -54,7 +54,7 @@ namespace Syletix.Mobile.Example
         private static readonly object InputGate = new object();
         private static IMvxNavigationService _navigationService;
         private static Location _location;
-        // Dialogs waiting for an answer; a scanner or the camera covered the view.
+        // Dialogs waiting for an answer; a scanner covered the view.
         private static int _asking;
         private static bool _reappear;
 
@@ -110,7 +110,7 @@ namespace Syletix.Mobile.Example
         }
 
         /// <summary>
-        /// The dialogs, permissions, scanner and camera ask at the prompt; toasts and alerts are printed.
+        /// The dialogs, permissions and scanner ask at the prompt; toasts and alerts are printed.
         /// </summary>
         private static void AnswerAtThePrompt()
         {
@@ -139,12 +139,6 @@ namespace Syletix.Mobile.Example
                 _reappear = true;
                 var code = Dialog($"[scan] code ({string.Join(", ", scanOptions.PossibleFormats)}; empty = close the scanner)");
                 return string.IsNullOrEmpty(code) ? null : code;
-            };
-            MediaPicker.OnCapturePhoto = () =>
-            {
-                _reappear = true;
-                var path = Dialog("[camera] path of the photo (empty = cancel)");
-                return string.IsNullOrEmpty(path) ? null : Path.GetFullPath(path);
             };
         }
 
@@ -223,7 +217,7 @@ namespace Syletix.Mobile.Example
                     Say($"[browser] {Browser.LastOpened}");
                 if (Launcher.LastOpened != launcher)
                     Say($"[opened] {Launcher.LastOpened}");
-                // The view shows again once the scanner or camera closes.
+                // The view shows again once the scanner closes.
                 if (_reappear)
                 {
                     _reappear = false;

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross 8 data binding, value converters and presentation attributes (MvvmCross.Binding, MvvmCross.Converters, MvvmCross.Presenters.Attributes).
+// Stand-in for MvvmCross 8 data binding and presentation attributes (MvvmCross.Binding, MvvmCross.Presenters.Attributes).
 using System;
 using System.Globalization;
 using System.Linq.Expressions;
@@ -140,22 +140,6 @@ namespace MvvmCross.Binding.Bindings.Target
         public MvxPropertyInfoTargetBinding(object target, PropertyInfo targetPropertyInfo) : base(target, targetPropertyInfo)
         {
         }
-    }
-}
-
-namespace MvvmCross.Converters
-{
-    public interface IMvxValueConverter
-    {
-        object Convert(object value, Type targetType, object parameter, CultureInfo culture);
-    }
-
-    public abstract class MvxValueConverter<TFrom, TTo> : IMvxValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => Convert((TFrom)value, targetType, parameter, culture);
-
-        protected virtual TTo Convert(TFrom value, Type targetType, object parameter, CultureInfo culture) => default;
     }
 }
 

@@ -78,7 +78,7 @@ public class MainTests
         Assert.Equal("tech", account.User.UserName);
 
         await account.GoToHelp.Run();
-        Assert.StartsWith("http", Browser.LastOpened);
+        Assert.Equal("http://help.vendor.example/", Browser.LastOpened);
 
         await account.SendDiagnostic.Run();
         Assert.Contains(AppResources.DiagnosticsSent, host.Toasts);

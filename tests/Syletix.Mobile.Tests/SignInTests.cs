@@ -106,8 +106,13 @@ public class SignInTests
         Assert.True(login.ShowRegisterUser);
         await login.GoToRegisterCommand.Run();
         var register = await host.Views.Get<RegisterUserViewModel>();
-        register.Username = "maria";
+        register.Username = "tech";
         register.Password = "secret1";
+        register.ConfirmPassword = "secret1";
+        await register.SignupCommand.ExecuteAsync();
+        Assert.Equal("The user name is already taken.", host.Toasts.Last());
+
+        register.Username = "maria";
         register.ConfirmPassword = "secret2";
         await register.SignupCommand.ExecuteAsync();
         Assert.Equal(AppResources.PasswordMustCoincideError, host.Toasts.Last());
@@ -160,6 +165,12 @@ public class SignInTests
         var local = await host.Views.Get<SiteConfigViewModel>();
         Assert.NotSame(site, local);
         Assert.Equal(host.Server.Url, local.ApiUrl);
+        // A device the server refuses gets the authorization offer there too.
+        Preferences.Set("deviceId", "new-phone");
+        host.Dialogs.OnConfirm = c => true;
+        await local.GoToNextStep.ExecuteAsync();
+        Assert.Contains(AppResources.AuthRequestSentSuccessfully, host.Toasts);
+        Preferences.Set("deviceId", "demo-device");
         await local.GoToNextStep.ExecuteAsync();
         await host.Views.Get<MainViewModel>();
         Assert.Equal(1, (await host.Resolve<IUserService>().Get()).Id);

@@ -7,6 +7,7 @@ using Syletix.Mobile.Core.Messaging;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Core.ViewModels.WorkOrder;
 using Syletix.Mobile.Core.ViewModels.WorkOrderTask;
+using Syletix.Mobile.Core.ViewModels.WorkRequest;
 using Syletix.Mobile.Tests.Harness;
 using Xamarin.Essentials;
 using Xunit;
@@ -135,11 +136,11 @@ public class WorkOrderTests
     public async Task WorkOrderOpensAfterATaskIsAddedFromItsWorkRequest()
     {
         await using var host = await AppHost.SignedIn();
-        var requests = await host.Open<Syletix.Mobile.Core.ViewModels.WorkRequestListViewModel>();
+        var requests = await host.Open<WorkRequestListViewModel>();
         await Steps.Until(() => requests.Items?.Count == 2, "the work request list");
         await requests.EnterSelectMultipleCommand.ExecuteAsync(requests.Items.Single(i => i.Number == 1));
         var generating = requests.CreateWorkOrderCommand.ExecuteAsync();
-        var generate = await host.Views.Get<Syletix.Mobile.Core.ViewModels.WorkRequest.WorkRequestGenerateWorkOrderViewModel>();
+        var generate = await host.Views.Get<WorkRequestGenerateWorkOrderViewModel>();
         await Steps.Until(() => generate.Initialized, "the generation form");
         await generate.SaveCommand.ExecuteAsync();
         await generating;

@@ -98,29 +98,30 @@ public class WorkRequestTests
 
         await host.Pick(request.FindUrgencyCommand, "Normal");
         var attachments = await host.Views.Get<Syletix.Mobile.Core.ViewModels.WorkRequestAttachmentsViewModel>();
-        var photo = Path.Combine(host.Folder, "valve.jpg");
-        File.WriteAllBytes(photo, new byte[] { 255, 216, 255, 224 });
-        MediaPicker.OnCapturePhoto = () => photo;
-        await attachments.AttachPhoto.ExecuteAsync();
+        Permissions.OnRequest = p => PermissionStatus.Granted;
+        await attachments.AttachAudio.ExecuteAsync();
+        await attachments.StopRecordAudio.ExecuteAsync();
         Assert.Equal(2, attachments.Items.Count);
         await request.SaveCommand.ExecuteAsync();
 
         await Steps.Until(() => host.Toasts.Contains(AppResources.Done), "the save");
         var stored = (await ServerRequests(host)).Single(w => (int)w["id"] == 1);
         Assert.Equal("Normal", (string)stored["urgencyLevel"]);
-        Assert.Contains(stored["attachments"].AsArray(), a => (string)a["name"] == "valve.jpg" && (int)a["fileSize"] == 4);
+        Assert.Contains(stored["attachments"].AsArray(), a => ((string)a["name"]).StartsWith("AUD_"));
     }
 
     [Fact]
     public async Task SelectedWorkRequestsGenerateAWorkOrder()
     {
-        await using var host = await AppHost.SignedIn();
+        // The second request gets the required date that a selectable one needs.
+        await using var host = await AppHost.SignedIn(editData: d => d["workRequests"][1]["requiredDate"] = "2025-06-06T00:00:00");
         var list = await OpenList(host, 2);
         await list.CreateWorkOrderCommand.ExecuteAsync();
         Assert.Equal(AppResources.NoItemsSelected, host.Alerts.Last());
 
         await list.EnterSelectMultipleCommand.ExecuteAsync(list.Items.Single(i => i.Number == 1));
-        Assert.Single(list.SelectedItems);
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(i => i.Number == 2));
+        Assert.Equal(2, list.SelectedItems.Count);
         var generating = list.CreateWorkOrderCommand.ExecuteAsync();
         var generate = await host.Views.Get<WorkRequestGenerateWorkOrderViewModel>();
         await Steps.Until(() => generate.Initialized, "the generation form");
@@ -129,8 +130,7 @@ public class WorkRequestTests
 
         var workOrders = await host.Resolve<IWorkOrderService>().GetList();
         var generated = workOrders.Single(w => w.Number == 1003);
-        Assert.Equal("Boiler B-1", generated.Assets);
-        Assert.Equal(generated.Id, (int)(await ServerRequests(host)).Single(w => (int)w["id"] == 1)["workOrderId"]);
+        Assert.All(await ServerRequests(host), r => Assert.Equal(generated.Id, (int)r["workOrderId"]));
     }
 
     [Fact]

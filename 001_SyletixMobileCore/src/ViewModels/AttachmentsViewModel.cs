@@ -67,20 +67,6 @@ namespace Syletix.Mobile.Core.ViewModels
             Items = new ObservableCollection<AttachmentDto>(_entity.Attachments);
         }
 
-        public IMvxAsyncCommand AttachPhoto => new MvxAsyncCommand(async () =>
-        {
-            if (!_entity.CanEdit)
-                return;
-
-            await ResponseBuilder.ExecuteAsync(async () =>
-            {
-                var photo = await MediaPicker.CapturePhotoAsync();
-                // A cancelled capture adds nothing.
-                if (photo != null)
-                    await Add(photo.FileName, photo.FullPath);
-            });
-        });
-
         /// <summary>
         /// Starts a recording while the record button is held; StopRecordAudio adds it.
         /// </summary>

@@ -167,15 +167,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 }
                 // Runs after the loading dialog is disposed, so the follow-up fetch and navigation
                 // happen without the spinner.
-                var user = await _userService.Get();
-                var locationConfig = user.GetMobileOption(OptionMobile.LocationUpdateTime);
-                // bool.Parse throws on any value other than "true" or "false"; the general catch
-                // below then shows it as an unexpected error.
-                if (Preferences.Get("showLocationAlert", true) && locationConfig != null && 
-                    !string.IsNullOrEmpty(locationConfig.Value) && bool.Parse(locationConfig.Value) && DeviceInfo.Platform != DevicePlatform.iOS)
-                    await _navigationService.Navigate<LocationAlertViewModel>();
-                else
-                    await _navigationService.Navigate<MainViewModel>();
+                await ShowStart(_userService, _navigationService);
             }
             catch (InvalidGrantException)
             {
@@ -183,25 +175,7 @@ namespace Syletix.Mobile.Core.ViewModels
             }
             catch (DeviceUnauthorizedException ex)
             {
-                if (await UserDialogs.Instance.ConfirmAsync(
-                    string.Format(AppResources.InvalidDeviceId, ex.DeviceId),
-                    AppResources.DeviceUnauthorized,
-                    AppResources.AuthorizationRequest,
-                    AppResources.Cancel))
-                {
-                    var data = new DeviceAuthorizationDto
-                    {
-                        Username = Username,
-                        DeviceId = ex.DeviceId,
-                        Name = DeviceInfo.Name,
-                        Manufacturer = DeviceInfo.Manufacturer,
-                        Model = DeviceInfo.Model,
-                        Version = DeviceInfo.VersionString,
-                        Platform = DeviceInfo.Platform.ToString()
-                    };
-                    await _deviceAuthorizationService.SendAuthorizationRequest(data);
-                    UserDialogs.Instance.Toast(new ToastConfig(AppResources.AuthRequestSentSuccessfully).SetDuration(3000).SetBackgroundColor(Color.Black));
-                }
+                await RequestDeviceAuthorization(_deviceAuthorizationService, Username, ex.DeviceId);
             }
             catch (IncompatibleVersionException)
             {
@@ -259,6 +233,50 @@ namespace Syletix.Mobile.Core.ViewModels
                 }
             }
         });
+
+        /// <summary>
+        /// What follows a sign-in, here and in site configuration: the location prompt when the
+        /// user's option asks for it, otherwise the main tabs.
+        /// </summary>
+        internal static async Task ShowStart(IUserService userService, IMvxNavigationService navigationService)
+        {
+            var user = await userService.Get();
+            var locationConfig = user.GetMobileOption(OptionMobile.LocationUpdateTime);
+            // bool.Parse throws on any value other than "true" or "false"; the caller then shows
+            // it as an unexpected error.
+            if (Preferences.Get("showLocationAlert", true) && locationConfig != null && 
+                !string.IsNullOrEmpty(locationConfig.Value) && bool.Parse(locationConfig.Value) && DeviceInfo.Platform != DevicePlatform.iOS)
+                await navigationService.Navigate<LocationAlertViewModel>();
+            else
+                await navigationService.Navigate<MainViewModel>();
+        }
+
+        /// <summary>
+        /// Offers to ask for the refused device's authorization and sends the request when the
+        /// user agrees.
+        /// </summary>
+        internal static async Task RequestDeviceAuthorization(IDeviceAuthorizationService deviceAuthorizationService, string username, string deviceId)
+        {
+            if (await UserDialogs.Instance.ConfirmAsync(
+                string.Format(AppResources.InvalidDeviceId, deviceId),
+                AppResources.DeviceUnauthorized,
+                AppResources.AuthorizationRequest,
+                AppResources.Cancel))
+            {
+                var data = new DeviceAuthorizationDto
+                {
+                    Username = username,
+                    DeviceId = deviceId,
+                    Name = DeviceInfo.Name,
+                    Manufacturer = DeviceInfo.Manufacturer,
+                    Model = DeviceInfo.Model,
+                    Version = DeviceInfo.VersionString,
+                    Platform = DeviceInfo.Platform.ToString()
+                };
+                await deviceAuthorizationService.SendAuthorizationRequest(data);
+                UserDialogs.Instance.Toast(new ToastConfig(AppResources.AuthRequestSentSuccessfully).SetDuration(3000).SetBackgroundColor(Color.Black));
+            }
+        }
 
         /// <summary>
         /// Registration always targets the domain directory's address with an empty domain key.

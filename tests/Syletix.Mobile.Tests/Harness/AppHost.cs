@@ -55,7 +55,6 @@ public sealed class AppHost : IAsyncDisposable
         Permissions.OnRequest = null;
         Geolocation.OnGetLocation = null;
         MobileBarcodeScanner.OnScan = null;
-        MediaPicker.OnCapturePhoto = null;
         Browser.LastOpened = null;
         Launcher.LastOpened = null;
 

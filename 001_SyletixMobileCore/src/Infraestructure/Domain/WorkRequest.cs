@@ -9,7 +9,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Domain
         [PrimaryKey]
         public int Id { get; set; }
 
-        public Guid Guid { get; set; }
+        // Each work request gets its own where it is created; a stored one keeps its own.
+        public Guid Guid { get; set; } = Guid.NewGuid();
 
         public int Number { get; set; }
 

@@ -65,11 +65,6 @@ namespace Syletix.Mobile.Core.Services.Implementation
             if (!await IsCompatible())
                 throw new IncompatibleVersionException();
 
-            // A device that skipped the setup still needs an id for the grant and for an
-            // authorization request.
-            if (string.IsNullOrEmpty(Preferences.Get("deviceId", "")))
-                Preferences.Set("deviceId", Guid.NewGuid().ToString());
-
             var token = await GetToken(username, password);
 
             var client = BuildRestClientService<IUserRestService>();

@@ -10,7 +10,8 @@ namespace SyleBex.ViewModel
 {
     /// <summary>
     /// Runs a view model's call to the services and shows its failure to the user as a toast
-    /// instead of letting it escape; with showSuccess, a finished call is confirmed too.
+    /// instead of letting it escape; with showSuccess, a finished call that did not return false is
+    /// confirmed too.
     /// </summary>
     public static class ResponseBuilder
     {
@@ -31,7 +32,7 @@ namespace SyleBex.ViewModel
             try
             {
                 var result = await action();
-                if (showSuccess)
+                if (showSuccess && !(result is false))
                 {
                     UserDialogs.Instance.Toast(new ToastConfig(AppResources.Done).SetDuration(3000).SetBackgroundColor(Color.Black));
                 }

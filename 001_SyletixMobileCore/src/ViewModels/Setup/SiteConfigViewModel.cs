@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using Acr.UserDialogs;
 using Syletix.Mobile.Core.SyleBex.ViewModel;
+using Syletix.Mobile.Core.Infraestructure.Services.Exceptions;
 using Syletix.Mobile.Core.Infraestructure.Services.Interfaces;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 using Syletix.Mobile.Core.Localization;
@@ -21,14 +22,16 @@ namespace Syletix.Mobile.Core.ViewModels.Setup
     {
         private readonly IMvxNavigationService _navigationService;
         private readonly IUserService _userService;
+        private readonly IDeviceAuthorizationService _deviceAuthorizationService;
         private LoginDto _login;
 
         public string ApiUrl { get; set; }
 
-        public SiteConfigViewModel(IMvxNavigationService navigationService, IUserService userService)
+        public SiteConfigViewModel(IMvxNavigationService navigationService, IUserService userService, IDeviceAuthorizationService deviceAuthorizationService)
         {
             _navigationService = navigationService;
             _userService = userService;
+            _deviceAuthorizationService = deviceAuthorizationService;
         }
 
         /// <summary>
@@ -43,7 +46,8 @@ namespace Syletix.Mobile.Core.ViewModels.Setup
         /// <summary>
         /// Stores the address where the services read it ("apiUrl"), with no domain and "isLocal"
         /// set. With the credentials of "user@local" it signs in against the new address right
-        /// away, because sign-in itself would look the site up again; otherwise the setup goes on.
+        /// away, because sign-in itself would look the site up again, and goes on as sign-in does;
+        /// otherwise the setup goes on.
         /// </summary>
         public IMvxAsyncCommand GoToNextStep => new MvxAsyncCommand(async () =>
         {
@@ -64,20 +68,25 @@ namespace Syletix.Mobile.Core.ViewModels.Setup
                 return;
             }
 
-            var signedIn = await ResponseBuilder.ExecuteAsync(async () =>
+            await ResponseBuilder.ExecuteAsync(async () =>
             {
-                using (UserDialogs.Instance.Loading(AppResources.Loading, null, null, true))
+                try
                 {
-                    await _userService.Login(_login.Username, _login.Password);
+                    using (UserDialogs.Instance.Loading(AppResources.Loading, null, null, true))
+                    {
+                        await _userService.Login(_login.Username, _login.Password);
+                    }
+                }
+                catch (DeviceUnauthorizedException ex)
+                {
+                    await LoginViewModel.RequestDeviceAuthorization(_deviceAuthorizationService, _login.Username, ex.DeviceId);
+                    return;
                 }
                 // The same marks sign-in sets after a successful login.
                 Preferences.Set("configured", true);
                 Preferences.Set("firstLogin", true);
-                return true;
+                await LoginViewModel.ShowStart(_userService, _navigationService);
             });
-
-            if (signedIn)
-                await _navigationService.Navigate<MainViewModel>();
         });
 
         public IMvxAsyncCommand GoBack => new MvxAsyncCommand(async () => await _navigationService.Close(this));

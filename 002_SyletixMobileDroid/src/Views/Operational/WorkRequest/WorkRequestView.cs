@@ -15,7 +15,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.CustomField;
 using Syletix.Mobile.Core.Infraestructure.Services.Models.FieldConfiguration;
-using Syletix.Mobile.Droid.Support.Converter;
+using Syletix.Mobile.Core.Infraestructure.Support.Convertes;
 using Syletix.Mobile.Core.Localization;
 using Syletix.Mobile.Core.ViewModels;
 using Syletix.Mobile.Droid.Support.CustomView;

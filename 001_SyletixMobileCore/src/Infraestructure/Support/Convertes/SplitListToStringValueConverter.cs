@@ -5,7 +5,7 @@ using System.Linq;
 using MvvmCross.Converters;
 using Syletix.Mobile.Core.Infraestructure.Services.Models;
 
-namespace Syletix.Mobile.Droid.Support.Converter
+namespace Syletix.Mobile.Core.Infraestructure.Support.Convertes
 {
     /// <summary>
     /// Shows a list of picked entities (answers, multi-select custom field values) as one text:
