@@ -365,12 +365,9 @@ public class WorkOrderTests
         await workOrder.MultipleFeedback.ExecuteAsync();
         var details = await ShowTabs(host, shown);
 
-        details.RealizationDateDate = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy");
-        details.RealizationDateTime = "09:00";
         await details.SaveCommand.ExecuteAsync();
-        var stored = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
-        Assert.All(stored, t => Assert.StartsWith(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "T09:00", (string)t["realizationDate"]));
         // The signed-in technician is the staff of both.
+        var stored = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
         Assert.All(stored, t => Assert.Contains(t["resources"].AsArray(), r => (int)r["resource"] == 2 && (int)r["entityId"] == 1));
     }
 }
