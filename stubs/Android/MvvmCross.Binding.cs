@@ -1,6 +1,5 @@
 // Stand-in for MvvmCross 8 data binding and presentation attributes (MvvmCross.Binding, MvvmCross.Presenters.Attributes).
 using System;
-using System.Globalization;
 using System.Linq.Expressions;
 using System.Reflection;
 using MvvmCross.Binding.BindingContext;
