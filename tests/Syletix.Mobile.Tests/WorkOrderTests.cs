@@ -133,6 +133,23 @@ public class WorkOrderTests
     }
 
     [Fact]
+    public async Task WorkOrderTasksAreSearchedWithATaskFromAWorkRequestAmongThem()
+    {
+        // A task generated from a request has no part and no task until it is completed.
+        await using var host = await AppHost.SignedIn(editData: d =>
+        {
+            var fromRequest = d["workOrders"]["1"][0]["tasks"][0].DeepClone().AsObject();
+            foreach (var key in new[] { "partId", "partKey", "part", "taskId", "taskKey", "task" })
+                fromRequest.Remove(key);
+            fromRequest["id"] = 3;
+            d["workOrders"]["1"][0]["tasks"].AsArray().Add(fromRequest);
+        });
+        var workOrder = await host.OpenWorkOrder(1001);
+        workOrder.SearchTerm = "seal";
+        Assert.Equal("Lubricate", Assert.Single(workOrder.Items.OfType<WorkOrderTaskDto>()).TaskString);
+    }
+
+    [Fact]
     public async Task WorkOrderOpensAfterATaskIsAddedFromItsWorkRequest()
     {
         await using var host = await AppHost.SignedIn();
@@ -273,6 +290,20 @@ public class WorkOrderTests
     }
 
     [Fact]
+    public async Task RefusedTaskFeedbackSaveShowsWhyAndNoDone()
+    {
+        await using var host = await AppHost.SignedIn();
+        var workOrder = await host.OpenWorkOrder(1001);
+        var details = await OpenTask(host, workOrder, "Inspect");
+
+        details.InsumedTimeMinutes = "75";
+        await details.SaveCommand.ExecuteAsync();
+        Assert.Equal(AppResources.InvalidMinutes, host.Toasts.Last());
+        Assert.DoesNotContain(AppResources.Done, host.Toasts);
+        Assert.True(host.Views.IsShown(await host.Views.Get<WorkOrderTaskFeedbackRootViewModel>()));
+    }
+
+    [Fact]
     public async Task TaskFeedbackMovesTheAssetToWhereItIsAndShowsTheInstructive()
     {
         await using var host = await AppHost.SignedIn(editData: d => d["tasks"][0]["details"] = "Check the seal first");
@@ -369,5 +400,31 @@ public class WorkOrderTests
         // The signed-in technician is the staff of both.
         var stored = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
         Assert.All(stored, t => Assert.Contains(t["resources"].AsArray(), r => (int)r["resource"] == 2 && (int)r["entityId"] == 1));
+    }
+
+    [Fact]
+    public async Task MultipleFeedbackTimerSplitsItsTimeWhenATaskHasNoExpectedTime()
+    {
+        // The second task has no expected time; the first one's grease is already counted.
+        await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["tasks"][0]["resources"][2]["consumed"] = 2);
+        var workOrder = await host.OpenWorkOrder(1001);
+        var tasks = workOrder.Items.OfType<WorkOrderTaskDto>().ToList();
+        await workOrder.EnterSelectMultipleCommand.ExecuteAsync(tasks[0]);
+        await workOrder.ItemSelectedCommand.ExecuteAsync(tasks[1]);
+        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
+        await workOrder.MultipleFeedback.ExecuteAsync();
+        var details = await ShowTabs(host, shown);
+
+        await details.PlayStopCommand.ExecuteAsync(true);
+        var stopping = details.PlayStopCommand.ExecuteAsync(false);
+        var stop = await host.Views.Get<WorkOrderTaskFeedbackPauseTaskViewModel>();
+        await stop.StopItemClickCommand.ExecuteAsync();
+        await stop.SaveCommand.ExecuteAsync();
+        await stopping;
+        await details.SaveCommand.ExecuteAsync();
+
+        var stored = (await ServerWorkOrder(host, 1))["tasks"].AsArray();
+        Assert.Single(stored.Single(t => (int)t["id"] == 1)["timeHistory"].AsArray());
+        Assert.Equal(2, stored.Single(t => (int)t["id"] == 2)["timeHistory"].AsArray().Count);
     }
 }

@@ -632,9 +632,9 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 if (TaskState.Value == "CANCELED" && string.IsNullOrEmpty(Details))
                 {
                     UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.FieldEmptyError, AppResources.Details)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                    // Every failed check shows a toast and returns true, which ends the save
-                    // without sending anything.
-                    return true;
+                    // Every failed check shows a toast and returns false, which ends the save
+                    // without sending anything and with no "Done".
+                    return false;
                 }
 
                 if (TaskState.Value == "ACTIVE")
@@ -644,7 +644,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (SelectedFailure == null)
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.FieldEmptyError, AppResources.Failure)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
                     }
 
@@ -653,7 +653,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (SelectedAnswers == null || SelectedAnswers.Count == 0)
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.FieldEmptyError, AppResources.Answers)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
                     }
 
@@ -662,7 +662,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (SelectedProject == null)
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.FieldEmptyError, AppResources.Project)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
                     }
 
@@ -675,7 +675,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (assetStop && string.IsNullOrEmpty(RealizationDateTime))
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.AssetStopEmptyDateError, Labels.Asset)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
 
                         // A missing time defaults to midnight, e.g. "05/03/2024" becomes
@@ -687,7 +687,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (realizationDate > DateTime.Now)
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(AppResources.RealizationDateGreaterThanTodayError).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
 
                         // Only non-tool supplies of the first task must have a consumed amount.
@@ -710,7 +710,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                             if (emptyConsumed)
                             {
                                 UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.ConsumedEmptyError, supply)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                                return true;
+                                return false;
                             }
                         }
                     }
@@ -722,7 +722,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         if (minutes > 59)
                         {
                             UserDialogs.Instance.Toast(new ToastConfig(AppResources.InvalidMinutes).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                            return true;
+                            return false;
                         }
                     }
 
@@ -743,7 +743,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                     if (!workOrderTasks[0].Longitude.HasValue && !workOrderTasks[0].Latitude.HasValue)
                     {
                         UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.ModifyAssetGeolocalizationMandatory, Labels.Asset)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                        return true;
+                        return false;
                     }
                 }
 
@@ -752,7 +752,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                     if (workOrderTasks[0].Layout == null)
                     {
                         UserDialogs.Instance.Toast(new ToastConfig(string.Format(AppResources.ModifyAssetLayoutMandatory, Labels.Asset, Labels.Layout)).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                        return true;
+                        return false;
                     }
                 }
 
@@ -780,7 +780,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                                     $"{AppResources.AssetStopDateLessThanRequired}: {workOrderTask.ActivityToDate.RequiredDate.ToString("dd/MM/yyyy HH:mm")}" :
                                     $"{AppResources.AssetStopDateLessThanGenerated}: {workOrderTask.WorkRequest.GenerateDate.ToString("dd/MM/yyyy HH:mm")}"
                                     ).SetDuration(3000).SetBackgroundColor(Color.Orange));
-                                return true;
+                                return false;
                             }
                         }
 
@@ -883,7 +883,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 {
                     if (_isMultiple)
                     {
-                        // Sum skips null expected times.
+                        // Sum skips null expected times, so a task without one counts as 0.
                         var totalExpectedTime = _workOrderTasks.Sum(x => x.ExpectedTime).Value;
 
                         foreach (var task in _workOrderTasks.Where(t => t.TimeHistory.Exists(h => h.IsRunning)))
@@ -891,8 +891,9 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                             var history = task.TimeHistory.First(h => h.IsRunning);
                             // With several tasks, elapsed time is split by each task's share of
                             // the expected time. E.g. 1.5 h elapsed with expected times 2 and 1
-                            // (total 3) gives 1.0 h and 0.5 h.
-                            history.InsumedTime = CalculateInsumedTime(history.Date) * task.ExpectedTime.Value / totalExpectedTime;
+                            // (total 3) gives 1.0 h and 0.5 h. With a zero total the split is even.
+                            var share = totalExpectedTime > 0 ? (task.ExpectedTime ?? 0) / totalExpectedTime : 1.0 / _workOrderTasks.Count;
+                            history.InsumedTime = CalculateInsumedTime(history.Date) * share;
                             history.IsRunning = false;
                             history.Reason = pause.Reason;
                             history.Modified = true;

@@ -154,14 +154,15 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask
         public SynchronizationState SynchronizationState { get; set; }
 
         /// <summary>
-        /// These read through Asset, Part, Task and Asset.Layout with no null checks, so those
-        /// objects must be set before the strings are read.
+        /// These read through Asset and Asset.Layout with no null checks, so those objects must be
+        /// set before the strings are read. Part and Task may be missing (a task from a work
+        /// request) and then give null.
         /// </summary>
         public string AssetString => Asset.Description;
 
-        public string PartString => Part.Description;
+        public string PartString => Part?.Description;
 
-        public string TaskString => Task.Description;
+        public string TaskString => Task?.Description;
 
         public string LayoutString => Asset.Layout.Path;
 
