@@ -40,6 +40,17 @@ public class WorkOrderTests
         return details;
     }
 
+    // The feedback of the work order's two tasks, selected together.
+    private static async Task<WorkOrderTaskFeedbackDetailsViewModel> OpenBothTasks(AppHost host, WorkOrderViewModel workOrder)
+    {
+        var tasks = workOrder.Items.OfType<WorkOrderTaskDto>().ToList();
+        await workOrder.EnterSelectMultipleCommand.ExecuteAsync(tasks[0]);
+        await workOrder.ItemSelectedCommand.ExecuteAsync(tasks[1]);
+        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
+        await workOrder.MultipleFeedback.ExecuteAsync();
+        return await ShowTabs(host, shown);
+    }
+
     private static async Task<JsonNode> ServerWorkOrder(AppHost host, int id) =>
         (await host.Server.Get("/api/mobile/v2/workorders")).AsArray().Single(w => (int)w["id"] == id);
 
@@ -389,12 +400,7 @@ public class WorkOrderTests
     {
         await using var host = await AppHost.SignedIn();
         var workOrder = await host.OpenWorkOrder(1001);
-        var tasks = workOrder.Items.OfType<WorkOrderTaskDto>().ToList();
-        await workOrder.EnterSelectMultipleCommand.ExecuteAsync(tasks[0]);
-        await workOrder.ItemSelectedCommand.ExecuteAsync(tasks[1]);
-        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
-        await workOrder.MultipleFeedback.ExecuteAsync();
-        var details = await ShowTabs(host, shown);
+        var details = await OpenBothTasks(host, workOrder);
 
         await details.SaveCommand.ExecuteAsync();
         // The signed-in technician is the staff of both.
@@ -408,12 +414,7 @@ public class WorkOrderTests
         // The second task has no expected time; the first one's grease is already counted.
         await using var host = await AppHost.SignedIn(editData: d => d["workOrders"]["1"][0]["tasks"][0]["resources"][2]["consumed"] = 2);
         var workOrder = await host.OpenWorkOrder(1001);
-        var tasks = workOrder.Items.OfType<WorkOrderTaskDto>().ToList();
-        await workOrder.EnterSelectMultipleCommand.ExecuteAsync(tasks[0]);
-        await workOrder.ItemSelectedCommand.ExecuteAsync(tasks[1]);
-        var shown = host.Views.Shown.OfType<WorkOrderTaskFeedbackDetailsViewModel>().ToList();
-        await workOrder.MultipleFeedback.ExecuteAsync();
-        var details = await ShowTabs(host, shown);
+        var details = await OpenBothTasks(host, workOrder);
 
         await details.PlayStopCommand.ExecuteAsync(true);
         var stopping = details.PlayStopCommand.ExecuteAsync(false);
