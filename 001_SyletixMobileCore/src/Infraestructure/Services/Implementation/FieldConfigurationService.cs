@@ -109,10 +109,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
         {
             var fieldConfiguration = FieldConfigurationMapping.MapToDto(await _fieldConfigurationRepository.GetFieldByOptionMenu((int)optionMenu, (int)field));
 
-            // First throws when the field is neither stored nor mandatory for this menu, and also
-            // when the menu has no mandatory list.
+            // First throws when the field is neither stored nor mandatory; the mandatory list
+            // always comes from WorkRequest, whatever menu is given.
             if (fieldConfiguration is null)
-                fieldConfiguration = FieldConfigurationMapping.MapToDefaultFieldConfigurationDto((await GetMandatoryVisibleFields(optionMenu)).First(o => o == field));
+                fieldConfiguration = FieldConfigurationMapping.MapToDefaultFieldConfigurationDto((await GetMandatoryVisibleFields(Models.OptionMenu.WorkRequest)).First(o => o == field));
 
             return fieldConfiguration;
         }
