@@ -139,11 +139,14 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
             layoutList = PreFilterTreeList(layoutList, filter);            
 
             // Ordering by level, then sequence, puts all nodes of one level before any deeper
-            // level, so levelToRemove is compared across siblings of different branches rather
-            // than along one branch.
+            // level, so levelToRemove is cleared when a deeper level begins; descendants of a
+            // disabled node are still caught by the path check.
             foreach (var node in layoutList.OrderBy(n => n.Level).ThenBy(n=>n.Sequence))
             {
                 bool enabled = false;
+
+                if (levelToRemove != -1 && node.Level > levelToRemove)
+                    levelToRemove = -1;
 
                 if (user.Layouts.Count == 0)
                 {
