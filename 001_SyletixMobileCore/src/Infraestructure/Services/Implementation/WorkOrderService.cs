@@ -140,7 +140,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                         // when its whole subtree succeeded, or when it is the one being synced
                         // from the screen. Ids come back as strings, and int.Parse throws on any
                         // id that is not numeric.
-                        if(result.ChildSuccess || (fromUI && int.Parse(result.Id) == currentlySyncing.Id))
+                        if((result.Success && result.ChildSuccess) || (fromUI && int.Parse(result.Id) == currentlySyncing.Id))
                         {
                             // Remover work orders que sincronizaram.
                             await _workOrderRepository.Remove(int.Parse(result.Id));
@@ -333,12 +333,11 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
 
                         if (delFilter == "DELAYED")
                         {
-                            // PlannedDate.Value throws if any task in the item has no planned
-                            // date.
-                            return i.Tasks.Count(t => t.PlannedDate.Value.Date < DateTime.Today) > 0;
+                            // Tasks with no planned date are not counted.
+                            return i.Tasks.Count(t => t.PlannedDate.HasValue && t.PlannedDate.Value.Date < DateTime.Today) > 0;
                         }
                         
-                        return i.Tasks.Count(t => t.PlannedDate.Value.Date == DateTime.Today) > 0;
+                        return i.Tasks.Count(t => t.PlannedDate.HasValue && t.PlannedDate.Value.Date == DateTime.Today) > 0;
                     })
                     .ToList();
             }, ServiceExecutionMode.Query);
