@@ -78,9 +78,9 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                     errors = postResult.Where(x => !x.Success);
 
                     // Successful posts are always dropped locally. A sync started from the UI
-                    // (non-null currentlySyncing) also drops failed ones, so the refreshed server
-                    // copy replaces the local edit.
-                    foreach (var result in postResult.Where(w => w.Success || fromUI))
+                    // (non-null currentlySyncing) also drops the request being saved if it failed,
+                    // so the refreshed server copy replaces the local edit.
+                    foreach (var result in postResult.Where(w => w.Success || (fromUI && int.Parse(w.Id) == currentlySyncing.Id)))
                     {
                         // Server result ids are parsed back to the local work-request id; a
                         // non-numeric id throws and aborts the whole sync.
@@ -124,7 +124,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 // Computed on the posted list, so it is true if any uploaded request carried a
                 // work-order generation, even a failed one.
                 var hasGeneratedWorkOrders = list.Count(w => w.GenerateWorkOrder != null) > 0;
-                var generatedWorkOrdersWithErrors = list.Where(w => errors != null && hasGeneratedWorkOrders && errors.Any(e => int.Parse(e.Id) == w.Id))
+                var generatedWorkOrdersWithErrors = list.Where(w => errors != null && hasGeneratedWorkOrders && w.GenerateWorkOrder != null && errors.Any(e => int.Parse(e.Id) == w.Id))
                                                         .Select(w => w.GenerateWorkOrder.Id);
 
                 // All pending generation records are cleared here even when their post failed; the
