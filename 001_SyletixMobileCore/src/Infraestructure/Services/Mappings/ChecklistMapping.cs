@@ -215,7 +215,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
                     CreatedDate = checklist.CreatedDate,
                     Observations = checklist.Details,
                     Details = details,
-                    Layout = checklist.LayoutId is null ? null : new LayoutDto { Id = checklist.LayoutId.Value }
+                    Layout = checklist.LayoutId is null ? null : new LayoutDto { Id = checklist.LayoutId.Value },
+                    SynchronizationState = checklist.State
                 };
             }
             catch (Exception ex)
