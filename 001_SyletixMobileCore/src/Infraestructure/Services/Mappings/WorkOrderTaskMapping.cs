@@ -122,7 +122,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
         /// <summary>
         /// Maps a task nested inside a work order payload. The work order Id is passed in, and that
         /// argument is the value stored in WorkOrderId. Optional relations are read with ?. and
-        /// become null Id and text pairs. Asset, Asset.Layout, Part and Task are dereferenced
+        /// become null Id and text pairs. Asset and Asset.Layout are dereferenced
         /// directly. This payload must always carry them, or a NullReferenceException is thrown.
         /// State is not assigned here, so it keeps the value the WorkOrderTask initializer gives
         /// it.
@@ -178,15 +178,15 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
                 AssetKey = workOrderTask.Asset.Key,
                 AssetLayoutId = workOrderTask.Asset.Layout.Id,
                 AssetLayout = workOrderTask.Asset.Layout.Path,
-                PartId = workOrderTask.Part.Id,
-                Part = workOrderTask.Part.Description,
-                PartKey = workOrderTask.Part.Key,
-                TaskId = workOrderTask.Task.Id,
-                Task = workOrderTask.Task.Description,
-                TaskKey = workOrderTask.Task.Key,
+                PartId = workOrderTask.Part?.Id,
+                Part = workOrderTask.Part?.Description,
+                PartKey = workOrderTask.Part?.Key,
+                TaskId = workOrderTask.Task?.Id,
+                Task = workOrderTask.Task?.Description,
+                TaskKey = workOrderTask.Task?.Key,
                 Order = workOrderTask.Order,
-                MeasurementUnitId = workOrderTask.Task.MeasurementUnit?.Id,
-                MeasurementUnit = workOrderTask.Task.MeasurementUnit?.Description,
+                MeasurementUnitId = workOrderTask.Task?.MeasurementUnit?.Id,
+                MeasurementUnit = workOrderTask.Task?.MeasurementUnit?.Description,
                 PetitionerName = workOrderTask.WorkRequest?.Staff?.Names,
                 PetitionerLastName = workOrderTask.WorkRequest?.Staff?.LastName,
                 According = workOrderTask.According,
