@@ -12,7 +12,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask
         /// Reads through Specialty, so Specialty must be set before Id is read or a
         /// NullReferenceException is thrown.
         /// </summary>
-        public int Id { get => Specialty.Id; set => Id = value; }
+        public int Id { get => Specialty.Id; set => Specialty.Id = value; }
         public ParameterDto Specialty { get; set; }
         public int Amount { get; set; }
         public double ExpectedTime { get; set; }
