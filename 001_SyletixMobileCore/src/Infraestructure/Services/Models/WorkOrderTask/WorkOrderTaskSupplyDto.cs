@@ -15,7 +15,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrderTask
             // Id reads through Supply, so Supply must be set before Id is read, or a
             // NullReferenceException is thrown.
             get => this.Supply.Id;
-            set => this.Id = value;
+            set => this.Supply.Id = value;
         }
 
         public int ResourceId { get; set; }
