@@ -112,8 +112,11 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                         // filtering.
                         var result = await global::SyleBex.ViewModel.ResponseBuilder.ExecuteAsync(() => _assetService.GetAttachments(_filters.Asset.Id), true);
 
-                        _allItems = result.Select(a => (object)a).ToList();
-                        this.Items = new ObservableCollection<object>(_allItems);
+                        if (result != null)
+                        {
+                            _allItems = result.Select(a => (object)a).ToList();
+                            this.Items = new ObservableCollection<object>(_allItems);
+                        }
                     }
 
                     await this.RaisePropertyChanged(() => Items);
