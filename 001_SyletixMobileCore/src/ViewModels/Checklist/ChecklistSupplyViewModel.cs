@@ -39,7 +39,8 @@ namespace Syletix.Mobile.Core.ViewModels.Checklist
             {
                 return new MvxAsyncCommand(async () =>
                 {
-                    if (string.IsNullOrEmpty(Consumed))
+                    double consumed;
+                    if (string.IsNullOrEmpty(Consumed) || !double.TryParse(Consumed, out consumed))
                     {
                         await UserDialogs.Instance.AlertAsync(string.Format(AppResources.FieldEmptyError, AppResources.Consumed));
                     }
@@ -47,7 +48,7 @@ namespace Syletix.Mobile.Core.ViewModels.Checklist
                     {
                         // Necessary is set equal to consumed and cost is reset to zero, so a saved
                         // supply with consumed 3.5 ends up with necessary 3.5 and cost 0.
-                        Supply.Consumed = !String.IsNullOrEmpty(Consumed) ? double.Parse(Consumed) : 0;
+                        Supply.Consumed = consumed;
                         Supply.Necessary = Supply.Consumed.Value;
                         Supply.Cost = 0;
 
