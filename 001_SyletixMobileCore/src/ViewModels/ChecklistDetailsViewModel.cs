@@ -38,7 +38,7 @@ namespace Syletix.Mobile.Core.ViewModels
         /// Always held as dd/MM/yyyy. Every command parses it with that exact format and the
         /// invariant culture, so any other format makes the parse throw.
         /// </summary>
-        public string SelectedDate { get; set; } = DateTime.Now.ToString("dd/MM/yyyy");
+        public string SelectedDate { get; set; } = DateTime.Now.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
         private IList<ChecklistDetailDto> _feededItems { get; set; } = new List<ChecklistDetailDto>();
 
         public ObservableCollection<ChecklistDetailDto> Items { get; set; } = new ObservableCollection<ChecklistDetailDto>();
@@ -67,7 +67,7 @@ namespace Syletix.Mobile.Core.ViewModels
             SelectedAsset = parameter.PreFilter.Asset;
             // PreFilter.Day must be a valid day of the checklist's month, or the DateTime
             // constructor throws.
-            SelectedDate = new DateTime(_checklist.Year, _checklist.Month, parameter.PreFilter.Day).ToString("dd/MM/yyyy");
+            SelectedDate = new DateTime(_checklist.Year, _checklist.Month, parameter.PreFilter.Day).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             RaisePropertyChanged(() => SelectedAsset);
             RaisePropertyChanged(() => SelectedDate);
             RaisePropertyChanged(() => Title);
@@ -182,7 +182,7 @@ namespace Syletix.Mobile.Core.ViewModels
                         {
                             if (result.Ok)
                             {
-                                SelectedDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                                SelectedDate = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                                 RaisePropertyChanged(() => SelectedDate);
                                 // Not awaited: OnAction is a synchronous callback, so the reload
                                 // runs without the picker waiting for it.
@@ -231,7 +231,7 @@ namespace Syletix.Mobile.Core.ViewModels
                     return;
                 }
 
-                SelectedDate = newDate.ToString("dd/MM/yyyy");
+                SelectedDate = newDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                 await RaisePropertyChanged(() => SelectedDate);
                 await LoadDetails.ExecuteAsync();
             });
@@ -247,7 +247,7 @@ namespace Syletix.Mobile.Core.ViewModels
                     return;
                 }
 
-                SelectedDate = date.AddDays(-1).ToString("dd/MM/yyyy");
+                SelectedDate = date.AddDays(-1).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                 await RaisePropertyChanged(() => SelectedDate);
                 await LoadDetails.ExecuteAsync();
             });
