@@ -67,7 +67,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 {
                     // Items is replaced rather than edited, so the view must rebind on the Items
                     // change notification raised below.
-                    Items = new ObservableCollection<ProductivityNewListItem>(_allItems);
+                    Items = new ObservableCollection<ProductivityNewListItem>(_allItems ?? new List<ProductivityNewListItem>());
 
                 }
                 else
@@ -75,7 +75,7 @@ namespace Syletix.Mobile.Core.ViewModels
                     // Matching is a case-insensitive substring test on the record number's text,
                     // so "12" matches both 12 and 312.
                     Items = new ObservableCollection<ProductivityNewListItem>(
-                        _allItems
+                        (_allItems ?? new List<ProductivityNewListItem>())
                     .Where(g => g.Number.ToString().ToLower().Contains(
                         _searchTerm.ToLower())));
                 }
@@ -183,9 +183,11 @@ namespace Syletix.Mobile.Core.ViewModels
                 if (!result)
                     return;
 
-                // The index refers to _allItems, not the filtered Items, so it points at the
-                // intended row only when no search is active.
-                await _productivityNewService.Delete(_allItems[index].Id);
+                // The index refers to the filtered Items, so it points at the row the user sees
+                // whether or not a search is active.
+                var item = Items[index];
+                await _productivityNewService.Delete(item.Id);
+                _allItems.Remove(item);
                 SearchTerm = _searchTerm;
             });
         public IMvxAsyncCommand NewWorkProductivityNewCommand
