@@ -209,9 +209,9 @@ namespace Syletix.Mobile.Core.ViewModels
                     List<AssetDto> assets = await ResponseBuilder.ExecuteAsync(() => _assetService.GetAll(false, null));
                     IList<EntityDto> selectedEquipment = await _navigationService.Navigate<EntityFinderViewModel, EntityFinderOptions, IList<EntityDto>>(new EntityFinderOptions(assets.Select(x => x as EntityDto).ToList(), _selectedAssets, true));
                     // The finder's result replaces the whole selection, since the current
-                    // _selectedAssets are passed in as the preselected items; a null result leaves
-                    // the list null and later reads of SelectedAssets or the Count check fail.
-                    this._selectedAssets = selectedEquipment;
+                    // _selectedAssets are passed in as the preselected items; a null result keeps
+                    // the current selection.
+                    this._selectedAssets = selectedEquipment ?? _selectedAssets;
                     await RaisePropertyChanged(() => SelectedAssets);
                 }
             }
