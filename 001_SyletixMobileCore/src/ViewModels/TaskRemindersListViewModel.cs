@@ -31,7 +31,7 @@ namespace Syletix.Mobile.Core.ViewModels
 
         #region Properties
 
-        private IList<CalendarListItem> _allItems { get; set; }
+        private IList<CalendarListItem> _allItems { get; set; } = new List<CalendarListItem>();
 
         public string Title { get; private set; }
 
@@ -82,7 +82,7 @@ namespace Syletix.Mobile.Core.ViewModels
         {
             if (string.IsNullOrEmpty(_searchTerm))
             {
-                // Called through SearchTerm before any load would pass a null _allItems here;
+                // Called through SearchTerm before any load, _allItems is still the empty list;
                 // LoadTaskReminders sets _allItems before touching SearchTerm.
                 Items = new ObservableCollection<CalendarListItem>(_allItems);
             }
