@@ -27,10 +27,10 @@ namespace Syletix.Mobile.Core.ViewModels
         private readonly IUserService _userService;
         private readonly IVoucherService _voucherService;
         /// <summary>
-        /// Holds the full unfiltered list; SearchTerm rebuilds Items from it, so it must be set
-        /// before SearchTerm is assigned.
+        /// Holds the full unfiltered list; SearchTerm rebuilds Items from it, and it stays empty
+        /// until the first load completes.
         /// </summary>
-        private IList<VoucherListItem> _allItems { get; set; }
+        private IList<VoucherListItem> _allItems { get; set; } = new List<VoucherListItem>();
         private string _searchTerm;
         
         public VoucherListViewModel(IMvxNavigationService navigationService, IUserService userService, IVoucherService voucherService)
