@@ -59,10 +59,10 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                 // Dates are kept as "dd/MM/yyyy" and times as "HH:mm" strings so each half can be
                 // cleared on its own; SaveCommand parses exactly these formats, so they must stay
                 // in step.
-                StartDate = workOrder.StartDate.HasValue ? workOrder.StartDate.Value.ToString("dd/MM/yyyy") : "";
-                StartTime = workOrder.StartDate.HasValue ? workOrder.StartDate.Value.ToString("HH:mm") : "";
-                EndDate = workOrder.EndDate.HasValue ? workOrder.EndDate.Value.ToString("dd/MM/yyyy") : "";
-                EndTime = workOrder.EndDate.HasValue ? workOrder.EndDate.Value.ToString("HH:mm") : "";
+                StartDate = workOrder.StartDate.HasValue ? workOrder.StartDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : "";
+                StartTime = workOrder.StartDate.HasValue ? workOrder.StartDate.Value.ToString("HH:mm", CultureInfo.InvariantCulture) : "";
+                EndDate = workOrder.EndDate.HasValue ? workOrder.EndDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : "";
+                EndTime = workOrder.EndDate.HasValue ? workOrder.EndDate.Value.ToString("HH:mm", CultureInfo.InvariantCulture) : "";
                 Details = workOrder.Details;
                 await RaiseAllPropertiesChanged();
             });
@@ -78,7 +78,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                 {
                     if (result.Ok)
                     {
-                        StartDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                        StartDate = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         RaisePropertyChanged(() => StartDate);
                     }
                 },
@@ -121,7 +121,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                 {
                     if (result.Ok)
                     {
-                        EndDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                        EndDate = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         RaisePropertyChanged(() => EndDate);
                     }
                 },
