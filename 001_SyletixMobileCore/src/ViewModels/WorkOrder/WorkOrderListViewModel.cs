@@ -205,10 +205,10 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                         var asset = await _assetService.GetByKey(qrRead);
                         if (asset != null)
                         {
-                            // Setting _qrRead turns on the asset filter for empty search terms.
-                            _qrRead = asset.Key;
                             var filteredWorkOrders = await _workOrderService.GetWorkOrderIdByAssetId(asset.Id);
                             _filteredWorkOrders = filteredWorkOrders;
+                            // Setting _qrRead turns on the asset filter for empty search terms.
+                            _qrRead = asset.Key;
                             // Re-assigning the current term re-runs the filtering with the new
                             // ids.
                             SearchTerm = _searchTerm;
