@@ -220,6 +220,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                             // Accordance is offered only for one enterprise, once every regular
                             // task has a realization date and accordance is not already true. With
                             // 3 tasks of which 3 are realized and According null, it shows.
+                            if (_user == null) _user = await _userService.Get();
                             ShowAccordance = (_user.Enterprise.ToLower() == "telmevio" &&
                                               _workOrder.Tasks.Count == _workOrder.Tasks.Count(x => x.RealizationDate.HasValue) &&
                                               (!_workOrder.According.HasValue || !_workOrder.According.Value));
@@ -642,13 +643,13 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                         _deletedItems.Remove(task);
                         _allItems.Add(task);
 
-                        // The list is rebuilt from _workOrder.Tasks as last loaded, not from
-                        // _allItems, so the Add above is overwritten. For one enterprise value the
+                        // The list is rebuilt from _workOrder.Tasks as last loaded, leaving out
+                        // tasks still in _deletedItems, so the Add above is overwritten. For one enterprise value the
                         // final OrderBy on Order replaces the earlier TaskType and WorkRequest
                         // sorts instead of refining them.
                         var tasks = ( _user.Enterprise.ToLower() == "dalvovel" 
-                            ? _workOrder.Tasks.OrderBy(x => x.TaskType).ThenBy(x => x.WorkRequest?.Number).OrderBy(x => x.Order).Select(x => { return (IWorkOrderTaskListItem)x; }).ToList() 
-                            : _workOrder.Tasks.OrderBy(x => x.Order).Select(x => { return (IWorkOrderTaskListItem)x; }).ToList());
+                            ? _workOrder.Tasks.Where(x => !_deletedItems.Any(d => d.Id == x.Id)).OrderBy(x => x.TaskType).ThenBy(x => x.WorkRequest?.Number).OrderBy(x => x.Order).Select(x => { return (IWorkOrderTaskListItem)x; }).ToList() 
+                            : _workOrder.Tasks.Where(x => !_deletedItems.Any(d => d.Id == x.Id)).OrderBy(x => x.Order).Select(x => { return (IWorkOrderTaskListItem)x; }).ToList());
 
                         if (_workOrder.ComplementaryTasks != null && _workOrder.ComplementaryTasks.Count > 0)
                         {
