@@ -57,7 +57,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 SelectedSupply = _supply.Supply;
                 Necessary = _supply.Necessary.ToString();
                 Consumed = _supply.Consumed.ToString();
-                Cost = _supply.Cost.ToString();
+                Cost = _supply.TotalCost > 0 ? _supply.TotalCost.ToString() : _supply.Cost.ToString();
                 // A stored positive TotalCost means the cost was last entered as a total, so the
                 // toggle is restored that way.
                 Total = _supply.TotalCost > 0;
@@ -138,6 +138,10 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                                 return;
                             }
                         }
+                        else if (!string.IsNullOrEmpty(Consumed))
+                        {
+                            Double.Parse(Consumed);
+                        }
                     }
                     catch (Exception)
                     {
@@ -161,6 +165,10 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         {
                             _supply.Cost = _supply.TotalCost / _supply.Consumed.Value;
                         }
+                    }
+                    else
+                    {
+                        _supply.TotalCost = 0;
                     }
 
                     await _navigationService.Close(this, _supply);
