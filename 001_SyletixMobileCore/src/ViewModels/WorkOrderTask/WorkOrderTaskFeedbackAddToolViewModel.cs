@@ -121,9 +121,9 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         return;
                     }
                     
-                    // An empty quantity, zero or a negative value is rejected; text that is not a
-                    // number makes the parse throw.
-                    if(string.IsNullOrEmpty(Necessary) || double.Parse(Necessary) <= 0)
+                    // An empty quantity, zero, a negative value or text that is not a number is
+                    // rejected.
+                    if(string.IsNullOrEmpty(Necessary) || !double.TryParse(Necessary, out double necessaryValue) || necessaryValue <= 0)
                     {
                         await UserDialogs.Instance.AlertAsync(string.Format(AppResources.FieldLesserEqual0Error, AppResources.Quantity));
                         return;
