@@ -71,6 +71,12 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
             _deletedItems.Remove(deletedItem);
             // A restored item is appended at the end, not put back at its old position.
             Items.Add(deletedItem);
+
+            foreach (var task in _workOrderTasks)
+            {
+                task.Specialties = Items.ToList();
+            }
+
             RaisePropertyChanged(() => Items);
         });
 
@@ -80,7 +86,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
         public IMvxAsyncCommand<int> RemoveItemCommand => new MvxAsyncCommand<int>(async (index) =>
         {
             // Deleted items are kept in _deletedItems so UndoCommand can restore them. Removal
-            // only changes Items, not the tasks' Specialties lists.
+            // also updates the tasks' Specialties lists.
             var deleteAction = new System.Action(() =>
             {
                 if (_deletedItems == null)
@@ -90,6 +96,11 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
 
                 _deletedItems.Add(Items[index]);
                 Items.RemoveAt(index);
+
+                foreach (var task in _workOrderTasks)
+                {
+                    task.Specialties = Items.ToList();
+                }
 
                 RaisePropertyChanged(() => Items);
             });
