@@ -103,12 +103,12 @@ namespace Syletix.Mobile.Core.ViewModels
             decimal? latitude = null;
             decimal? longitude = null;
             // The device position is read only when the user asked for a location update; a null
-            // location would throw here.
+            // location leaves the coordinates null.
             if (updateLocation)
             {
                 var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
-                latitude = (decimal)location.Latitude;
-                longitude = (decimal) location.Longitude;
+                latitude = (decimal?)location?.Latitude;
+                longitude = (decimal?)location?.Longitude;
             }
           
             // Every task gets the same flags and layout; SelectedLayout may be null if no layout
