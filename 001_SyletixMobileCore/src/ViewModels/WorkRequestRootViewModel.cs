@@ -81,11 +81,9 @@ namespace Syletix.Mobile.Core.ViewModels
                 : await _fieldConfigurationService.GetFieldByOptionMenu(OptionMenu.WorkRequest, Option.WRCommentsSolution);
 
             WorkRequest.CanEdit = !WorkRequest.WorkOrderId.HasValue && User.CanEdit(OptionMenu.WorkRequest);
-            // CanEditDetails is computed from the CanEdit value set on the line before, so it must
-            // stay ahead of the reassignment of CanEdit that follows.
             WorkRequest.CanEditDetails = WorkRequest.CanEdit && detailsFieldConfiguration.CanEdit;
 
-            WorkRequest.CanEdit = WorkRequest.WorkOrderId.HasValue && User.CanEdit(OptionMenu.WorkRequest);
+            WorkRequest.CanEdit = !WorkRequest.WorkOrderId.HasValue && User.CanEdit(OptionMenu.WorkRequest);
 
             // The main tab is opened on every run; the other tabs depend on their field settings.
             await _navigationService.Navigate<WorkRequestViewModel, WorkRequestDto>(WorkRequest);
