@@ -491,9 +491,9 @@ namespace Syletix.Mobile.Core.ViewModels
 
         public IMvxAsyncCommand SaveCommand => new MvxAsyncCommand(async () =>
         {
-            // Time is combined only when Date is set. An empty Time with a Date set fails the
-            // exact parse.
-            _workRequest.RequiredDate = string.IsNullOrEmpty(Date) ? (DateTime?)null : DateTime.ParseExact($"{Date} {Time}", "dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+            // Time is combined only when Date is set. An empty Time with a Date set gives the
+            // start of that day.
+            _workRequest.RequiredDate = string.IsNullOrEmpty(Date) ? (DateTime?)null : string.IsNullOrEmpty(Time) ? DateTime.ParseExact(Date, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) : DateTime.ParseExact($"{Date} {Time}", "dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 
             // Validation stops at the first failing field and shows a single orange toast for
             // three seconds. The order of the checks decides which message the user sees.
