@@ -7,8 +7,8 @@ using MvvmCross.Platforms.Android.Binding.Target;
 namespace Syletix.Mobile.Droid.Bindings
 {
     /// <summary>
-    /// Binds a command to a view's touch events; the command runs on every touch event, so a single
-    /// tap can execute it several times.
+    /// Binds a command to a view's touch events; the command runs once per touch, when the
+    /// touch goes down.
     /// </summary>
     public class MvxButtonTouchBinding : MvxAndroidTargetBinding
     {
@@ -31,7 +31,7 @@ namespace Syletix.Mobile.Droid.Bindings
             // view touch listeners to process the event.
             eventArgs.Handled = false;
 
-            if (_command != null)
+            if (_command != null && eventArgs.Event.Action == MotionEventActions.Down)
             {
                 _command.Execute();
             }
