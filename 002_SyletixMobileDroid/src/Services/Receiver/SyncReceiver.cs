@@ -69,7 +69,7 @@ namespace Syletix.Mobile.Droid.Services.Receiver
                 ApplicationContext,
                 0,
                 intent,
-                0
+                PendingIntentFlags.Immutable
             );
 
             alarmMgr.SetInexactRepeating(
