@@ -189,6 +189,7 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
+        ClassText = 1,
         ClassNumber = 2,
         NumberFlagDecimal = 8192,
         TextFlagMultiLine = 131072,

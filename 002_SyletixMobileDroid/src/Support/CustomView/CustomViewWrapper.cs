@@ -358,7 +358,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
 #pragma warning disable CA1422 // Validar compatibilidad de la plataforma: se ha marcado como no compatible en Android 23.0 y superior
                             Typeface = ResourcesCompat.GetFont(_context, Resource.Font.montserrat_light),
 #pragma warning restore CA1422 // Validar compatibilidad de la plataforma: se ha marcado como no compatible en Android 23.0 y superior
-                            InputType = InputTypes.TextFlagMultiLine
+                            InputType = InputTypes.ClassText | InputTypes.TextFlagMultiLine
                         };
                         _customView.TextViewValueId1 = valueTextView.Id;
                         // A disabled EditText is shown but cannot be edited, which makes a Label
