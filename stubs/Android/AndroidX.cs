@@ -188,9 +188,20 @@ namespace AndroidX.RecyclerView.Widget
 {
     public class RecyclerView : ViewGroup
     {
+        public Adapter GetAdapter() => null;
+
+        public abstract class Adapter : Java.Lang.Object
+        {
+            public void NotifyItemChanged(int position)
+            {
+            }
+        }
+
         public abstract class ViewHolder : Java.Lang.Object
         {
             public View ItemView { get; }
+
+            public int AdapterPosition { get; }
         }
     }
 

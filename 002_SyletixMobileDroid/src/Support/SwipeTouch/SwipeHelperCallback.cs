@@ -195,6 +195,9 @@ namespace Syletix.Mobile.Droid.Support.SwipeTouch
                 // the snackbar appears.
                 var isDeleted = _onSwipeRight(vm);
 
+                if (!isDeleted)
+                    _recyclerView.GetAdapter()?.NotifyItemChanged(viewHolder.AdapterPosition);
+
                 if (isDeleted && _showRightSnackbar)
                 {
                     // A duration of 0 is Snackbar's short length.
@@ -222,6 +225,9 @@ namespace Syletix.Mobile.Droid.Support.SwipeTouch
             else if (direction == ItemTouchHelper.Start)
             {
                 var isDeleted = _onSwipeLeft(vm);
+
+                if (!isDeleted)
+                    _recyclerView.GetAdapter()?.NotifyItemChanged(viewHolder.AdapterPosition);
 
                 if (isDeleted && _showLeftSnackbar)
                 {
