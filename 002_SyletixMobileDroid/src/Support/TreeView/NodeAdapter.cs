@@ -48,8 +48,7 @@ namespace Syletix.Mobile.Droid.Support.TreeView
                 if (_imageIcon is not null)
                 {
                     // A drawable name takes precedence over raw icon bytes; when both are empty
-                    // the image view keeps whatever it showed before, which can be a recycled
-                    // row's icon.
+                    // the image view is cleared.
                     if (!string.IsNullOrEmpty(data.IconName))
                     {
                         _imageIcon.SetImageResource(TreeView.Context.Resources.GetIdentifier(data.IconName, "drawable", TreeView.Context.PackageName));
@@ -59,6 +58,10 @@ namespace Syletix.Mobile.Droid.Support.TreeView
                     {
                         var bitmap = Android.Graphics.BitmapFactory.DecodeByteArray(data.IconData, 0, data.IconData.Length);
                         _imageIcon.SetImageBitmap(bitmap);
+                    }
+                    else
+                    {
+                        _imageIcon.SetImageDrawable(null);
                     }
                     // Disabled nodes are shown by disabling the views, not by hiding them, so the
                     // row keeps its place in the tree.
