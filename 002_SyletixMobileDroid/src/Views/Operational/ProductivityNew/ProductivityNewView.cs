@@ -136,6 +136,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.ProductivityNew
 			_saveButton = menu.FindItem(Resource.Id.saveItem);
 			// The title comes from the localized resources rather than the menu resource.
 			_saveButton.SetTitle(AppResources.Save);
+			_saveButton.SetVisible(_displaySaveButton);
 			return true;
 		}
 
