@@ -37,7 +37,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
                 _initialized = value;
                 if (value)
                 {
-                    _saveButton.SetVisible(ViewModel.CanEdit);
+                    _saveButton?.SetVisible(ViewModel.CanEdit);
                 }
             }
         }
