@@ -74,11 +74,11 @@ namespace Syletix.Mobile.Core.ViewModels
         public bool CanEditOdometerValue { get; set; }
         public bool CanEditDetails { get; set; }
 
-        public string GenerationDate { get; set; } = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
+        public string GenerationDate { get; set; } = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
-        public string Time { get; set; } = DateTime.Now.ToString("HH:mm");
+        public string Time { get; set; } = DateTime.Now.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 
-        public string Date { get; set; } = DateTime.Now.ToString("dd/MM/yyyy");
+        public string Date { get; set; } = DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
         public AssetDto SelectedAsset { get; set; }
         public EntityDto SelectedUrgency { get; set; }
@@ -134,13 +134,13 @@ namespace Syletix.Mobile.Core.ViewModels
             {
                 SelectedPetitioner = _workRequest.Staff;
                 SelectedAttendant = _workRequest.Attendant;
-                GenerationDate = _workRequest.GenerateDate.ToString("dd/MM/yyyy HH:mm:ss");
+                GenerationDate = _workRequest.GenerateDate.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 SelectedAsset = _workRequest.Asset;
                 OdometerValue = _workRequest.Reading?.ToString();
                 SelectedProject = _workRequest.Project;
                 SelectedUrgency = _workRequest.UrgencyLevel;
-                Date = _workRequest.RequiredDate.HasValue ? _workRequest.RequiredDate.Value.ToString("dd/MM/yyyy") : "";
-                Time = _workRequest.RequiredDate.HasValue ? _workRequest.RequiredDate.Value.ToString("HH:mm") : "";
+                Date = _workRequest.RequiredDate.HasValue ? _workRequest.RequiredDate.Value.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) : "";
+                Time = _workRequest.RequiredDate.HasValue ? _workRequest.RequiredDate.Value.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture) : "";
                 CommentsSolution = _workRequest.CommentsSolution;
 
                 // Reading is shown only for assets that record readings. The line near the end of
@@ -260,7 +260,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 {
                     if (result.Ok)
                     {
-                        Date = result.SelectedDate.ToString("dd/MM/yyyy");
+                        Date = result.SelectedDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                         RaisePropertyChanged(() => Date);
                     }
                 },
@@ -426,7 +426,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 {
                     if (result.Ok)
                     {
-                        CustomFields[customFieldIndex].IntermediateValue1 = result.SelectedDate.ToString("dd/MM/yyyy");
+                        CustomFields[customFieldIndex].IntermediateValue1 = result.SelectedDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                         RaisePropertyChanged(() => CustomFields);
                         
                         // For a DateTime field the date prompt is chained into the time prompt.

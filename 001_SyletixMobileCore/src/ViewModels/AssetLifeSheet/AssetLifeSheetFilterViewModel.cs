@@ -75,8 +75,8 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
             {
                 // Dates are kept as dd/MM/yyyy strings, for example 05/03/2024, and that exact
                 // pattern is parsed back in the pickers and on save.
-                DateFrom = parameter.DateFrom.HasValue ? parameter.DateFrom.Value.ToString("dd/MM/yyyy") : DateFrom;
-                DateTo = parameter.DateTo.HasValue ? parameter.DateTo.Value.ToString("dd/MM/yyyy") : DateTo;
+                DateFrom = parameter.DateFrom.HasValue ? parameter.DateFrom.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateFrom;
+                DateTo = parameter.DateTo.HasValue ? parameter.DateTo.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateTo;
                 SelectedAsset = parameter.Asset;
 
                 // If the incoming type matches neither value, FirstOrDefault yields null and the
@@ -108,7 +108,7 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                     // A cancelled finder or a non-asset result leaves the selection null, and the
                     // start date then stays as it was.
                     SelectedAsset = r?.FirstOrDefault() as AssetDto;
-                    DateFrom = SelectedAsset != null ? SelectedAsset.CreatedDate.ToString("dd/MM/yyyy") : DateFrom;
+                    DateFrom = SelectedAsset != null ? SelectedAsset.CreatedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : DateFrom;
 
                     //hacks for update current view
                     await RaisePropertyChanged(nameof(SelectedAsset));
@@ -142,7 +142,7 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                         {
                             if (result.Ok)
                             {
-                                DateFrom = result.SelectedDate.ToString("dd/MM/yyyy");
+                                DateFrom = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                                 this.RaisePropertyChanged(() => DateFrom);
                             }
                         },
@@ -167,7 +167,7 @@ namespace Syletix.Mobile.Core.ViewModels.AssetLifeSheet
                         {
                             if (result.Ok)
                             {
-                                DateTo = result.SelectedDate.ToString("dd/MM/yyyy");
+                                DateTo = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                                 this.RaisePropertyChanged(() => DateTo);
                             }
                         },

@@ -37,7 +37,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
         /// Stored as dd/MM/yyyy text. Both the date picker and SaveCommand parse it with that exact
         /// pattern, and it starts as today.
         /// </summary>
-        public string PlannedDate { get; set; } = DateTime.Today.ToString("dd/MM/yyyy");
+        public string PlannedDate { get; set; } = DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
         public bool ShowUrgencyLevel { get; set; }
         public bool ShowTraceable { get; set; }
@@ -218,7 +218,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrder
                     {
                         if (result.Ok)
                         {
-                            PlannedDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                            PlannedDate = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                             RaisePropertyChanged(() => PlannedDate);
                         }
                     },

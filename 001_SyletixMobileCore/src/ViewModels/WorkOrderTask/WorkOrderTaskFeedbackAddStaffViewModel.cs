@@ -36,7 +36,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
         #region Getter/Setter
 
         public StaffDto SelectedStaff { get; set; }
-        public string ExecutionDate { get; set; } = DateTime.Today.ToString("dd/MM/yyyy");
+        public string ExecutionDate { get; set; } = DateTime.Today.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         public string InsumedTimeHour { get; set; }
         public string InsumedTimeMinutes { get; set; }
         public bool CanEdit { get; set; }
@@ -69,7 +69,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 SelectedStaff = _staff.Staff;
 
                 if (_staff.ExecutionDate.HasValue)
-                    ExecutionDate = _staff.ExecutionDate.Value.ToString("dd/MM/yyyy");
+                    ExecutionDate = _staff.ExecutionDate.Value.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                 if (_staff.InsumedTime.HasValue)
                 {
@@ -161,7 +161,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         {
                             if (result.Ok)
                             {
-                                ExecutionDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                                ExecutionDate = result.SelectedDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                                 RaisePropertyChanged(() => ExecutionDate);
                             }
                         },

@@ -212,8 +212,8 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 // saving, so the formats must stay in step.
                 ExpectedDate = _workOrderTasks[0].ExpectedDate.HasValue ? _workOrderTasks[0].ExpectedDate.Value.ToString("dd/MM/yyyy HH:mm") : "";
                 PlannedDate = _workOrderTasks[0].PlannedDate.HasValue ? _workOrderTasks[0].PlannedDate.Value.ToString("dd/MM/yyyy HH:mm") : "";
-                RealizationDateDate = _workOrderTasks[0].RealizationDate.HasValue ? _workOrderTasks[0].RealizationDate.Value.ToString("dd/MM/yyyy") : "";
-                RealizationDateTime = _workOrderTasks[0].RealizationDate.HasValue ? _workOrderTasks[0].RealizationDate.Value.ToString("HH:mm") : "";
+                RealizationDateDate = _workOrderTasks[0].RealizationDate.HasValue ? _workOrderTasks[0].RealizationDate.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : "";
+                RealizationDateTime = _workOrderTasks[0].RealizationDate.HasValue ? _workOrderTasks[0].RealizationDate.Value.ToString("HH:mm", CultureInfo.InvariantCulture) : "";
                 // Stored time is in hours. GetHours and GetMinutes split it back into the two
                 // input fields.
                 InsumedTimeHours = _workOrderTasks[0].InsumedTime.HasValue ? _workOrderTasks[0].InsumedTime.Value.GetHours().ToString() : "";
@@ -445,7 +445,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                 {
                     if (result.Ok)
                     {
-                        RealizationDateDate = result.SelectedDate.ToString("dd/MM/yyyy");
+                        RealizationDateDate = result.SelectedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         // Entering a date by hand ends the option to time the work, so Play and
                         // Stop are hidden.
                         ShowPlay = false;
@@ -918,8 +918,8 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
 
                         InsumedTimeHours = insumeTime.GetHours().ToString();
                         InsumedTimeMinutes = insumeTime.GetMinutes().ToString();
-                        RealizationDateDate = DateTime.Now.ToString("dd/MM/yyyy");
-                        RealizationDateTime = DateTime.Now.ToString("HH:mm");
+                        RealizationDateDate = DateTime.Now.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                        RealizationDateTime = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture);
 
                         await RaisePropertyChanged(() => RealizationDateDate);
                         await RaisePropertyChanged(() => RealizationDateTime);
