@@ -112,6 +112,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
             var user = await _userService.Get().ConfigureAwait(false);
             var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
 
+            // Without a position nothing is stored or sent.
+            if (location == null)
+                return null;
+
             // Only the latest position is kept, and it is stored before the server call, so a
             // failed post still counts as an upload for the interval.
             await _locationRepository.RemoveAll();
