@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json.Nodes;
 using MvvmCross.Navigation;
 using Syletix.Mobile.Core.Infraestructure.Domain;
@@ -31,6 +32,8 @@ public class OtherTests
     [Fact]
     public async Task ChecklistIsFilledInWithAnswersAndMeasurements()
     {
+        // A device whose dates are written with dots.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         await using var host = await AppHost.SignedIn();
         var checklist = await OpenChecklist(host);
         Assert.Equal("01/06/2025", checklist.SelectedDate);

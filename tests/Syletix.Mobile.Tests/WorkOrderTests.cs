@@ -57,7 +57,13 @@ public class WorkOrderTests
     [Fact]
     public async Task WorkOrderListSearchesFiltersAndFiltersByScannedAsset()
     {
-        await using var host = await AppHost.SignedIn(editData: TwoWorkOrders);
+        await using var host = await AppHost.SignedIn(editData: d =>
+        {
+            TwoWorkOrders(d);
+            // A task planned for today, and one not planned yet.
+            d["workOrders"]["1"][0]["tasks"][0]["plannedDate"] = DateTime.Today.ToString("s");
+            d["workOrders"]["1"][0]["tasks"][1].AsObject().Remove("plannedDate");
+        });
         var list = await host.Open<WorkOrderListViewModel>();
         await Steps.Until(() => list.Items?.Count == 2, "the work order list");
 
@@ -70,7 +76,8 @@ public class WorkOrderTests
         filter.Filter = filter.FilterOptions.Single(o => o.Value == "TODAY");
         await filter.SaveCommand.ExecuteAsync();
         await filtering;
-        await Steps.Until(() => list.Items.Count == 0, "today's work orders");
+        await Steps.Until(() => list.Items.Count == 1, "today's work orders");
+        Assert.Equal(1001, list.Items.Single().Number);
         filtering = list.FilterWorkOrderCommand.ExecuteAsync();
         filter = await host.Views.Get<WorkOrderFilterViewModel>();
         Assert.Equal("TODAY", filter.Filter.Value);
@@ -233,6 +240,8 @@ public class WorkOrderTests
         addSpecialty.ExpectedTimeHour = "2";
         await addSpecialty.SaveCommand.ExecuteAsync();
         await adding;
+        // The task's mechanic is removed, with nothing added after it.
+        await specialties.RemoveItemCommand.ExecuteAsync(specialties.Items.ToList().FindIndex(i => i.Specialty.Description == "Mechanic"));
 
         var tools = await host.Views.Get<WorkOrderTaskFeedbackToolViewModel>();
         adding = tools.NewMaterialCommand.ExecuteAsync();
@@ -253,6 +262,12 @@ public class WorkOrderTests
         var editing = materials.ItemSelectedCommand.ExecuteAsync(materials.Items.Single(m => m.Supply.Description == "Grease"));
         var grease = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
         grease.Consumed = "2";
+        (grease.Total, grease.Cost) = (true, "30");
+        await grease.SaveCommand.ExecuteAsync();
+        await editing;
+        // Opened again, the total is shown as it was entered and saved unchanged.
+        editing = materials.ItemSelectedCommand.ExecuteAsync(materials.Items.Single(m => m.Supply.Description == "Grease"));
+        grease = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
         await grease.SaveCommand.ExecuteAsync();
         await editing;
         adding = materials.NewMaterialCommand.ExecuteAsync();
@@ -276,7 +291,8 @@ public class WorkOrderTests
         Assert.Contains(resources, r => (int)r["resource"] == 2 && (int)r["entityId"] == 2);
         Assert.Contains(resources, r => (int)r["resource"] == 1 && (int)r["entityId"] == 22);
         Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 3 && (double)r["consumed"] == 1);
-        Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 1 && (double)r["consumed"] == 2);
+        Assert.Contains(resources, r => (int)r["resource"] == 3 && (int)r["entityId"] == 1 && (double)r["consumed"] == 2 && (double)r["cost"] == 15);
+        Assert.DoesNotContain(resources, r => (int)r["resource"] == 1 && (int)r["entityId"] == 21);
         Assert.Contains(resources, r => (int)r["resource"] == 4 && (int)r["entityId"] == 2);
     }
 

@@ -108,6 +108,14 @@ public class WorkRequestTests
         var stored = (await ServerRequests(host)).Single(w => (int)w["id"] == 1);
         Assert.Equal("Normal", (string)stored["urgencyLevel"]);
         Assert.Contains(stored["attachments"].AsArray(), a => ((string)a["name"]).StartsWith("AUD_"));
+
+        // A required date picked without a time is the start of that day.
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(i => i.Number == 2));
+        request = await ShowTabs(host);
+        request.Date = "10/06/2025";
+        await request.SaveCommand.ExecuteAsync();
+        await Steps.Until(() => host.Toasts.Count(t => t == AppResources.Done) == 2, "the second save");
+        Assert.Equal("2025-06-10T00:00:00", (string)(await ServerRequests(host)).Single(w => (int)w["id"] == 2)["requiredDate"]);
     }
 
     [Fact]
