@@ -32,7 +32,7 @@ namespace Syletix.Mobile.Core.ViewModels
         private string _searchTerm;
         public bool ScanningQR;
 
-        private IList<ChecklistListItem> _allItems { get; set; }
+        private IList<ChecklistListItem> _allItems { get; set; } = new List<ChecklistListItem>();
         public ObservableCollection<ChecklistListItem> Items { get; set; }
         private IList<int> _checklists { get; set; }
 

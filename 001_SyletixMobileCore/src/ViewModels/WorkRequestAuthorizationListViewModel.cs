@@ -28,7 +28,7 @@ namespace Syletix.Mobile.Core.ViewModels
         private readonly IWorkRequestService _workRequestService;
         private UserDto _user;
         private IList<WorkRequestListItem> _deletedItems { get; set; }
-        private IList<WorkRequestListItem> _allItems { get; set; }
+        private IList<WorkRequestListItem> _allItems { get; set; } = new List<WorkRequestListItem>();
 
         public ObservableCollection<WorkRequestListItem> Items { get; set; }
         private bool _canDelete;

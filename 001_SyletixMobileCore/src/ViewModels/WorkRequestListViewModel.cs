@@ -41,7 +41,7 @@ namespace Syletix.Mobile.Core.ViewModels
 
         #region Properties
 
-        private IList<WorkRequestListItem> _allItems { get; set; }
+        private IList<WorkRequestListItem> _allItems { get; set; } = new List<WorkRequestListItem>();
 
         private IList<WorkRequestListItem> _deletedItems { get; set; }
 
