@@ -76,9 +76,9 @@ namespace Syletix.Mobile.Droid.Views
             bindingSet.Bind(this).For(v => v.LocationPermissionGranted).To(vm => vm.LocationPermissionGranted);
             bindingSet.Apply();
 
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.SetHomeButtonEnabled(true);
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.SetDisplayHomeAsUpEnabled(true);
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.Show();
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetHomeButtonEnabled(true);
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.Show();
 
             return view;
         }

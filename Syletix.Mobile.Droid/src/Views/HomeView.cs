@@ -43,11 +43,11 @@ namespace Syletix.Mobile.Droid.Views
 
 
             /* Handle back button using ComponentActivity */
-            ((ComponentActivity)((ComponentActivity)RequireActivity())).OnBackPressedDispatcher.AddCallback(this, new BackPressed(Activity as ComponentActivity));
+            ((ComponentActivity)RequireActivity()).OnBackPressedDispatcher.AddCallback(this, new BackPressed(Activity as ComponentActivity));
 
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.SetHomeButtonEnabled(false);
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.SetDisplayHomeAsUpEnabled(false);
-            ((AndroidX.AppCompat.App.AppCompatActivity)((AndroidX.AppCompat.App.AppCompatActivity)this.Activity)).SupportActionBar.Hide();
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetHomeButtonEnabled(false);
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.SetDisplayHomeAsUpEnabled(false);
+            ((AndroidX.AppCompat.App.AppCompatActivity)this.Activity).SupportActionBar.Hide();
 
             return view;
         }

@@ -116,7 +116,7 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
             if (WorkOrderTaskData.WorkOrderTaskFeedback.Tasks.Count == 1)
             {
                 tasks.Add(_navigationService
-                    .Navigate<WorkOrderTaskFeedbackAttachmentsViewModel, IAttachableEntityDto>((IAttachableEntityDto)
+                    .Navigate<WorkOrderTaskFeedbackAttachmentsViewModel, IAttachableEntityDto>(
                         WorkOrderTaskData.WorkOrderTaskFeedback.Tasks[0]));
             }                            
 

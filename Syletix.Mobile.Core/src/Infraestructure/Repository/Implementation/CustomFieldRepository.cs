@@ -37,7 +37,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Implementation
 
         public async Task RemoveByEntityId(int optionMenu, int entityId)
         {
-            await Remove((c) => c.OptionMenu == (int)optionMenu && c.EntityId == entityId);
+            await Remove((c) => c.OptionMenu == optionMenu && c.EntityId == entityId);
         }
     }
 }

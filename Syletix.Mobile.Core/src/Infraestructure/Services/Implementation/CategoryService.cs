@@ -53,11 +53,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
             return await this.ExecuteService(async () =>
             {
                 IEntitiesRestService client = BuildRestClientService<IEntitiesRestService>(null);
-                IEntitiesRestService apiRestService = client as IEntitiesRestService;
 
                 string token = await GetToken();
 
-                IList<CategoryGetDto> categories = await apiRestService.GetCategories(token);
+                IList<CategoryGetDto> categories = await client.GetCategories(token);
 
                 // The local table is wiped before the insert, so the store mirrors the server list
                 // exactly. If the fetch above throws, this line is never reached and the old data

@@ -72,7 +72,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
                 OnSwipeLeftDrawableIconId = Resource.Drawable.vector_delete,
                 OnSwipeLeft = (item) =>
                 {
-                    return ViewModel.RemoveItemCommand(item as WorkRequestListItem);
+                    return ViewModel.RemoveItemCommand(item);
                 },
                 OnSwipeLeftSnackbarAction = (item) =>
                 {
@@ -80,7 +80,7 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkRequest
                 },
                 OnSwipeLeftSnackbarDismissCallback = (item) =>
                 {
-                    ViewModel.DeleteSwipedItemCommand.Execute(item as WorkRequestListItem);
+                    ViewModel.DeleteSwipedItemCommand.Execute(item);
                 },
             };
 
