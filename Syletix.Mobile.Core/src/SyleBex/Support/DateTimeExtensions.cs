@@ -64,7 +64,7 @@ namespace SyleBex.Support
         /// Compact form: 24-hour time for today, day and short month this year, and a full numeric
         /// date otherwise.
         /// </summary>
-        public static string ToRelativeFormat2(this DateTime dateTime)
+        public static string ToShortRelativeFormat(this DateTime dateTime)
         {
             DateTime now = DateTime.Now;
 

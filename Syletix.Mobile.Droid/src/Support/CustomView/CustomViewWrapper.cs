@@ -122,10 +122,10 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                 // every other type gets an icon row with a label and a value.
                 if (_customView.Type != FieldType.Boolean && _customView.Type != FieldType.Label)
                 {
-                    // Types not matched below, such as Text or Time, keep the info icon; imageSrc2
+                    // Types not matched below, such as Text or Time, keep the info icon; timeImageSrc
                     // is read only for DateTime.
                     var imageSrc = "ico_info_square";
-                    var imageSrc2 = "ico_info_square";
+                    var timeImageSrc = "ico_info_square";
                     switch (_customView.Type)
                     {
                         case FieldType.Integer:
@@ -137,7 +137,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                             break;
                         case FieldType.DateTime:
                             imageSrc = "ico_calendar";
-                            imageSrc2 = "ico_clock";
+                            timeImageSrc = "ico_clock";
                             break;
                         case FieldType.Select:
                         case FieldType.SelectMultiple:
@@ -259,7 +259,7 @@ namespace Syletix.Mobile.Droid.Support.CustomView
                             Id = View.GenerateViewId(),
                             LayoutParameters = imageChildLayoutParams
                         };
-                        imageChildView.SetImageResource(_context.Resources.GetIdentifier(imageSrc2, "drawable", _context.PackageName));
+                        imageChildView.SetImageResource(_context.Resources.GetIdentifier(timeImageSrc, "drawable", _context.PackageName));
 
                         RelativeLayout.LayoutParams verticalChildLayoutLayoutParams = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                         verticalChildLayoutLayoutParams.AddRule(LayoutRules.AlignParentEnd);

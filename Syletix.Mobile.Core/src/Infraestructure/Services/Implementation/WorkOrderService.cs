@@ -210,8 +210,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 await _workOrderTaskSupplyRepository.InsertList(resources.Where(r => r.Resource == 3 || r.Resource == 4).Select(WorkOrderTaskSupplyMapping.MapToDomain));
                 // Tasks with a null Attachments list are skipped so that SelectMany does not
                 // throw.
-                IEnumerable<Domain.Attachment> SelectManyInsertList = workOrders.SelectMany(w => w.Tasks).Where(t => t.Attachments != null).SelectMany(x => x.Attachments).Select(a => a.MapToDomain());
-                await _attachmentRepository.InsertList(SelectManyInsertList);
+                IEnumerable<Domain.Attachment> taskAttachments = workOrders.SelectMany(w => w.Tasks).Where(t => t.Attachments != null).SelectMany(x => x.Attachments).Select(a => a.MapToDomain());
+                await _attachmentRepository.InsertList(taskAttachments);
 
                 // Ongoing notifications are posted again for every timer still running, so they
                 // stay visible after the local data is reloaded.

@@ -49,7 +49,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models
             }
         }
 
-        public string Date => CreatedDate.ToRelativeFormat2();
+        public string Date => CreatedDate.ToShortRelativeFormat();
 
         /// <summary>
         /// If AppResources.Num is "No.", Number 42 shows as "No. 42".

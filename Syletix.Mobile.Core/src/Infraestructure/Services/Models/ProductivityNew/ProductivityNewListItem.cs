@@ -28,7 +28,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.ProductivityNew
         public string TimeCode { get; set; }
         public double? ConversionHours { get; set; }
         public DateTime CreatedDate { get; set; }
-        public string Date { get => this.CreatedDate.ToRelativeFormat2(); }
+        public string Date { get => this.CreatedDate.ToShortRelativeFormat(); }
         public int? FailureId { get; set; }
         public string Failure { get; set; }
         public int? MovementId { get; set; }

@@ -27,7 +27,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkOrder
             }
         }
         public DateTime CreatedDate { get; set; }
-        public string Date => CreatedDate.ToRelativeFormat2();
+        public string Date => CreatedDate.ToShortRelativeFormat();
         public string Type { get; set; }
         public string Layout { get; set; }
         public string Assets { get; set; }

@@ -38,7 +38,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkRequest
 
         public DateTime CreatedDate { get; set; }
 
-        public string Date => CreatedDate.ToRelativeFormat2();
+        public string Date => CreatedDate.ToShortRelativeFormat();
 
         public int? AttendantId { get; set; }
 
