@@ -41,7 +41,7 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Mappings
                 OptionMenu = (Models.OptionMenu)fieldConfiguration.OptionMenu,
                 CustomField = fieldConfiguration.CustomField,
                 Type = (Models.FieldConfiguration.FieldType)(fieldConfiguration.Type ?? 0),
-                Options = string.IsNullOrEmpty(fieldConfiguration.Options) || (fieldConfiguration.Type != 6 && fieldConfiguration.Type != 5) ? null : fieldConfiguration.Options.Split(';').Select(o => new Models.EntityDto { Id = o.GetHashCode(), Description = o.Trim() }).ToList(),
+                Options = string.IsNullOrEmpty(fieldConfiguration.Options) || (fieldConfiguration.Type != (int)Models.FieldConfiguration.FieldType.Select && fieldConfiguration.Type != (int)Models.FieldConfiguration.FieldType.SelectMultiple) ? null : fieldConfiguration.Options.Split(';').Select(o => new Models.EntityDto { Id = o.GetHashCode(), Description = o.Trim() }).ToList(),
                 Category = fieldConfiguration.CategoryId == null ? null : new Models.Category.CategoryDto { Id = fieldConfiguration.CategoryId.Value },
                 CanView = fieldConfiguration.CanView,
                 CanEdit = fieldConfiguration.CanEdit,
