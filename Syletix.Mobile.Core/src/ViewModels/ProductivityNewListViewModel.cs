@@ -50,7 +50,7 @@ namespace Syletix.Mobile.Core.ViewModels
         #endregion
 
         #region Observable Properties
-        private IList<ProductivityNewListItem> _allItems { get; set; }
+        private IList<ProductivityNewListItem> _allItems { get; set; } = new List<ProductivityNewListItem>();
         public ObservableCollection<ProductivityNewListItem> Items { get; set; }
         private IList<ProductivityNewListItem> _deletedItems { get; set; }
 
@@ -67,7 +67,7 @@ namespace Syletix.Mobile.Core.ViewModels
                 {
                     // Items is replaced rather than edited, so the view must rebind on the Items
                     // change notification raised below.
-                    Items = new ObservableCollection<ProductivityNewListItem>(_allItems ?? new List<ProductivityNewListItem>());
+                    Items = new ObservableCollection<ProductivityNewListItem>(_allItems);
 
                 }
                 else
@@ -75,7 +75,7 @@ namespace Syletix.Mobile.Core.ViewModels
                     // Matching is a case-insensitive substring test on the record number's text,
                     // so "12" matches both 12 and 312.
                     Items = new ObservableCollection<ProductivityNewListItem>(
-                        (_allItems ?? new List<ProductivityNewListItem>())
+                        _allItems
                     .Where(g => g.Number.ToString().ToLower().Contains(
                         _searchTerm.ToLower())));
                 }

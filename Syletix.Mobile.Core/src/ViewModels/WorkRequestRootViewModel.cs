@@ -83,8 +83,6 @@ namespace Syletix.Mobile.Core.ViewModels
             WorkRequest.CanEdit = !WorkRequest.WorkOrderId.HasValue && User.CanEdit(OptionMenu.WorkRequest);
             WorkRequest.CanEditDetails = WorkRequest.CanEdit && detailsFieldConfiguration.CanEdit;
 
-            WorkRequest.CanEdit = !WorkRequest.WorkOrderId.HasValue && User.CanEdit(OptionMenu.WorkRequest);
-
             // The main tab is opened on every run; the other tabs depend on their field settings.
             await _navigationService.Navigate<WorkRequestViewModel, WorkRequestDto>(WorkRequest);
 
