@@ -19,11 +19,11 @@ namespace Syletix.Mobile.Tests;
 /// <summary>Checklists, vouchers, productivity news, reminders, life sheet, entity finder, attachments.</summary>
 public class OtherTests
 {
-    private static async Task<ChecklistDetailsViewModel> OpenChecklist(AppHost host)
+    private static async Task<ChecklistDetailsViewModel> OpenChecklist(AppHost host, int count = 1, int id = 1)
     {
         var list = await host.Open<ChecklistListViewModel>();
-        await Steps.Until(() => list.Items?.Count == 1, "the checklists");
-        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single());
+        await Steps.Until(() => list.Items?.Count == count, "the checklists");
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(c => c.Id == id));
         var checklist = await host.Views.Get<ChecklistDetailsViewModel>();
         await Steps.Until(() => checklist.Items.Count == 2, "the checklist's first day");
         return checklist;
@@ -104,6 +104,66 @@ public class OtherTests
         await Steps.Until(() => host.Views.Shown.OfType<ChecklistListViewModel>().Count() == 2, "the list after saving");
         var inspected = (await host.Server.Get("/api/mobile/v2/checklists"))[0]["details"].AsArray().Single(d => (int)d["id"] == 1);
         Assert.Equal(1.5, (double)inspected["supplies"][0]["consumed"]);
+    }
+
+    [Fact]
+    public async Task ChecklistRefusedBySyncKeepsItsUnsentAnswersAndSuppliesWhenAnotherIsSaved()
+    {
+        // A second round of the same template; the grease is bound to the inspection.
+        static void Data(JsonObject d)
+        {
+            d["supplies"][3]["taskId"] = 1;
+            var other = d["checklists"]["1"][0].DeepClone();
+            (other["id"], other["number"]) = (2, 2);
+            foreach (var detail in other["details"].AsArray())
+                (detail["id"], detail["checklistId"]) = ((int)detail["id"] + 2, 2);
+            d["checklists"]["1"].AsArray().Add(other);
+        }
+        await using var host = await AppHost.SignedIn(editData: Data);
+        Preferences.Set("connectionMode", "offline");
+        var checklist = await OpenChecklist(host, count: 2);
+        var feeding = checklist.ItemSelectedCommand.ExecuteAsync(checklist.Items.Single(i => i.Task.Description == "Inspect"));
+        var feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
+        await Steps.Until(() => feedback.Initialized, "the feedback");
+        await host.Pick(feedback.FindAnswersCommand, "OK");
+        var supplying = feedback.ItemSelectedCommand.ExecuteAsync(Assert.Single(feedback.Supplies));
+        var supply = await host.Views.Get<ChecklistSupplyViewModel>();
+        supply.Consumed = "1.5";
+        await supply.SaveCommand.ExecuteAsync();
+        await supplying;
+        await feedback.SaveCommand.ExecuteAsync();
+        await feeding;
+        await checklist.SaveCommand.ExecuteAsync();
+
+        // Meanwhile the first round is withdrawn on the server; the second, saved from its screen, sends both.
+        using var server = await Server.Start(Directory.CreateDirectory(Path.Combine(host.Folder, "withdrawn")).FullName, d =>
+        {
+            Data(d);
+            d["checklists"]["1"].AsArray().RemoveAt(0);
+        });
+        Preferences.Set("apiUrl", server.Url);
+        Preferences.Set("connectionMode", "online");
+        checklist = await OpenChecklist(host, count: 2, id: 2);
+        feeding = checklist.ItemSelectedCommand.ExecuteAsync(checklist.Items.Single(i => i.Task.Description == "Measure temperature"));
+        feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
+        feedback.MeasurementValue = 65;
+        await feedback.SaveCommand.ExecuteAsync();
+        await feeding;
+        await checklist.SaveCommand.ExecuteAsync();
+        Assert.Equal("Checklist not found.", host.Toasts.Last());
+        Assert.Equal(65, (double)(await server.Get("/api/mobile/v2/checklists"))[0]["details"][1]["measurementValue"]);
+
+        // The first round stays, with the unsent inspection alone.
+        var list = await host.Open<ChecklistListViewModel>();
+        await Steps.Until(() => list.Items?.Count == 2, "the checklists");
+        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(c => c.Id == 1));
+        checklist = await host.Views.Get<ChecklistDetailsViewModel>();
+        await Steps.Until(() => checklist.Items.Count == 1, "the kept inspection");
+        feeding = checklist.ItemSelectedCommand.ExecuteAsync(checklist.Items.Single());
+        feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
+        await Steps.Until(() => feedback.Initialized, "the kept feedback");
+        Assert.Equal("OK", Assert.Single(feedback.SelectedAnswers).Description);
+        Assert.Equal(1.5, Assert.Single(feedback.Supplies).Consumed);
     }
 
     [Fact]

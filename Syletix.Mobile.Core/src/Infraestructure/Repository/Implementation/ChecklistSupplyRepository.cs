@@ -2,6 +2,7 @@ using Syletix.Mobile.Core.Infraestructure.Domain;
 using Syletix.Mobile.Core.Infraestructure.Repository.Interfaces;
 using SyleBex.Repository;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Syletix.Mobile.Core.Infraestructure.Repository.Implementation
@@ -12,6 +13,12 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Implementation
         {
             // Returns an empty list when the detail has no supplies.
             return await DbSet().Where(s => s.ChecklistDetailId == checklistDetailId).ToListAsync();
+        }
+
+        public async Task RemoveAll(IEnumerable<int> doNotRemove)
+        {
+            var kept = doNotRemove.ToList();
+            await Remove(s => !kept.Contains(s.ChecklistDetailId));
         }
     }
 }

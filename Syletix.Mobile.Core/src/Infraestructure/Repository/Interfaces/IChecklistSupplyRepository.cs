@@ -11,5 +11,10 @@ namespace Syletix.Mobile.Core.Infraestructure.Repository.Interfaces
     public interface IChecklistSupplyRepository : IBaseRepository<ChecklistSupply>
     {
         Task<IList<ChecklistSupply>> GetByChecklistDetailId(int checklistDetailId);
+
+        /// <summary>
+        /// Deletes every checklist supply except those of the detail ids in doNotRemove.
+        /// </summary>
+        Task RemoveAll(IEnumerable<int> doNotRemove);
     }
 }

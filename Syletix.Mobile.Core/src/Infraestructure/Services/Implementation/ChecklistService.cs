@@ -92,9 +92,9 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                     detailErrors = errors.SelectMany(x => x.Children1);
 
                     // Removes the local copy of every checklist the server accepted. When started
-                    // from a screen, rejected ones are removed as well, so the fresh server copy
-                    // replaces them.
-                    foreach (var result in postResult.Where(w => w.Success || fromUI))
+                    // from a screen, the checklist saved there is removed even if rejected, so the
+                    // fresh server copy replaces it.
+                    foreach (var result in postResult.Where(w => w.Success || (fromUI && int.Parse(w.Id) == currentlySyncing.Id)))
                     {
                         await _checklistRepository.Remove(int.Parse(result.Id));
                         await _detailChecklistRepository.RemoveAllByChecklistId(int.Parse(result.Id));
@@ -114,23 +114,24 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                 // that stayed unsynchronized survive this step.
                 await _checklistRepository.RemoveAllSynchronized();
                 await _detailChecklistRepository.RemoveAllSynchronized();
-                // Clears only the answers of details the server rejected. Answers of accepted
-                // details stay in place, and answers for all downloaded details are inserted again
-                // further down.
-                await _answerByDetailChecklistRepository.RemoveAll(
-                    list.
-                        SelectMany(c => c.Details)
-                        .Where(d => detailErrors != null && detailErrors.Any(e => int.Parse(e.Id) == d.Id))
-                        .Select(x => x.Id)
-                    );
-                // All stored supply usage is discarded. Downloaded details bring no supplies, so
-                // GetDetails later rebuilds default supply rows from the asset structure.
-                await _checklistSupplyRepository.RemoveAll();
+                // The unsent details of rejected checklists stay local with their answers and
+                // supplies. The other answers are cleared, as those for all downloaded details are
+                // inserted again further down.
+                var detailsKept = list
+                    .Where(c => checklistWithError.Contains(c.Id))
+                    .SelectMany(c => c.Details)
+                    .Select(x => x.Id)
+                    .ToList();
+                await _answerByDetailChecklistRepository.RemoveAll(detailsKept);
+                // The other stored supply usage is discarded. Downloaded details bring no
+                // supplies, so GetDetails later rebuilds default supply rows from the asset
+                // structure.
+                await _checklistSupplyRepository.RemoveAll(detailsKept);
 
-                // Checks a detail id against the set of rejected checklist ids, so a detail is
-                // dropped only when its id equals a rejected checklist id. When nothing was
-                // posted, detailErrors is null and every downloaded detail is kept.
-                var detailsToInsert = checklists.SelectMany(x => x.Details).Where(t => detailErrors == null || !checklistWithError.Any(e => e == t.Id));
+                // Details of rejected checklists are dropped, so the unsent local details are not
+                // overwritten. When nothing was posted, detailErrors is null and every downloaded
+                // detail is kept.
+                var detailsToInsert = checklists.SelectMany(x => x.Details).Where(t => detailErrors == null || !checklistWithError.Any(e => e == t.ChecklistId));
 
                 // Server copies of rejected checklists are skipped, so the unsent local version is
                 // not overwritten.
