@@ -262,6 +262,9 @@ public class WorkOrderTests
         var editing = materials.ItemSelectedCommand.ExecuteAsync(materials.Items.Single(m => m.Supply.Description == "Grease"));
         var grease = await host.Views.Get<WorkOrderTaskFeedbackAddMaterialViewModel>();
         grease.Consumed = "2";
+        grease.Cost = "30 EUR";
+        await grease.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldEmptyError, AppResources.Cost), host.Alerts.Last());
         (grease.Total, grease.Cost) = (true, "30");
         await grease.SaveCommand.ExecuteAsync();
         await editing;

@@ -149,6 +149,20 @@ namespace Syletix.Mobile.Core.ViewModels.WorkOrderTask
                         return;
                     }
 
+                    try
+                    {
+                        // The cost may be blank; a failed parse is shown as an empty-field error.
+                        if (!string.IsNullOrEmpty(Cost))
+                        {
+                            Double.Parse(Cost);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        await UserDialogs.Instance.AlertAsync(string.Format(AppResources.FieldEmptyError, AppResources.Cost));
+                        return;
+                    }
+
                     _supply.Supply = SelectedSupply;
                     _supply.Necessary = !string.IsNullOrEmpty(Necessary) ? Double.Parse(Necessary) : 0;
                     // A blank Consumed keeps the entry's previous value rather than resetting it
