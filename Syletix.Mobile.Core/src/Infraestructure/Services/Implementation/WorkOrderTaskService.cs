@@ -287,10 +287,11 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Implementation
                         {
                             if (staff.InsumedTime > 0)
                             {
-                                // Scales the task time by the sum of all staff time on this task
-                                // before each staff member receives an equal share.
+                                // Scales the task's share of the reported time by the sum of all
+                                // staff time on this task, the same for every staff member, who
+                                // then receives an equal share.
                                 if (totalExpectedTime > 0)
-                                    workOrderTask.InsumedTime = totalStaffTime * workOrderTask.InsumedTime / totalExpectedTime;
+                                    workOrderTask.InsumedTime = totalStaffTime * workOrderTaskDto.InsumedTime * share / totalExpectedTime;
                                 staff.InsumedTime = workOrderTask.InsumedTime / workOrderTasks.Count;
                             }
                             else
