@@ -111,7 +111,7 @@ public class MainTests
         await Steps.Until(() => !host.Views.IsShown(main), "the main tabs to close");
         await host.Views.Get<LoginViewModel>();
         Assert.Null(await host.Resolve<IUserService>().Get());
-        Assert.Equal("", Preferences.Get("password", ""));
+        Assert.Null(await SecureStorage.GetAsync("password"));
     }
 
     [Fact]

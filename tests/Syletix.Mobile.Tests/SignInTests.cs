@@ -25,6 +25,8 @@ public class SignInTests
         await host.Views.Get<MainViewModel>();
         Assert.Equal(host.Server.Url, Preferences.Get("apiUrl", ""));
         Assert.True(Preferences.Get("configured", false));
+        // The password is kept in secure storage, not with the plain preferences.
+        Assert.Equal("", Preferences.Get("password", ""));
         Assert.Equal("John", (await host.Resolve<IUserService>().Get()).Staff.Names);
     }
 

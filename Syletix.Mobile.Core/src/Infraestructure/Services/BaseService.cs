@@ -138,15 +138,15 @@ namespace Syletix.Mobile.Core.Infraestructure.Services
 
         /// <summary>
         /// The Authorization header value ("bearer ..."). Without arguments the stored
-        /// credentials ("username", "password") are used and a live token is reused; with them a
-        /// new token is always requested. The device id ("deviceId") goes with the grant. The
-        /// token's user becomes the current user ("userId").
+        /// credentials ("username", and "password" in secure storage) are used and a live token
+        /// is reused; with them a new token is always requested. The device id ("deviceId") goes
+        /// with the grant. The token's user becomes the current user ("userId").
         /// </summary>
         public async Task<string> GetToken(string username = null, string password = null)
         {
             var useStored = username == null && password == null;
             username = username ?? Preferences.Get("username", "");
-            password = password ?? Preferences.Get("password", "");
+            password = password ?? await SecureStorage.GetAsync("password") ?? "";
             var tokenKey = $"{GetApiURL()}|{username}";
 
             await TokenLock.WaitAsync();

@@ -144,7 +144,7 @@ namespace Syletix.Mobile.Core.Services.Implementation
                             .ContinueWith(result => { _messenger.Publish(message, excludeSubscribers: false); }),
                         // User
                         _userService
-                            .Sync(Preferences.Get("username", ""), Preferences.Get("password", ""), forceSync)
+                            .Sync(Preferences.Get("username", ""), await SecureStorage.GetAsync("password") ?? "", forceSync)
                             .ContinueWith(result => { _messenger.Publish(message, excludeSubscribers: false); }),
                         // Parameter
                         _parameterService.Synchronize(forceSync)

@@ -73,7 +73,7 @@ namespace Syletix.Mobile.Core.Services.Implementation
             await Store(user);
 
             Preferences.Set("username", username);
-            Preferences.Set("password", password);
+            await SecureStorage.SetAsync("password", password);
         }
 
         public async Task Sync(string username, string password, bool forceSync)
@@ -138,7 +138,7 @@ namespace Syletix.Mobile.Core.Services.Implementation
 
             // A null value removes the preference.
             Preferences.Set("username", null);
-            Preferences.Set("password", null);
+            SecureStorage.Remove("password");
             Preferences.Set("userId", null);
         }
 
