@@ -57,8 +57,12 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
                     tabLayout.GetTabAt(TabSupplyIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
                     tabLayout.GetTabAt(TabToolIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
                     tabLayout.GetTabAt(TabSpecialtyIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowAttachments ? ViewStates.Visible : ViewStates.Gone;
-                    tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowLocation ? ViewStates.Visible : ViewStates.Gone;
+                    // Without their tab, the attachments and location indices point at another tab
+                    // or past the last one, so they are left alone.
+                    if (ShowAttachments)
+                        tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowAttachments ? ViewStates.Visible : ViewStates.Gone;
+                    if (ShowLocation)
+                        tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowLocation ? ViewStates.Visible : ViewStates.Gone;
                 }
             }
         }
