@@ -125,7 +125,8 @@ namespace Syletix.Mobile.Core.Infraestructure.Services.Models.WorkRequest
             }
             set
             {
-                CanBeSwipedLeft = value;
+                // Worked out from the work order and the voucher type, so a value set here is
+                // not kept.
             }
         }
 
