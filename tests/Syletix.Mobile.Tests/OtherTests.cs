@@ -29,6 +29,21 @@ public class OtherTests
         return checklist;
     }
 
+    // The detail's grease, refused without a consumed quantity, then saved with 1.5; then the detail and the checklist.
+    private static async Task SaveWithGrease(AppHost host, ChecklistDetailsViewModel checklist, ChecklistFeedbackViewModel feedback, Task feeding)
+    {
+        var supplying = feedback.ItemSelectedCommand.ExecuteAsync(Assert.Single(feedback.Supplies));
+        var supply = await host.Views.Get<ChecklistSupplyViewModel>();
+        await supply.SaveCommand.ExecuteAsync();
+        Assert.Equal(string.Format(AppResources.FieldEmptyError, AppResources.Consumed), host.Alerts.Last());
+        supply.Consumed = "1.5";
+        await supply.SaveCommand.ExecuteAsync();
+        await supplying;
+        await feedback.SaveCommand.ExecuteAsync();
+        await feeding;
+        await checklist.SaveCommand.ExecuteAsync();
+    }
+
     [Fact]
     public async Task ChecklistIsFilledInWithAnswersAndMeasurements()
     {
@@ -89,17 +104,7 @@ public class OtherTests
         var feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
         await Steps.Until(() => feedback.Initialized, "the feedback");
         Assert.True(feedback.ShowSupplies);
-
-        var supplying = feedback.ItemSelectedCommand.ExecuteAsync(Assert.Single(feedback.Supplies));
-        var supply = await host.Views.Get<ChecklistSupplyViewModel>();
-        await supply.SaveCommand.ExecuteAsync();
-        Assert.Equal(string.Format(AppResources.FieldEmptyError, AppResources.Consumed), host.Alerts.Last());
-        supply.Consumed = "1.5";
-        await supply.SaveCommand.ExecuteAsync();
-        await supplying;
-        await feedback.SaveCommand.ExecuteAsync();
-        await feeding;
-        await checklist.SaveCommand.ExecuteAsync();
+        await SaveWithGrease(host, checklist, feedback, feeding);
 
         await Steps.Until(() => host.Views.Shown.OfType<ChecklistListViewModel>().Count() == 2, "the list after saving");
         var inspected = (await host.Server.Get("/api/mobile/v2/checklists"))[0]["details"].AsArray().Single(d => (int)d["id"] == 1);
@@ -126,14 +131,7 @@ public class OtherTests
         var feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
         await Steps.Until(() => feedback.Initialized, "the feedback");
         await host.Pick(feedback.FindAnswersCommand, "OK");
-        var supplying = feedback.ItemSelectedCommand.ExecuteAsync(Assert.Single(feedback.Supplies));
-        var supply = await host.Views.Get<ChecklistSupplyViewModel>();
-        supply.Consumed = "1.5";
-        await supply.SaveCommand.ExecuteAsync();
-        await supplying;
-        await feedback.SaveCommand.ExecuteAsync();
-        await feeding;
-        await checklist.SaveCommand.ExecuteAsync();
+        await SaveWithGrease(host, checklist, feedback, feeding);
 
         // Meanwhile the first round is withdrawn on the server; the second, saved from its screen, sends both.
         using var server = await Server.Start(Directory.CreateDirectory(Path.Combine(host.Folder, "withdrawn")).FullName, d =>
