@@ -19,13 +19,13 @@ namespace Syletix.Mobile.Tests;
 /// <summary>Checklists, vouchers, productivity news, reminders, life sheet, entity finder, attachments.</summary>
 public class OtherTests
 {
-    private static async Task<ChecklistDetailsViewModel> OpenChecklist(AppHost host, int count = 1, int id = 1)
+    private static async Task<ChecklistDetailsViewModel> OpenChecklist(AppHost host, int count = 1, int id = 1, int details = 2)
     {
         var list = await host.Open<ChecklistListViewModel>();
         await Steps.Until(() => list.Items?.Count == count, "the checklists");
         await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(c => c.Id == id));
         var checklist = await host.Views.Get<ChecklistDetailsViewModel>();
-        await Steps.Until(() => checklist.Items.Count == 2, "the checklist's first day");
+        await Steps.Until(() => checklist.Items.Count == details, "the checklist's first day");
         return checklist;
     }
 
@@ -152,11 +152,7 @@ public class OtherTests
         Assert.Equal(65, (double)(await server.Get("/api/mobile/v2/checklists"))[0]["details"][1]["measurementValue"]);
 
         // The first round stays, with the unsent inspection alone.
-        var list = await host.Open<ChecklistListViewModel>();
-        await Steps.Until(() => list.Items?.Count == 2, "the checklists");
-        await list.ItemSelectedCommand.ExecuteAsync(list.Items.Single(c => c.Id == 1));
-        checklist = await host.Views.Get<ChecklistDetailsViewModel>();
-        await Steps.Until(() => checklist.Items.Count == 1, "the kept inspection");
+        checklist = await OpenChecklist(host, count: 2, details: 1);
         feeding = checklist.ItemSelectedCommand.ExecuteAsync(checklist.Items.Single());
         feedback = await host.Views.Get<ChecklistFeedbackViewModel>();
         await Steps.Until(() => feedback.Initialized, "the kept feedback");

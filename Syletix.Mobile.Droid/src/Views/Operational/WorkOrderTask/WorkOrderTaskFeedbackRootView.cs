@@ -60,9 +60,9 @@ namespace Syletix.Mobile.Droid.Views.Operational.WorkOrderTask
                     // Without their tab, the attachments and location indices point at another tab
                     // or past the last one, so they are left alone.
                     if (ShowAttachments)
-                        tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowAttachments ? ViewStates.Visible : ViewStates.Gone;
+                        tabLayout.GetTabAt(TabAttachmentsIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
                     if (ShowLocation)
-                        tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.ShowItems && ShowLocation ? ViewStates.Visible : ViewStates.Gone;
+                        tabLayout.GetTabAt(TabLocationIndex).View.Visibility = _messageType == MessageType.ShowItems ? ViewStates.Visible : ViewStates.Gone;
                 }
             }
         }
